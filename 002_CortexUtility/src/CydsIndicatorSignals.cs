@@ -1,0 +1,42 @@
+namespace CortexUtility
+{
+    /// <summary>
+    /// Up to three indicator value series for a signal row, each sized by the constructor argument.
+    /// </summary>
+    public struct CydsIndicatorSignals
+    {
+        public int CySindex;
+        public int CyDisplaycount;
+        public int CyInstrumentKey;
+        public double[] CyIndicatorValue1;
+        public double[] CyIndicatorValue2;
+        public double[] CyIndicatorValue3;
+        public string CyIndicatorName;
+        public string CyInstrumentName;
+        public string CyIndincatorSignal;
+        public int CyDataTime;
+        public double CyTotalBuyProb;
+        public double CyTotalSellProb;
+        public double CyTotalProb;
+
+        /// <summary>
+        /// cyfvIndex is the length of each value array, not a starting position.
+        /// </summary>
+        public CydsIndicatorSignals(int cyfvIndex)
+        {
+            CySindex = 0;
+            CyDisplaycount = 0;
+            CyInstrumentKey = 0;
+            CyIndicatorValue1 = new double[cyfvIndex];
+            CyIndicatorValue2 = new double[cyfvIndex];
+            CyIndicatorValue3 = new double[cyfvIndex];
+            CyIndicatorName = "";
+            CyInstrumentName = "";
+            CyIndincatorSignal = "";
+            CyDataTime = 0;
+            CyTotalBuyProb = 0;
+            CyTotalSellProb = 0;
+            CyTotalProb = 0;
+        }
+    }
+}

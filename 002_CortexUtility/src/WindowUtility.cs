@@ -1,0 +1,45 @@
+using System.Windows.Forms;
+using System.Data.SQLite;
+
+namespace CortexUtility
+{
+    public static class WindowUtility
+    {
+        /// <summary>
+        /// Shows or hides grid columns from a saved comma list, where "1" means visible; with no
+        /// saved row the grid is left as it is.
+        /// </summary>
+        public static void InitializeColumns(DataGridView dataGridViewColumn, string userId, string componentName)
+        {
+            Dbcalls obj = new Dbcalls(@"data source=cortexplus.dbf;Password=YOUR_DB_PASSWORD");
+            obj.Connect();
+
+            // Single quotes are doubled so names containing apostrophes still form valid SQL.
+            string query = "SELECT COLUMNLIST FROM SHOWHIDECOLUMNS WHERE USERID = '" + (userId ?? "").Replace("'", "''") + "' AND COMPONENTNAME = '" + (componentName ?? "").Replace("'", "''") + "'";
+            SQLiteDataReader rdr = obj.Select(query);
+
+            string[] str = null;
+            if (rdr.HasRows)
+            {
+                // With several rows the last one wins.
+                while (rdr.Read())
+                {
+                    var colrow = rdr["COLUMNLIST"] as string;
+                    if (colrow != null) str = colrow.Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
+                }
+            }
+            obj.Close();
+
+            if (str == null) return;
+
+            var i = 0;
+            //loop through dataGridViewColumn collection
+            foreach (DataGridViewColumn column in dataGridViewColumn.Columns)
+            {
+                // The saved list must have at least as many entries as the grid has columns, or
+                // the index goes out of range.
+                column.Visible = str[i++] == "1";
+            }
+        }
+    }
+}
