@@ -1461,9 +1461,9 @@ namespace quarovel
                                 if (errCode == ErrCode.CollateralAlert)
                                 {
                                     //if the token number is a known product, report its position limit
-                                    if (Global.Products[EXCHANGE.NSECD].ContainsKey(clvTokenNo))
+                                    if (Global.Products[EXCHANGE.NSECUR].ContainsKey(clvTokenNo))
                                     {
-                                        clvSymbolName = Global.Products[EXCHANGE.NSECD][clvTokenNo].Symbol + "-" + Global.Products[EXCHANGE.NSECD][clvTokenNo].Series;
+                                        clvSymbolName = Global.Products[EXCHANGE.NSECUR][clvTokenNo].Symbol + "-" + Global.Products[EXCHANGE.NSECUR][clvTokenNo].Series;
                                         clvData += ", " + clvErrorMsg.Split(',')[0] + " Position Limit " + clvSymbolName + clvErrorMsg.Split(',')[1];
                                     }
                                     else
@@ -1513,8 +1513,8 @@ namespace quarovel
                             var cvalTrade = (CydsTrade)Marshal.PtrToStructure(cyOrderData, typeof(CydsTrade));
                             Marshal.FreeHGlobal(cyOrderData);
 
-                            var cyDivisor = (cvalTrade.CyExchange == (uint)EXCHANGE.BSECM) ? 10000 : 100;
-                            var cyDivMultiplyWd = (cvalTrade.CyExchange == (uint)EXCHANGE.BSECM) ? "0.0000##" : "0.00##";
+                            var cyDivisor = (cvalTrade.CyExchange == (uint)EXCHANGE.BSECASH) ? 10000 : 100;
+                            var cyDivMultiplyWd = (cvalTrade.CyExchange == (uint)EXCHANGE.BSECASH) ? "0.0000##" : "0.00##";
                             var cytradePrice = cvalTrade.CyTradePrice;
 
                             var hash = UtilityMain.ReturnHashcodeGivenExngToken((int)cvalTrade.CyExchange, (int)cvalTrade.CyToken);
@@ -1546,8 +1546,8 @@ namespace quarovel
                             var cvalOrder = (StOrderResponse)Marshal.PtrToStructure(cyOrderData, typeof(StOrderResponse));
                             Marshal.FreeHGlobal(cyOrderData);
 
-                            var cyDivisor = (cvalOrder._Exchange == (uint)EXCHANGE.BSECM) ? 10000 : 100;
-                            var cyDivMultiplyWd = (cvalOrder._Exchange == (uint)EXCHANGE.BSECM) ? "0.0000##" : "0.00##";
+                            var cyDivisor = (cvalOrder._Exchange == (uint)EXCHANGE.BSECASH) ? 10000 : 100;
+                            var cyDivMultiplyWd = (cvalOrder._Exchange == (uint)EXCHANGE.BSECASH) ? "0.0000##" : "0.00##";
 
                             var hash = UtilityMain.ReturnHashcodeGivenExngToken(cvalOrder._Exchange, (int)cvalOrder._Token);
                             var cyScripnameStr = cvalOrder._Token.ToString();
@@ -1611,7 +1611,7 @@ namespace quarovel
 
                             var cyDivisor = 100; //default to FNO
                             var cyDivMultiplyWd = "N2";
-                            if (cvalOrder._Exchange == (uint)EXCHANGE.BSECM || cvalOrder._Exchange == (uint)EXCHANGE.NSECD)
+                            if (cvalOrder._Exchange == (uint)EXCHANGE.BSECASH || cvalOrder._Exchange == (uint)EXCHANGE.NSECUR)
                             {
                                 cyDivisor = 10000;
                                 cyDivMultiplyWd = "N4";
@@ -2172,8 +2172,8 @@ namespace quarovel
                             cvalRmDprlimits = (CydsRmInputDpr)Marshal.PtrToStructure(cyUserData, typeof(CydsRmInputDpr));
                             Marshal.FreeHGlobal(cyUserData);
 
-                            var cyDivisor = (cvalRmDprlimits.CyExchange == (uint)EXCHANGE.BSECM) ? 10000 : 100;
-                            var cyDivMultiplyWd = (cvalRmDprlimits.CyExchange == (uint)EXCHANGE.BSECM) ? "0.0000##" : "0.00##";
+                            var cyDivisor = (cvalRmDprlimits.CyExchange == (uint)EXCHANGE.BSECASH) ? 10000 : 100;
+                            var cyDivMultiplyWd = (cvalRmDprlimits.CyExchange == (uint)EXCHANGE.BSECASH) ? "0.0000##" : "0.00##";
 
                             var hash = UtilityMain.ReturnHashcodeGivenExngToken((int)cvalRmDprlimits.CyExchange, (int)cvalRmDprlimits.CyToken);
                             var cyScripnameStr = cvalRmDprlimits.CyToken.ToString();

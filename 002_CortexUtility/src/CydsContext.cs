@@ -58,12 +58,17 @@ namespace CortexUtility
         /// Default for an unset StContract.Exchange.
         /// </summary>
         None = 0,
-        NSE = 1,		/* Called by Stock Contracts as NSE */
-        NFO = 2,		/* Called by FO Contracts as NFO */
-        CDS = 3,		/* Called by Currency Contracts as CDS */
-        BSE = 6,		/* Called by Stock Contracts as BSE */
-        BFO = 7,		/* Called by FO Contracts as BFO */
-        BCD = 8,		/* Called by Currency Contracts as BCD */
-        MOEX = 13,		/* Called by Commodity Contracts as MOEX */
+        NSECASH = 1,		/* Called by Stock Contracts as NSE */
+        NSEFO = 2,		/* Called by FO Contracts as NFO */
+        NSECUR = 3,		/* Called by Currency Contracts as CDS */
+        BSECASH = 6,		/* Called by Stock Contracts as BSE */
+        BSEFO = 7,		/* Called by FO Contracts as BFO */
+        BSECUR = 8,		/* Called by Currency Contracts as BCD */
+        Moscow = 13,		/* Called by Commodity Contracts as MOEX */
+        MCX = 14,
+        MCXFO = 15,
+        BSX = 16,
+        CFX = 17,
+        ICX = 18,
     };
 }

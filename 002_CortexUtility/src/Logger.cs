@@ -58,7 +58,10 @@ namespace CortexUtility
             Error,        // Any system level critical error, so that we can track such a log to fix it immediately
             Warning,      // Occasional system level error
             Normal,       // To indicate system has perform some action ( less impact and can be ignored )
-            Alert         // To indicate system has perform some action ( impact full and cannot be ignore )
+            Alert,        // To indicate system has perform some action ( impact full and cannot be ignore )
+            ERROR,
+            Exception,
+            MAJOR
         }
 
         public void Close()

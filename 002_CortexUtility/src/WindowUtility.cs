@@ -11,7 +11,7 @@ namespace CortexUtility
         /// </summary>
         public static void InitializeColumns(DataGridView dataGridViewColumn, string userId, string componentName)
         {
-            Dbcalls obj = new Dbcalls(@"data source=cortexplus.dbf;Password=YOUR_DB_PASSWORD");
+            Dbcalls obj = new Dbcalls(@"data source=cortexplus.dbf;Password=DB_PASSWORD_PLACEHOLDER");
             obj.Connect();
 
             // Single quotes are doubled so names containing apostrophes still form valid SQL.

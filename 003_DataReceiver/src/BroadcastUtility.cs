@@ -320,7 +320,7 @@ namespace DataReceiver
         internal void update_option_calculations(ref StBcastData cyfvBcast, int cyfvKey)
         {
             // Only these two exchanges carry options handled here; all others return at once.
-            if ((cyfvBcast.Exchange != EXCHANGE.NSE_FO) && (cyfvBcast.Exchange != EXCHANGE.NSE_CUR))
+            if ((cyfvBcast.Exchange != EXCHANGE.NSEFO) && (cyfvBcast.Exchange != EXCHANGE.NSECUR))
                 return;
             // The length check must come before Substring(0, 3), which throws on a series shorter
             // than three characters.

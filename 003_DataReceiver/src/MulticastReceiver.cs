@@ -275,15 +275,15 @@ namespace DataReceiver
         {
             // The contract is looked up by the NSE_CD hash. Tokens unknown in the currency
             // contract table, and a hash of 0, are dropped before any work is done.
-            int cyfvContractHashcode = UtilityMain.ReturnHashcodeGivenExngToken((int) EXCHANGE.NSE_CD, curPacket.Token);
-            if (!_cygvNsecontracts[EXCHANGE.NSE_CD].ContainsKey(cyfvContractHashcode) || cyfvContractHashcode == 0)
+            int cyfvContractHashcode = UtilityMain.ReturnHashcodeGivenExngToken((int) EXCHANGE.NSECUR, curPacket.Token);
+            if (!_cygvNsecontracts[EXCHANGE.NSECUR].ContainsKey(cyfvContractHashcode) || cyfvContractHashcode == 0)
             {
                 return;
             }
 
             // A new quote is built for each update rather than changed in place, so the previous
             // stored quote stays available for the colour comparison below.
-            StBcastData bcastData = new StBcastData(EXCHANGE.NSE_CD) {Token = curPacket.Token, PakcetTime = fvPacketTime};
+            StBcastData bcastData = new StBcastData(EXCHANGE.NSECUR) {Token = curPacket.Token, PakcetTime = fvPacketTime};
             // Packets stamped more than a day after the current local time are discarded. The log
             // time is compared as seconds since the 1980 base.
             DateTime testtime = DateTime.Now.AddMinutes(1440);
@@ -340,7 +340,7 @@ namespace DataReceiver
             bcastData.NetPriceChangeFromClosingPrice = curPacket.ClosingPrice - bcastData.LastTradePrice;
             bcastData.PercentageChange = (bcastData.NetPriceChangeFromClosingPrice*100)/bcastData.LastTradePrice;
             // This lookup cannot fail, because the contract's presence was checked on entry.
-            bcastData.ContractDetails = _cygvNsecontracts[EXCHANGE.NSE_CD][cyfvContractHashcode];
+            bcastData.ContractDetails = _cygvNsecontracts[EXCHANGE.NSECUR][cyfvContractHashcode];
 
             // On the first quote for a contract there is nothing to compare against, so every
             // depth cell starts black.
@@ -494,12 +494,12 @@ namespace DataReceiver
         {
             // The token is cast to int to build the NSE_EQ hash. Unknown contracts and a hash of 0
             // are dropped.
-            int cyfvContractHashcode = UtilityMain.ReturnHashcodeGivenExngToken((int) EXCHANGE.NSE_EQ, (int) cmPacket.Token );
-            if (!_cygvNsecontracts[EXCHANGE.NSE_EQ].ContainsKey(cyfvContractHashcode) || cyfvContractHashcode == 0)
+            int cyfvContractHashcode = UtilityMain.ReturnHashcodeGivenExngToken((int) EXCHANGE.NSECASH, (int) cmPacket.Token );
+            if (!_cygvNsecontracts[EXCHANGE.NSECASH].ContainsKey(cyfvContractHashcode) || cyfvContractHashcode == 0)
             {
                 return;
             }
-            StBcastData bcastData = new StBcastData(EXCHANGE.NSE_EQ) {Token = cmPacket.Token, PakcetTime = fvPacketTime};
+            StBcastData bcastData = new StBcastData(EXCHANGE.NSECASH) {Token = cmPacket.Token, PakcetTime = fvPacketTime};
             
             // Packets stamped more than a day after the current local time are discarded.
             DateTime testtime = DateTime.Now.AddMinutes(1440);
@@ -552,7 +552,7 @@ namespace DataReceiver
             // change by the last traded price.
             bcastData.NetPriceChangeFromClosingPrice = cmPacket.ClosingPrice - bcastData.LastTradePrice;
             bcastData.PercentageChange = (bcastData.NetPriceChangeFromClosingPrice*100)/bcastData.LastTradePrice;
-            bcastData.ContractDetails = _cygvNsecontracts[EXCHANGE.NSE_EQ][cyfvContractHashcode];
+            bcastData.ContractDetails = _cygvNsecontracts[EXCHANGE.NSECASH][cyfvContractHashcode];
 
             // On the first quote for a contract, every depth cell starts black.
             if (!_cygvLatestBcastdata.ContainsKey(cyfvContractHashcode))
@@ -674,7 +674,7 @@ namespace DataReceiver
             for (int i = 0; i < cyfvPacket.NoOfRecords; i++)
             {
                 NsefoMwBcast curPacket = cyfvPacket.MW_Bcast[i];
-                int cyfvContractHashcode = UtilityMain.ReturnHashcodeGivenExngToken((int)EXCHANGE.NSE_FO, curPacket.Token);
+                int cyfvContractHashcode = UtilityMain.ReturnHashcodeGivenExngToken((int)EXCHANGE.NSEFO, curPacket.Token);
                 if (!_cygvLatestBcastdata.ContainsKey(cyfvContractHashcode))
                 {
                     continue;
@@ -699,7 +699,7 @@ namespace DataReceiver
               for (int i = 0; i < cyfvPacket.NoOfRecords; i++)
               {
                   NsefoOpenInt curPacket = cyfvPacket.Oi[i];
-                  int cyfvContractHashcode = UtilityMain.ReturnHashcodeGivenExngToken((int)EXCHANGE.NSE_FO, curPacket.Token);
+                  int cyfvContractHashcode = UtilityMain.ReturnHashcodeGivenExngToken((int)EXCHANGE.NSEFO, curPacket.Token);
                   if (!_cygvLatestBcastdata.ContainsKey(cyfvContractHashcode))
                   {
                       continue;
@@ -737,8 +737,8 @@ namespace DataReceiver
         {
             // The contract is looked up by the NSE_FO hash. Unknown contracts and a hash of 0 are
             // dropped.
-            int cyfvContractHashcode = UtilityMain.ReturnHashcodeGivenExngToken((int) EXCHANGE.NSE_FO, nfoPacket.Token);
-            if (!_cygvNsecontracts[EXCHANGE.NSE_FO].ContainsKey(cyfvContractHashcode) || cyfvContractHashcode == 0)
+            int cyfvContractHashcode = UtilityMain.ReturnHashcodeGivenExngToken((int) EXCHANGE.NSEFO, nfoPacket.Token);
+            if (!_cygvNsecontracts[EXCHANGE.NSEFO].ContainsKey(cyfvContractHashcode) || cyfvContractHashcode == 0)
             {
                 return;
             }
@@ -746,7 +746,7 @@ namespace DataReceiver
 
             // A fresh quote is built, so the stored one can still serve as the previous value for
             // colouring.
-            StBcastData bcastData = new StBcastData(EXCHANGE.NSE_FO) {Token = nfoPacket.Token, PakcetTime = fvPacketTime};
+            StBcastData bcastData = new StBcastData(EXCHANGE.NSEFO) {Token = nfoPacket.Token, PakcetTime = fvPacketTime};
             
             // Packets stamped more than a day after the current local time are discarded.
             DateTime testtime = DateTime.Now.AddMinutes(1440);
@@ -799,7 +799,7 @@ namespace DataReceiver
             // change by the last traded price.
             bcastData.NetPriceChangeFromClosingPrice = nfoPacket.ClosingPrice - bcastData.LastTradePrice;
             bcastData.PercentageChange = (bcastData.NetPriceChangeFromClosingPrice*100)/bcastData.LastTradePrice;
-            bcastData.ContractDetails = _cygvNsecontracts[EXCHANGE.NSE_FO][cyfvContractHashcode];
+            bcastData.ContractDetails = _cygvNsecontracts[EXCHANGE.NSEFO][cyfvContractHashcode];
 
             // On the first quote for a contract, every depth cell starts black.
             if (!_cygvLatestBcastdata.ContainsKey(cyfvContractHashcode))
@@ -840,11 +840,11 @@ namespace DataReceiver
             // The pair of leg tokens forms one 64-bit key. A pair missing from the spread contract
             // table, or a key of 0, is dropped.
             Int64 cyfvContractHashcode = UtilityMain.ReturnSpreadHashCode(nfoPacket.Token1, nfoPacket.Token2);
-            if (!_spreadContracts[EXCHANGE.NSE_FO].ContainsKey(cyfvContractHashcode) || cyfvContractHashcode == 0)
+            if (!_spreadContracts[EXCHANGE.NSEFO].ContainsKey(cyfvContractHashcode) || cyfvContractHashcode == 0)
             {
                 return;
             }
-            StBcastSpread spreaddata = new StBcastSpread(EXCHANGE.NSE_FO) { Token1 = nfoPacket.Token1, Token2 = nfoPacket.Token2 };
+            StBcastSpread spreaddata = new StBcastSpread(EXCHANGE.NSEFO) { Token1 = nfoPacket.Token1, Token2 = nfoPacket.Token2 };
 
             // Spread packets stamped more than a day after the current local time are discarded,
             // and the log time is recorded only after that check passes.

@@ -75,9 +75,9 @@ namespace quarovel.UserControls
       cboExng.Items.Add(EXCHANGE.MCX.ToString());
       cboExng.Items.Add(EXCHANGE.BSX.ToString());
       cboExng.Items.Add(EXCHANGE.CFX.ToString());
-      cboExng.Items.Add(EXCHANGE.NSE.ToString());
-      cboExng.Items.Add(EXCHANGE.NFO.ToString());
-      cboExng.Items.Add(EXCHANGE.CDS.ToString());
+      cboExng.Items.Add(EXCHANGE.NSECASH.ToString());
+      cboExng.Items.Add(EXCHANGE.NSEFO.ToString());
+      cboExng.Items.Add(EXCHANGE.NSECUR.ToString());
       cboExng.Items.Add(EXCHANGE.ICX.ToString());
 
       cboNormOrSpd.Enabled = false;
@@ -186,7 +186,7 @@ namespace quarovel.UserControls
           cboInstName.Enabled = true;
           // NSE starts on "EQ" when it is listed. Otherwise nothing is selected and the cascade
           // stops here.
-          if (cboExng.Text == EXCHANGE.NSE.ToString())
+          if (cboExng.Text == EXCHANGE.NSECASH.ToString())
           {
             if (cboInstName.Items.Contains("EQ"))
               cboInstName.Text = "EQ";
@@ -307,7 +307,7 @@ namespace quarovel.UserControls
       if (cboInstName.Text.Contains("OPT") == true || cboInstName.Text.Contains("IO") == true || cboInstName.Text.Contains("SO") == true)
       {
         string l_Strike = cboStrike.Text;
-        if (cboExng.Text == "NFO" || cboExng.Text == "CDS") l_Strike = l_Strike.TrimEnd('0').TrimEnd('.');
+        if (cboExng.Text == "NSEFO" || cboExng.Text == "NSECUR") l_Strike = l_Strike.TrimEnd('0').TrimEnd('.');
         String l_key = cboExng.Text + "_" + cboInstName.Text + "_" + cboSymbol.Text + "_" + cboExpiry.Text + "_" + cboStrike.Text + "_" + cboOpType.Text;
         String l_ContractKey = _cgvParent.UniqueKeyWiseContractDictionary[cboExng.Text][l_key].UniqueSymbolPerExchange;
         if (cboTradeSymbol.Items.Contains(l_ContractKey))

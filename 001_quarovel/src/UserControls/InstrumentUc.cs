@@ -257,7 +257,7 @@ namespace quarovel.UserControls
                 // Strikes are stored as scaled integers. CDS divides by 100 and every other
                 // exchange by 10,000,000, so 7250 on CDS shows as 72.5 and 1800000000 on NFO as
                 // 180. The divider reads _gvExchange, so set GvExchange before GvStrike.
-                var divider = _gvExchange == EXCHANGE.CDS.ToString() ? 100 : 10000000;
+                var divider = _gvExchange == EXCHANGE.NSECUR.ToString() ? 100 : 10000000;
 
                 strikeCB.SelectedItem = (_gvStrike / (double)divider);
             }
@@ -472,7 +472,7 @@ namespace quarovel.UserControls
         }
         private void strikeCB_SelectedIndexChanged(object sender, EventArgs e)
         {
-            var divider = _gvExchange == EXCHANGE.CDS.ToString() ? 100 : 10000000;
+            var divider = _gvExchange == EXCHANGE.NSECUR.ToString() ? 100 : 10000000;
             _gvStrike = Convert.ToInt32( Convert.ToDouble(strikeCB.Text.Trim()) * divider );
 
             OnUcUpdate();
@@ -486,7 +486,7 @@ namespace quarovel.UserControls
 
             var clsSymbol = symbolCB.Text.Trim();
             var clsSeries = instrumentCB.Text.Trim();
-            var divider = _gvExchange == EXCHANGE.CDS.ToString() ? 100 : 10000000;
+            var divider = _gvExchange == EXCHANGE.NSECUR.ToString() ? 100 : 10000000;
             foreach (var stmp in _cygvNsecontracts)
             {
                 foreach (var stmp1 in stmp.Value)

@@ -114,7 +114,7 @@ namespace quarovel.UserControls
                     // The symbol is always looked up in the NSE_CM table while the expiry uses the
                     // order's own exchange, so both tables must hold a contract under the same
                     // index.
-                    orderErrorsDisplayDataGridView.Rows[0].Cells["symbol_OEDDGV"].Value = (_cygvNsecontracts[EXCHANGE.NSE_CM][cyindex].Symbol) + " " +
+                    orderErrorsDisplayDataGridView.Rows[0].Cells["symbol_OEDDGV"].Value = (_cygvNsecontracts[EXCHANGE.NSECASH][cyindex].Symbol) + " " +
                         (_cygvNsecontracts[(EXCHANGE)cyorder[cyindexOrder]._Exchange][cyindex].ExpiryDt);
 
                     orderErrorsDisplayDataGridView.Rows[0].Cells["orderType_OEDDGV"].Value = (cyorder[cyindexOrder]._OrderType).ToString().ToUpper();
