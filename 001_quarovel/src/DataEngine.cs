@@ -58,8 +58,28 @@ namespace quarovel
 
     }
 
+    /// <summary>
+    /// Asks the backend for the snapshot of one contract; answered with a TbtSnapquote.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 1)]
+    public struct TbtNotifyRequest
+    {
+        public int _exchange;
+        public int _token1;
+    }
 
     #endregion TickByTickSnapQuote
+
+    /// <summary>
+    /// The strategies the backend permits the user: _count ids of the Strategy enum.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 1)]
+    public struct StrategiesDownload
+    {
+        public int _count;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 16)]
+        public int[] _strategies;
+    }
 
     /// <summary>
     /// Enumerator type for strategies
