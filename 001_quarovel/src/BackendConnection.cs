@@ -10,24 +10,6 @@ using CortexUtility;
 
 namespace quarovel
 {
-    //delegates
-    public delegate void BackendLoginSuccess(MessageCode cfvmsgtype, CydsUsers cfvuser);
-    public delegate void BackendInfoMethod(MessageCode cfvtag, String cfvmessage);
-    public delegate void BackendOrderNotificatio(MessageCode cfvType, CydsTrade cfvorder);
-    public delegate void BackendErrorMsg(ErrCode cfvErrorCode, Boolean cfvBackendNotification);
-    public delegate void BackendLogicsetMethod(MessageCode cfvType, CydsStrategyLogicset cfvlogicset);
-    public delegate void BackendOrderError(MessageCode cfvType, StOrderResponse cfvOrderResponse);
-    public delegate void BackendPendingOrder(MessageCode cfvType, StOrderResponse cfvOrderResponse);
-    public delegate void BackendRmLimitsMethod(MessageCode cfvtype, CydsRmLimits cfvrmlimits);
-    public delegate void BackendRmDprMethod(MessageCode cfvtype, CydsRmInputDpr cfvrmdpr);
-    public delegate void BackendCtclLimitsMethod(MessageCode cfvtype, CydsCtclLimitDetails cfvCtclLimitDetails);
-    public delegate void BackendUsersMethods(MessageCode cfvtype, CydsUsers cfvusers);
-    public delegate void BackendBannedScriptEventHandler(CydsBanScripts cfvscripts);
-    public delegate void BackendUserStatusResponse(UserStatus cfvstatus);
-    public delegate void BackendBadlaNotificationEventHandler(CydsBadla cfvbadla);
-    public delegate void BackendStrategiesDownloadEventHandler(StrategiesDownload strategies);
-    public delegate void BackendLogicsetDownload(MessageCode cfvtype);
-    public delegate void BackendTbtUpdateEventHandler(MessageCode cfvtype, TbtSnapquote snapquote);
 
     public class BackendConnection
     {
