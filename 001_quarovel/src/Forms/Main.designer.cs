@@ -329,7 +329,6 @@ namespace quarovel.Forms
             // 
             // nConnectionStatusBar
             // 
-            this.nConnectionStatusBar.Icon = ((System.Drawing.Icon)(resources.GetObject("nConnectionStatusBar.Icon")));
             this.nConnectionStatusBar.Name = "nConnectionStatusBar";
             this.nConnectionStatusBar.Text = "Offline";
             // 

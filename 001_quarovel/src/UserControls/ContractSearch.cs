@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using CortexUtility;
 using System.Globalization;
-using quarovel.Handlers;
 using quarovel.Forms;
 
 namespace quarovel.UserControls

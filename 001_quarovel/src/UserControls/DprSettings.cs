@@ -236,7 +236,6 @@ namespace quarovel.UserControls {
 			DprLimitDataGridView.GridColor = Color.FromArgb(180, 180, 180);
 			DprLimitDataGridView.Location = new Point(0, 0);
 			DprLimitDataGridView.Name = "DprLimitDataGridView";
-			DprLimitDataGridView.Palette = (NPalette)resources.GetObject("DprLimitDataGridView.Palette");
 			DprLimitDataGridView.RowHeadersVisible = false;
 			DprLimitDataGridView.Size = new Size(832, 429);
 			DprLimitDataGridView.TabIndex = 1;

@@ -111,7 +111,6 @@ namespace quarovel.UserControls
             this.bannedInstDataGridView.GridColor = System.Drawing.Color.FromArgb(180, 180, 180);
             this.bannedInstDataGridView.Location = new System.Drawing.Point(0, 39);
             this.bannedInstDataGridView.Name = "bannedInstDataGridView";
-            this.bannedInstDataGridView.Palette = ((Nevron.UI.WinForm.Controls.NPalette)(resources.GetObject("bannedInstDataGridView.Palette")));
             this.bannedInstDataGridView.ReadOnly = true;
             this.bannedInstDataGridView.RowHeadersVisible = false;
             this.bannedInstDataGridView.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;

@@ -158,7 +158,6 @@ namespace quarovel.UserControls
             this.orderErrorsDisplayDataGridView.EnableHeadersVisualStyles = false;
             this.orderErrorsDisplayDataGridView.Location = new System.Drawing.Point(0, 50);
             this.orderErrorsDisplayDataGridView.Name = "orderErrorsDisplayDataGridView";
-            this.orderErrorsDisplayDataGridView.Palette = ((Nevron.UI.WinForm.Controls.NPalette)(resources.GetObject("orderErrorsDisplayDataGridView.Palette")));
             this.orderErrorsDisplayDataGridView.ReadOnly = true;
             this.orderErrorsDisplayDataGridView.RowHeadersVisible = false;
             this.orderErrorsDisplayDataGridView.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
