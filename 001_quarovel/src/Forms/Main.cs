@@ -268,7 +268,7 @@ namespace quarovel.Forms
             _strategyWatch.Show();
             _strategyWiseReport.Show();
             _NetPosition.Show();
-            adminToolStripMenuItem.Properties.Visible = false;
+            adminToolStripMenuItem.Properties.Visible = UserLoggedIn && Usertype == 'A';
             NUIManager.Palette.Scheme = ColorScheme.Office2010_Silver;
             NUIManager.SetPredefinedFrame(PredefinedFrame.Office2010);
             NUIManager.ApplyPalette();
