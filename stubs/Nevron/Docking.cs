@@ -216,13 +216,18 @@ namespace Nevron.UI.WinForm.Docking
             else if (e.Button == MouseButtons.Right) tabMenu.Show(Tabs, e.Location);
         }
 
-        /// <summary>After a layout load, drops the restored tabs the program gave no client.</summary>
+        /// <summary>
+        /// After a layout load, once the program has given the restored tabs their clients, drops
+        /// those left without one and announces the active tab again, now with its client.
+        /// </summary>
         internal void DropEmptyLater()
         {
             if (!Tabs.IsHandleCreated) return;
             Tabs.BeginInvoke((MethodInvoker)(() =>
             {
                 foreach (NUIDocument d in documents.Where(d => d.Client == null).ToList()) RemoveDocument(d);
+                active = null;
+                Activate(SelectedDocument());
             }));
         }
     }
