@@ -369,6 +369,8 @@ namespace DataReceiver
                 bcastData.LastTradedVolume = temp.LastTradedVolume;
                 _cygvLatestBcastdata[cyfvContractHashcode] = bcastData;
             }
+            // An option quote gets its implied volatility and greeks, stored with it.
+            _cygvBroadcastUtility.update_option_calculations(ref bcastData, cyfvContractHashcode);
 
             // The parent is notified only for registered contracts, and only after the stored
             // quote has been replaced.
@@ -825,6 +827,8 @@ namespace DataReceiver
                 _cygvBroadcastUtility.cyf_set_cell_color(temp, bcastData);
                 _cygvLatestBcastdata[cyfvContractHashcode] = bcastData;
             }
+            // An option quote gets its implied volatility and greeks, stored with it.
+            _cygvBroadcastUtility.update_option_calculations(ref bcastData, cyfvContractHashcode);
 
             // The parent is notified only for registered contracts.
             if (_cygvRegisteredSymbols.ContainsKey(cyfvContractHashcode))
