@@ -9,6 +9,7 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("log file")] // each Logger holds the day's log file
     public class CortexUtilityTests
     {
         [Fact]
@@ -52,6 +53,7 @@ namespace Tests
             }
             Assert.Contains("MAJOR FILE=", text);
             Assert.Contains(line, text);
+            logger.Close();
         }
 
         static Dbcalls NewDb(out string file)

@@ -1,0 +1,343 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Threading;
+using CortexUtility;
+using DataReceiver;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// DataReceiver as Main joins it: BroadcastReceiver over multicast (groups on the loopback
+    /// interface, which .ci/run routes there) and over TCP, with datagrams built here in the
+    /// exchange's format, and NseParser's own rules.
+    /// </summary>
+    [Collection("log file")]
+    public class DataReceiverTests
+    {
+        static int _nextPort = 34100;
+        static readonly DateTime NseBase = new DateTime(1980, 1, 1);
+
+        // ---- the exchange's format, built independently of NseParser ----
+
+        static void Set(byte[] message, Type type, string path, long value)
+        {
+            int offset = 0, size = 0;
+            foreach (var name in path.Split('.'))
+            {
+                offset += (int) Marshal.OffsetOf(type, name);
+                type = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FieldType;
+                size = type.IsEnum ? 4 : Marshal.SizeOf(type);
+            }
+            Put(message, offset, value, size);
+        }
+
+        static void Put(byte[] message, int offset, long value, int size)
+        {
+            for (int i = 0; i < size; i++) message[offset + i] = (byte) (value >> (8 * (size - 1 - i)));
+        }
+
+        static byte[] Message(Type type, short code)
+        {
+            var message = new byte[Marshal.SizeOf(type)];
+            message[18] = (byte) (code >> 8); message[19] = (byte) code;
+            int length = message.Length - 8;
+            message[46] = (byte) (length >> 8); message[47] = (byte) length;
+            return message;
+        }
+
+        static byte[] Quote(Type type, string record, int token, int ltp, int bid, int ask)
+        {
+            var message = Message(type, 7208);
+            Set(message, type, type == typeof (NsecashmarketTc7208) ? "No_Of_Records" : "NoOfRecords", 1);
+            Set(message, type, record + ".Token", token);
+            Set(message, type, record + ".LastTradedPrice", ltp);
+            Set(message, type, record + ".buy1.Price", bid);
+            Set(message, type, record + ".buy1.Quantity", 50);
+            Set(message, type, record + ".sell1.Price", ask);
+            Set(message, type, record + ".ClosingPrice", ltp - 100);
+            return message;
+        }
+
+        static byte[] FoQuote(int token, int ltp) { return Quote(typeof (NsefomarketTc7208), "DATA1", token, ltp, ltp - 5, ltp + 5); }
+
+        /// <summary>Net id, packet count, then per packet its length and the message (0: plain).</summary>
+        static byte[] Datagram(bool compress, params byte[][] messages)
+        {
+            var lzo = new Lzo();
+            var data = new List<byte> {0, 1, 0, (byte) messages.Length};
+            foreach (var message in messages)
+            {
+                var body = compress ? lzo.Compress(message) : message;
+                if (compress) Array.Resize(ref body, body.Length - 4); // Compress appends the raw length
+                int length = compress ? body.Length : 0;
+                data.Add((byte) (length >> 8)); data.Add((byte) length);
+                data.AddRange(body);
+            }
+            return data.ToArray();
+        }
+
+        // ---- BroadcastReceiver as Main creates it ----
+
+        class Feed : IDisposable
+        {
+            public readonly Dictionary<EXCHANGE, Dictionary<int, StContract>> Contracts = new[] {EXCHANGE.NSECASH, EXCHANGE.NSEFO, EXCHANGE.NSECUR}.ToDictionary(e => e, e => new Dictionary<int, StContract>());
+            public readonly Dictionary<EXCHANGE, Dictionary<long, StContract>> Spreads = new Dictionary<EXCHANGE, Dictionary<long, StContract>> {{EXCHANGE.NSEFO, new Dictionary<long, StContract>()}};
+            public readonly Dictionary<int, StOhlc> Ohlc = new Dictionary<int, StOhlc>();
+            public readonly BlockingCollection<StBcastData> Quotes = new BlockingCollection<StBcastData>();
+            public readonly BlockingCollection<StBcastIndex> Indices = new BlockingCollection<StBcastIndex>();
+            public readonly BlockingCollection<StBcastSpread> SpreadQuotes = new BlockingCollection<StBcastSpread>();
+            public readonly BlockingCollection<StOhlc> Bars = new BlockingCollection<StOhlc>();
+            public BroadcastReceiver Receiver;
+            public readonly Logger Log = new Logger();
+            readonly int _port = Interlocked.Add(ref _nextPort, 3);
+            readonly UdpClient _sender = new UdpClient();
+
+            public StContract Add(EXCHANGE exchange, int token, string series = "FUTSTK")
+            {
+                var contract = new StContract {Exchange = exchange, ExchangeString = exchange.ToString(), Token = token, Series = series, Symbol = "SYM" + token, OptionTp = "XX", Divisor = 100, ExpiryDt = ""};
+                Contracts[exchange][token] = contract;
+                return contract;
+            }
+
+            public void StartMulticast(params StContract[] registered)
+            {
+                var rtvars = new RuntimeVariables[3];
+                for (int i = 0; i < 3; i++)
+                    rtvars[i] = new RuntimeVariables {MulticastIp = "239.7.7." + (i + 1), MulticastLocalIp = "0.0.0.0", MulticastPort = _port + i};
+                Receiver = new BroadcastReceiver(Contracts, Spreads, new Dictionary<int, StBcastData>(), new Dictionary<long, StBcastSpread>(), Ohlc, 3, rtvars, Log, false);
+                Hook();
+                Receiver.RegisterSymbol(registered);
+                Receiver.StartBroadcastReceiver();
+                _sender.Client.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastInterface, IPAddress.Loopback.GetAddressBytes());
+            }
+
+            public void Hook()
+            {
+                Receiver.BcastDataUpdate += Quotes.Add;
+                Receiver.IndexUpdate += Indices.Add;
+                Receiver.BcastSpreadupdate += SpreadQuotes.Add;
+                Receiver.OhlcUpdate += Bars.Add;
+            }
+
+            /// <summary>Sends to segment 0 cash, 1 F&O or 2 currency.</summary>
+            public void Send(int segment, byte[] datagram)
+            {
+                _sender.Send(datagram, datagram.Length, new IPEndPoint(IPAddress.Parse("239.7.7." + (segment + 1)), _port + segment));
+            }
+
+            public void Dispose()
+            {
+                Receiver.Dispose();
+                _sender.Close();
+                Log.Close();
+            }
+        }
+
+        static T Next<T>(BlockingCollection<T> events)
+        {
+            T item;
+            Assert.True(events.TryTake(out item, 5000), "no " + typeof (T).Name + " event");
+            return item;
+        }
+
+        // ---- multicast ----
+
+        [Fact]
+        public void RegisteredQuoteOfEachSegmentReachesBcastDataUpdate()
+        {
+            using (var feed = new Feed())
+            {
+                feed.StartMulticast(feed.Add(EXCHANGE.NSECASH, 22), feed.Add(EXCHANGE.NSEFO, 35001), feed.Add(EXCHANGE.NSECUR, 1234));
+                feed.Send(0, Datagram(true, Quote(typeof (NsecashmarketTc7208), "DATACM1", 22, 250000, 249995, 250010)));
+                feed.Send(1, Datagram(true, FoQuote(35001, 1812345)));
+                feed.Send(2, Datagram(true, Quote(typeof (NsecumarketTc7208), "DATA1", 1234, 8312500, 8312000, 8313000)));
+
+                var quotes = new[] {Next(feed.Quotes), Next(feed.Quotes), Next(feed.Quotes)}.ToDictionary(q => q.Exchange);
+                Assert.Equal(new[] {22, 250000, 249995, 250010, 50, 249900}, Fields(quotes[EXCHANGE.NSECASH]));
+                Assert.Equal(new[] {35001, 1812345, 1812340, 1812350, 50, 1812245}, Fields(quotes[EXCHANGE.NSEFO]));
+                Assert.Equal(new[] {1234, 8312500, 8312000, 8313000, 50, 8312400}, Fields(quotes[EXCHANGE.NSECUR]));
+            }
+        }
+
+        static int[] Fields(StBcastData q)
+        {
+            return new[] {q.Token, q.LastTradePrice, q.BestbuyPrice[0], q.BestsellPrice[0], q.BestbuyQty[0], q.ClosePrice};
+        }
+
+        [Fact]
+        public void UnregisteredTokenRaisesNoEvent()
+        {
+            using (var feed = new Feed())
+            {
+                feed.Add(EXCHANGE.NSEFO, 41000);
+                feed.StartMulticast(feed.Add(EXCHANGE.NSEFO, 42000));
+                feed.Send(1, Datagram(true, FoQuote(41000, 1000)));
+                feed.Send(1, Datagram(true, FoQuote(42000, 2000)));
+
+                Assert.Equal(42000, Next(feed.Quotes).Token);
+                Assert.Empty(feed.Quotes);
+            }
+        }
+
+        [Fact]
+        public void IndexValuesReachIndexUpdate()
+        {
+            using (var feed = new Feed())
+            {
+                feed.StartMulticast();
+                var type = typeof (NsecashmarketTc7207);
+                var message = Message(type, 7207);
+                Set(message, type, "NoOfRecords", 2);
+                int first = (int) Marshal.OffsetOf(type, "Indices");
+                int value = (int) Marshal.OffsetOf(typeof (BcastIndices), "IndexValue");
+                System.Text.Encoding.ASCII.GetBytes("Nifty 50").CopyTo(message, first);
+                Put(message, first + value, 2250000, 4);
+                Put(message, first + 72 + value, 2250001, 4);
+                feed.Send(0, Datagram(true, message));
+
+                var nifty = Next(feed.Indices);
+                Assert.Equal("Nifty 50", nifty.CyIndexName);
+                Assert.Equal(2250000, nifty.CyIndexValue);
+                Assert.Equal(2250001, Next(feed.Indices).CyIndexValue);
+            }
+        }
+
+        [Fact]
+        public void SpreadQuoteReachesBcastSpreadupdate()
+        {
+            using (var feed = new Feed())
+            {
+                feed.Spreads[EXCHANGE.NSEFO][UtilityMain.ReturnSpreadHashCode(51, 52)] = new StContract {Exchange = EXCHANGE.NSEFO};
+                feed.StartMulticast();
+                var type = typeof (NsefomarketTc7211);
+                var message = Message(type, 7211);
+                Set(message, type, "Token1", 51);
+                Set(message, type, "Token2", 52);
+                Set(message, type, "buy1.Price", -1500);
+                Set(message, type, "sell1.Price", 2500);
+                Set(message, type, "TradedVolume", 900);
+                feed.Send(1, Datagram(true, message));
+
+                var spread = Next(feed.SpreadQuotes);
+                Assert.Equal(new[] {51, 52, -1500, 2500, 900}, new[] {spread.Token1, spread.Token2, spread.BestbuyPrice[0], spread.BestsellPrice[0], spread.TradedVolume});
+            }
+        }
+
+        [Fact]
+        public void OptionQuoteComesWithItsImpliedVolatility()
+        {
+            using (var feed = new Feed())
+            {
+                var future = feed.Add(EXCHANGE.NSEFO, 61000);
+                var call = feed.Add(EXCHANGE.NSEFO, 61001, "OPTIDX");
+                call.UlToken = 61000; call.Strike = 1500000; call.OptionTp = "CE";
+                call.Expiry = (int) DateTime.Now.AddDays(30).Subtract(NseBase).TotalSeconds;
+                feed.Contracts[EXCHANGE.NSEFO][61001] = call;
+                feed.StartMulticast(future, call);
+                feed.Send(1, Datagram(true, FoQuote(61000, 1500000)));
+                Next(feed.Quotes);
+
+                // At the money with no interest, a call is worth S * erf(sigma * sqrt(T) / (2 * sqrt 2)).
+                double x = 0.2 * Math.Sqrt(30 / 365.0) / (2 * Math.Sqrt(2));
+                double erf = 2 / Math.Sqrt(Math.PI) * (x - Math.Pow(x, 3) / 3 + Math.Pow(x, 5) / 10 - Math.Pow(x, 7) / 42);
+                feed.Send(1, Datagram(true, FoQuote(61001, (int) Math.Round(1500000 * erf))));
+
+                var option = Next(feed.Quotes);
+                Assert.Equal(61001, option.Token);
+                Assert.Equal(0.2, option.ImpliedVol, 3);
+            }
+        }
+
+        // ---- TCP ----
+
+        [Fact]
+        public void TcpFrameReachesBcastDataUpdateAndClosesABar()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            using (var feed = new Feed())
+            {
+                feed.Receiver = new BroadcastReceiver(feed.Contracts, feed.Spreads, new Dictionary<int, StBcastData>(), new Dictionary<long, StBcastSpread>(), feed.Ohlc, feed.Log, true, false);
+                feed.Hook();
+                feed.Receiver.StartBroadcastReceiver("127.0.0.1", ((IPEndPoint) listener.LocalEndpoint).Port);
+                var symbol = "T" + DateTime.Now.Ticks % 1000000000;
+                using (var client = listener.AcceptTcpClient())
+                {
+                    var stream = client.GetStream();
+                    stream.Write(Frame(71000, symbol, 12345), 0, 489);
+                    Assert.Equal(12345, Next(feed.Quotes).LastTradePrice);
+
+                    var bar = feed.Ohlc[71000];
+                    bar.LastUpdateTime = DateTime.Now.AddMinutes(-1); // a minute passes
+                    feed.Ohlc[71000] = bar;
+                    stream.Write(Frame(71000, symbol, 12400), 0, 489);
+                    Assert.Equal(12400, Next(feed.Quotes).LastTradePrice);
+                    bar = Next(feed.Bars);
+                    Assert.Equal(new[] {1, 71000}, new[] {bar.CyIndex, bar.CyKey});
+                    Assert.Equal(new[] {123.45, 124.00}, new[] {bar.CyOpen[0], bar.CyClose[0]});
+                }
+                using (var db = new SQLiteConnection("data source=cortexplus.dbf;Password=DB_PASSWORD_PLACEHOLDER"))
+                {
+                    db.Open();
+                    var cmd = db.CreateCommand();
+                    cmd.CommandText = "SELECT count(*) FROM marketWiseInfo WHERE InstrumentName = @symbol AND Series = 'FUTSTK'";
+                    cmd.Parameters.Add(new SQLiteParameter("@symbol", symbol));
+                    Assert.Equal(1L, cmd.ExecuteScalar());
+                }
+            }
+            listener.Stop();
+        }
+
+        /// <summary>FF 00, Int16 length, 6 ignored bytes, then CydsNetBroadcast, little-endian.</summary>
+        static byte[] Frame(int token, string symbol, int ltp)
+        {
+            var bcast = new CydsNetBroadcast
+            {
+                Exchange = EXCHANGE.NSEFO, Token = token, LastTradePrice = ltp, VolumeTradedToday = 10,
+                BestbuyPrice = new int[5], BestsellPrice = new int[5], BestbuyQty = new int[5], BestsellQty = new int[5], BuyOrders = new int[5], SellOrders = new int[5],
+                ContractDetails = new CydsNetContract {Exchange = EXCHANGE.NSEFO, ExchangeString = "NSEFO", Token = token, Series = "FUTSTK", Symbol = symbol, Divisor = 100, ExpiryDt = ""}
+            };
+            int size = Marshal.SizeOf(typeof (CydsNetBroadcast));
+            var frame = new byte[10 + size];
+            frame[0] = 0xFF;
+            BitConverter.GetBytes((short) (6 + size)).CopyTo(frame, 2);
+            IntPtr ptr = Marshal.AllocHGlobal(size);
+            Marshal.StructureToPtr(bcast, ptr, false);
+            Marshal.Copy(ptr, frame, 10, size);
+            Marshal.FreeHGlobal(ptr);
+            return frame;
+        }
+
+        // ---- NseParser's rules ----
+
+        [Fact]
+        public void ParserReadsCompressedAndPlainMessagesAndSeveralPackets()
+        {
+            var parser = new NseParser();
+            foreach (var compress in new[] {true, false})
+            {
+                var packets = (object[]) parser.DecryptAndReturnPacketArray(Datagram(compress, FoQuote(1, 100), FoQuote(2, 200)), NseParser.Submarket.Nsefo);
+                Assert.Equal(new[] {1, 2}, packets.Cast<NsefomarketTc7208>().Select(p => p.DATA1.Token));
+                Assert.Equal(new[] {100, 200}, packets.Cast<NsefomarketTc7208>().Select(p => p.DATA1.LastTradedPrice));
+            }
+        }
+
+        [Fact]
+        public void ParserSkipsUnknownCodes()
+        {
+            var parser = new NseParser();
+            var unknown = Message(typeof (NsefomarketTc7208), 7777);
+            var cashOnly = Message(typeof (NsecashmarketTc7207), 7207);
+            var packets = (object[]) parser.DecryptAndReturnPacketArray(Datagram(true, unknown, cashOnly, FoQuote(3, 300)), NseParser.Submarket.Nsefo);
+            Assert.Equal(3, ((NsefomarketTc7208) packets.Single()).DATA1.Token);
+        }
+    }
+}
