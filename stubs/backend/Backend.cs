@@ -267,6 +267,7 @@ namespace BackendStandIn
                 case MessageCode.LogoutRequest:
                     s.User = null;
                     Send(s, MessageCode.LogoutSuccess);
+                    s.Client.Client.Shutdown(SocketShutdown.Send);   // the session ends here
                     break;
 
                 case MessageCode.NewOrderRequest:
@@ -434,11 +435,13 @@ namespace BackendStandIn
             if (err != ErrCode.ErrorNotOccured)
             {
                 Send(s, MessageCode.LoginFailure, err + " : " + why, (int)err);
+                s.Client.Client.Shutdown(SocketShutdown.Send);
                 return;
             }
             if (s.User != null || Sessions.Any(x => x.User == u))
             {
                 Send(s, MessageCode.UserAlreadyLoggedin, "UserAlreadyLoggedin : " + id + " is logged in already");
+                s.Client.Client.Shutdown(SocketShutdown.Send);
                 return;
             }
             if (newPw != "")

@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using CortexUtility;
+using quarovel;
+using quarovel.Forms;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The backend link from the login dialog: BackendConnection against the backend stand-in.
+    /// </summary>
+    public class LoginTests : IDisposable
+    {
+        readonly System.Diagnostics.Process _backend;
+        readonly int _port;
+        readonly BackendConnection _connection = new BackendConnection(new Dictionary<EXCHANGE, Dictionary<int, StContract>>());
+        readonly List<Tuple<MessageCode, string>> _messages = new List<Tuple<MessageCode, string>>();
+
+        public LoginTests()
+        {
+            _backend = TestHost.StartBackend(out _port);
+            _connection.MsgUpdate += (code, text) => { lock (_messages) _messages.Add(Tuple.Create(code, text)); };
+        }
+
+        public void Dispose()
+        {
+            if (!_backend.HasExited) _backend.Kill();
+        }
+
+        /// <summary>
+        /// Waits for a message with the code, in whatever order the threads raise them, and takes
+        /// it.
+        /// </summary>
+        string Next(MessageCode code)
+        {
+            string text = null;
+            TestHost.WaitFor(() =>
+            {
+                lock (_messages)
+                {
+                    var m = _messages.FirstOrDefault(x => x.Item1 == code);
+                    if (m == null) return false;
+                    _messages.Remove(m);
+                    text = m.Item2;
+                    return true;
+                }
+            });
+            return text;
+        }
+
+        void Login(string user, string password, string newPassword = "")
+        {
+            _connection.IpAddress = "127.0.0.1";
+            _connection.Port = _port;
+            _connection.ExgUserId = user;
+            _connection.Passwd = password;
+            _connection.NewPasswd = newPassword;
+            _connection.Connect();
+            _connection.Login();
+        }
+
+        [Fact]
+        public void LoginRaisesLoginSuccessWithTheUsersRecordThenLogout()
+        {
+            var users = new BlockingCollection<CydsUsers>();
+            _connection.LoginSuccess += (code, user) => users.Add(user);
+            Login("trader1", "trade123");
+            CydsUsers record;
+            Assert.True(users.TryTake(out record, 5000));
+            Assert.Equal("trader1", new string(record.CyUserId).Trim('\0'));
+            Assert.Equal('T', record.CyUserType);
+            Assert.True(_connection.ExgLoggedIn);
+            Assert.Contains("backend", _connection.BackendVersion);
+
+            _connection.Logout();
+            Assert.NotNull(Next(MessageCode.LogoutSuccess));
+            // The backend ends the session, so the status goes offline.
+            Assert.NotNull(Next(MessageCode.UserDisconnected));
+            Assert.False(_connection.ExgLoggedIn);
+        }
+
+        [Fact]
+        public void WrongPasswordAndSecondLoginAreRefused()
+        {
+            Login("trader1", "wrong");
+            Assert.NotNull(Next(MessageCode.LoginFailure));
+            Assert.False(_connection.ExgLoggedIn);
+
+            var other = new BackendConnection(new Dictionary<EXCHANGE, Dictionary<int, StContract>>()) { IpAddress = "127.0.0.1", Port = _port, ExgUserId = "user1", Passwd = "user123", NewPasswd = "" };
+            other.Connect();
+            other.Login();
+            Assert.True(TestHost.WaitFor(() => other.ExgLoggedIn));
+            Login("user1", "user123");
+            Assert.NotNull(Next(MessageCode.UserAlreadyLoggedin));
+        }
+
+        [Fact]
+        public void NewPasswordGivenAtLoginReplacesTheOldOne()
+        {
+            Login("user1", "user123", "fresh1");
+            Assert.True(TestHost.WaitFor(() => _connection.ExgLoggedIn));
+            _connection.Logout();
+            Assert.NotNull(Next(MessageCode.UserDisconnected));
+            Login("user1", "user123");
+            Assert.NotNull(Next(MessageCode.LoginFailure));
+            Assert.NotNull(Next(MessageCode.UserDisconnected));
+            Login("user1", "fresh1");
+            Assert.True(TestHost.WaitFor(() => _connection.ExgLoggedIn));
+        }
+
+        /// <summary>
+        /// Clicks Login on the dialog with the given fields and returns the message boxes it
+        /// showed, closing each.
+        /// </summary>
+        static List<string> ClickLogin(BackendLogin dialog, string address, string port, string user, string password)
+        {
+            var fields = new[] { "ipAddressTextBox", "portTextBox", "userIdTextBox", "passwordTextBox" };
+            var values = new[] { address, port, user, password };
+            for (var i = 0; i < fields.Length; i++) TestHost.Field<TextBox>(dialog, fields[i]).Text = values[i];
+            var shown = new List<string>();
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
+                {
+                    shown.Add(string.Join(" ", box.Controls.Cast<Control>().Select(c => c.Text)));
+                    box.Close();
+                }
+            };
+            timer.Start();
+            TestHost.Call(dialog, "loginButton_Click", null, EventArgs.Empty);
+            timer.Stop();
+            return shown;
+        }
+
+        [Fact]
+        public void DialogRefusesAnEmptyFieldAndReportsARefusedConnection()
+        {
+            var main = TestHost.NewMain();
+            var dialog = new BackendLogin(main, _connection);
+            Assert.Single(ClickLogin(dialog, "127.0.0.1", _port.ToString(), "trader1", ""));
+            Assert.Null(_connection.ExgUserId);
+
+            // Nothing listens on the port once the stand-in is gone.
+            _backend.Kill();
+            _backend.WaitForExit();
+            Assert.Single(ClickLogin(dialog, "127.0.0.1", _port.ToString(), "trader1", "trade123"));
+            Assert.Contains("Unable to connect", Next(MessageCode.LoginRequest));
+            Assert.Equal("0", main.ExngUserId);
+
+            Assert.False(dialog.IsDisposed);
+        }
+    }
+}
