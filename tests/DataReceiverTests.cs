@@ -116,6 +116,7 @@ namespace Tests
                 Hook();
                 Receiver.RegisterSymbol(registered);
                 Receiver.StartBroadcastReceiver();
+                Thread.Sleep(500); // the receiver's threads bind and join the groups
                 _sender.Client.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastInterface, IPAddress.Loopback.GetAddressBytes());
             }
 
