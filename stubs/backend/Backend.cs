@@ -171,18 +171,33 @@ namespace BackendStandIn
             return b;
         }
 
-        // Reads the payload at offset 14; a short payload reads as zeros past its end.
+        // Reads the payload at offset 14; a short payload reads as zeros past its end. Char arrays are
+        // taken byte by byte up to the first NUL: Mono reads an array whose bytes are not valid text
+        // as all NULs, and a client under Mono writes only up to the first NUL, leaving the rest of
+        // the array as whatever was in memory.
         static T Payload<T>(byte[] buf)
         {
             int n = Marshal.SizeOf(typeof(T));
+            var raw = new byte[n];
+            Array.Copy(buf, 14, raw, 0, Math.Min(n, buf.Length - 14));
             var p = Marshal.AllocHGlobal(n);
+            object value;
             try
             {
-                Marshal.Copy(new byte[n], 0, p, n);
-                Marshal.Copy(buf, 14, p, Math.Min(n, buf.Length - 14));
-                return (T)Marshal.PtrToStructure(p, typeof(T));
+                Marshal.Copy(raw, 0, p, n);
+                value = Marshal.PtrToStructure(p, typeof(T));
             }
             finally { Marshal.FreeHGlobal(p); }
+            foreach (var f in typeof(T).GetFields())
+            {
+                var m = (MarshalAsAttribute)Attribute.GetCustomAttribute(f, typeof(MarshalAsAttribute));
+                if (f.FieldType != typeof(char[]) || m == null) continue;
+                int off = (int)Marshal.OffsetOf(typeof(T), f.Name);
+                var chars = new char[m.SizeConst];
+                for (int i = 0; i < chars.Length && raw[off + i] != 0; i++) chars[i] = (char)raw[off + i];
+                f.SetValue(value, chars);
+            }
+            return (T)value;
         }
 
         static void Send(Session s, MessageCode code, byte[] payload = null, int err = 0)
@@ -193,7 +208,8 @@ namespace BackendStandIn
             BitConverter.GetBytes((short)n).CopyTo(b, 2);
             BitConverter.GetBytes((short)code).CopyTo(b, 4);
             BitConverter.GetBytes(err).CopyTo(b, 6);
-            BitConverter.GetBytes(Now()).CopyTo(b, 10);
+            // The client reads the greeting's version text from offset 10, so it gets time 0 there.
+            if (code != MessageCode.InvitationRequest) BitConverter.GetBytes(Now()).CopyTo(b, 10);
             if (payload != null) payload.CopyTo(b, 14);
             try { lock (s) s.Stream.Write(b, 0, n); }
             catch (Exception e) { Console.WriteLine("send " + code + " failed: " + e.Message); }
