@@ -86,9 +86,13 @@ namespace BackendStandIn
             new Thread(ReadCommands) { IsBackground = true }.Start();
             while (true)
             {
-                var client = listener.AcceptTcpClient();
-                var s = new Session { Client = client, Stream = client.GetStream() };
-                new Thread(() => Serve(s)) { IsBackground = true }.Start();
+                try
+                {
+                    var client = listener.AcceptTcpClient();
+                    var s = new Session { Client = client, Stream = client.GetStream() };
+                    new Thread(() => Serve(s)) { IsBackground = true }.Start();
+                }
+                catch (Exception e) { Console.WriteLine("accept: " + e.Message); }
             }
         }
 
@@ -238,11 +242,12 @@ namespace BackendStandIn
 
         static void Serve(Session s)
         {
-            var peer = s.Client.Client.RemoteEndPoint;
-            Console.WriteLine("connected: " + peer);
+            object peer = "?";
             lock (Sync) Sessions.Add(s);
             try
             {
+                peer = s.Client.Client.RemoteEndPoint;
+                Console.WriteLine("connected: " + peer);
                 Send(s, MessageCode.InvitationRequest, Encoding.ASCII.GetBytes(Version));
                 var head = new byte[4];
                 while (ReadFull(s.Stream, head, 0, 4))
@@ -753,6 +758,7 @@ namespace BackendStandIn
                     try { answer = Command(w); }
                     catch (FormatException) { answer = "numbers expected"; }
                     catch (OverflowException) { answer = "number out of range"; }
+                    catch (Exception e) { answer = "error: " + e.Message; }
                 }
                 Console.WriteLine(answer);
             }
