@@ -465,7 +465,7 @@ namespace quarovel
             var cyOrderLength = (Int16)Marshal.SizeOf(cyOrderPacket);
             var cyOrderBuffer = new byte[cyOrderLength];
 
-            var ptr = Marshal.AllocHGlobal(cyOrderLength);
+            var ptr = Marshal.AllocHGlobal(cyOrderLength); Marshal.Copy(new byte[cyOrderLength], 0, ptr, cyOrderLength); // zeroed: Mono writes a char array only up to its first NUL
             Marshal.StructureToPtr(cyOrderPacket, ptr, true);
             Marshal.Copy(ptr, cyOrderBuffer, 0, cyOrderLength);
 
@@ -510,7 +510,7 @@ namespace quarovel
             var cyOrderLength = (Int16)Marshal.SizeOf(cyOrderPacket);
             var cyOrderBuffer = new byte[cyOrderLength];
 
-            var ptr = Marshal.AllocHGlobal(cyOrderLength);
+            var ptr = Marshal.AllocHGlobal(cyOrderLength); Marshal.Copy(new byte[cyOrderLength], 0, ptr, cyOrderLength);
             Marshal.StructureToPtr(cyOrderPacket, ptr, true);
             Marshal.Copy(ptr, cyOrderBuffer, 0, cyOrderLength);
 
@@ -555,7 +555,7 @@ namespace quarovel
             var cyOrderLength = (Int16)Marshal.SizeOf(cyOrderPacket);
             var cyOrderBuffer = new byte[cyOrderLength];
 
-            var ptr = Marshal.AllocHGlobal(cyOrderLength);
+            var ptr = Marshal.AllocHGlobal(cyOrderLength); Marshal.Copy(new byte[cyOrderLength], 0, ptr, cyOrderLength);
             Marshal.StructureToPtr(cyOrderPacket, ptr, true);
             Marshal.Copy(ptr, cyOrderBuffer, 0, cyOrderLength);
 
@@ -601,7 +601,7 @@ namespace quarovel
             var cyOrderLength = (Int16)Marshal.SizeOf(cyOrderPacket);
             var cyOrderBuffer = new byte[cyOrderLength];
 
-            var ptr = Marshal.AllocHGlobal(cyOrderLength);
+            var ptr = Marshal.AllocHGlobal(cyOrderLength); Marshal.Copy(new byte[cyOrderLength], 0, ptr, cyOrderLength);
             Marshal.StructureToPtr(cyOrderPacket, ptr, true);
             Marshal.Copy(ptr, cyOrderBuffer, 0, cyOrderLength);
 
@@ -641,7 +641,7 @@ namespace quarovel
             var cyOrderLength = (Int16)Marshal.SizeOf(cyOrderPacket);
             var cyOrderBuffer = new byte[cyOrderLength];
 
-            var ptr = Marshal.AllocHGlobal(cyOrderLength);
+            var ptr = Marshal.AllocHGlobal(cyOrderLength); Marshal.Copy(new byte[cyOrderLength], 0, ptr, cyOrderLength);
             Marshal.StructureToPtr(cyOrderPacket, ptr, true);
             Marshal.Copy(ptr, cyOrderBuffer, 0, cyOrderLength);
 
@@ -712,7 +712,7 @@ namespace quarovel
             var cyLength = (Int16)Marshal.SizeOf(cfvLogicset);
             var cyBuffer = new byte[cyLength];
 
-            var ptr = Marshal.AllocHGlobal(cyLength);
+            var ptr = Marshal.AllocHGlobal(cyLength); Marshal.Copy(new byte[cyLength], 0, ptr, cyLength);
             Marshal.StructureToPtr(cfvLogicset, ptr, true);
             Marshal.Copy(ptr, cyBuffer, 0, cyLength);
             Buffer.BlockCopy(cyBuffer, 0, sentBytes, 14, cyLength);
@@ -868,7 +868,7 @@ namespace quarovel
             var cyLength = (Int16)Marshal.SizeOf(cfvUser);
             var cyBuffer = new byte[cyLength];
 
-            var ptr = Marshal.AllocHGlobal(cyLength);
+            var ptr = Marshal.AllocHGlobal(cyLength); Marshal.Copy(new byte[cyLength], 0, ptr, cyLength);
             Marshal.StructureToPtr(cfvUser, ptr, true);
             Marshal.Copy(ptr, cyBuffer, 0, cyLength);
             Buffer.BlockCopy(cyBuffer, 0, clvArr, 14, cyLength);
@@ -911,7 +911,7 @@ namespace quarovel
             var cyLength = (Int16)Marshal.SizeOf(cfvLimits);
             var cyBuffer = new byte[cyLength];
 
-            var ptr = Marshal.AllocHGlobal(cyLength);
+            var ptr = Marshal.AllocHGlobal(cyLength); Marshal.Copy(new byte[cyLength], 0, ptr, cyLength);
             Marshal.StructureToPtr(cfvLimits, ptr, true);
             Marshal.Copy(ptr, cyBuffer, 0, cyLength);
             Buffer.BlockCopy(cyBuffer, 0, clvArr, 14, cyLength);
@@ -954,7 +954,7 @@ namespace quarovel
             var cyLength = (Int16)Marshal.SizeOf(data);
             var cyBuffer = new byte[cyLength];
 
-            var ptr = Marshal.AllocHGlobal(cyLength);
+            var ptr = Marshal.AllocHGlobal(cyLength); Marshal.Copy(new byte[cyLength], 0, ptr, cyLength);
             Marshal.StructureToPtr(data, ptr, true);
             Marshal.Copy(ptr, cyBuffer, 0, cyLength);
             Buffer.BlockCopy(cyBuffer, 0, clvArr, 14, cyLength);
@@ -980,7 +980,7 @@ namespace quarovel
             var cyLength = (Int16)Marshal.SizeOf(cfvCtclLimits);
             var cyBuffer = new byte[cyLength];
 
-            var ptr = Marshal.AllocHGlobal(cyLength);
+            var ptr = Marshal.AllocHGlobal(cyLength); Marshal.Copy(new byte[cyLength], 0, ptr, cyLength);
             Marshal.StructureToPtr(cfvCtclLimits, ptr, true);
             Marshal.Copy(ptr, cyBuffer, 0, cyLength);
             Buffer.BlockCopy(cyBuffer, 0, clvArr, 14, cyLength);
@@ -1040,7 +1040,7 @@ namespace quarovel
             var cyLength = (Int16)Marshal.SizeOf(cfvDprLimits);
             var cyBuffer = new byte[cyLength];
 
-            var ptr = Marshal.AllocHGlobal(cyLength);
+            var ptr = Marshal.AllocHGlobal(cyLength); Marshal.Copy(new byte[cyLength], 0, ptr, cyLength);
             Marshal.StructureToPtr(cfvDprLimits, ptr, true);
             Marshal.Copy(ptr, cyBuffer, 0, cyLength);
             Buffer.BlockCopy(cyBuffer, 0, clvArr, 14, cyLength);
@@ -1066,7 +1066,7 @@ namespace quarovel
             var cyLength = (Int16)Marshal.SizeOf(fvContractfileupload);
             var cyBuffer = new byte[cyLength];
 
-            var ptr = Marshal.AllocHGlobal(cyLength);
+            var ptr = Marshal.AllocHGlobal(cyLength); Marshal.Copy(new byte[cyLength], 0, ptr, cyLength);
             Marshal.StructureToPtr(fvContractfileupload, ptr, true);
             Marshal.Copy(ptr, cyBuffer, 0, cyLength);
             Buffer.BlockCopy(cyBuffer, 0, clvArr, 14, cyLength);
@@ -1273,7 +1273,7 @@ namespace quarovel
                 var cyLength = (Int16)Marshal.SizeOf(treq);
                 var cyBuffer = new byte[cyLength];
 
-                var ptr = Marshal.AllocHGlobal(cyLength);
+                var ptr = Marshal.AllocHGlobal(cyLength); Marshal.Copy(new byte[cyLength], 0, ptr, cyLength);
                 Marshal.StructureToPtr(treq, ptr, true);
                 Marshal.Copy(ptr, cyBuffer, 0, cyLength);
                 Buffer.BlockCopy(cyBuffer, 0, clvArr, 14, cyLength);
