@@ -977,6 +977,7 @@ namespace quarovel.Forms
 
                 SpreadContracts[EXCHANGE.NSEFO].Add(clvSpreadKey, clvContractSpread);
                 ExchangeWiseContractDictionary[EXCHANGE.NSEFO.ToString()].Add(EXCHANGE.NSEFO + "_" + clvContractSpread.UniqueSymbolPerExchange, clvContractSpread);
+                UniqueKeyWiseContractDictionary[EXCHANGE.NSEFO.ToString()].Add(EXCHANGE.NSEFO + "_" + clvContractSpread.Series + "_" + clvContractSpread.Symbol + "_" + clvContractSpread.ExpiryDt, clvContractSpread);
 
                 if (!ExchangeWiseUniqueInstrumentList.ContainsKey(EXCHANGE.NSEFO + "_SPREAD")) ExchangeWiseUniqueInstrumentList.Add(EXCHANGE.NSEFO + "_SPREAD", new List<string>());
 

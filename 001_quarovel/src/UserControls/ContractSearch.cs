@@ -19,8 +19,8 @@ namespace quarovel.UserControls
     #region Private Members
     private Main _cgvParent;
     /// <summary>
-    /// Null until a trade symbol is selected. It is replaced on every trade symbol selection
-    /// change.
+    /// Left at its default (Exchange None) until a trade symbol is selected. It is replaced on
+    /// every trade symbol selection change.
     /// </summary>
     public  StContract Contract;
 
@@ -71,13 +71,9 @@ namespace quarovel.UserControls
     /// </summary>
     private void Populatecbos()
     {
-      cboExng.Items.Add(EXCHANGE.MCX.ToString());
-      cboExng.Items.Add(EXCHANGE.BSX.ToString());
-      cboExng.Items.Add(EXCHANGE.CFX.ToString());
       cboExng.Items.Add(EXCHANGE.NSECASH.ToString());
       cboExng.Items.Add(EXCHANGE.NSEFO.ToString());
       cboExng.Items.Add(EXCHANGE.NSECUR.ToString());
-      cboExng.Items.Add(EXCHANGE.ICX.ToString());
 
       cboNormOrSpd.Enabled = false;
     }
