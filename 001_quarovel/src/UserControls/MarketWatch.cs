@@ -179,7 +179,8 @@ namespace quarovel.UserControls
         }
 
         /// <summary>
-        /// Down moves into the list of matches; Enter adds the first match.
+        /// Down moves into the list of matches; Enter adds the match picked in the list, or else
+        /// the first.
         /// </summary>
         private void searchTextBox_KeyDown(object sender, KeyEventArgs e)
         {
@@ -191,7 +192,7 @@ namespace quarovel.UserControls
             }
             else if (e.KeyCode == Keys.Enter)
             {
-                _cygvSearchListBox.searchmatch_select_first_element();
+                if (_cygvSearchListBox.SelectedString == "") _cygvSearchListBox.searchmatch_select_first_element();
                 AddSearchedContract();
                 e.SuppressKeyPress = true;
             }
