@@ -628,10 +628,16 @@ namespace BackendStandIn
                 // What it has executed is the stand-in's to keep.
                 l.CySellExecQty = have.L.CySellExecQty; l.CySellExecValue = have.L.CySellExecValue;
                 l.CyBuyExecQty = have.L.CyBuyExecQty; l.CyBuyExecValue = have.L.CyBuyExecValue;
+                l._cyStatus = have.L._cyStatus;
                 have.L = l;
             }
             else if (code == MessageCode.LogicsetDelRequest) Logicsets.Remove(have.L.CyLogicsetIdx);
-            else have.Started = code == MessageCode.LogicsetStartRequest;
+            else
+            {
+                // _cyStatus carries it to the client, in the answer and in a later download: 1 started, 0 paused.
+                have.Started = code == MessageCode.LogicsetStartRequest;
+                have.L._cyStatus = (ushort)(have.Started ? 1 : 0);
+            }
             ToUser(s.User.Id, ok, ToBytes(have.L));
         }
 

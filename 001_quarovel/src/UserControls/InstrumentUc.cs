@@ -39,7 +39,7 @@ namespace quarovel.UserControls
             InitializeComponent();
 
             // These run before any handler is attached, so no UcUpdate is raised. With _gvExchange
-            // still null, the strike uses the 10,000,000 divider.
+            // still null, the strike uses the 100 divider.
             GvQuantityRatio = 1;
             GvStrike = -1;
             GvOptype = "XX";
@@ -70,7 +70,7 @@ namespace quarovel.UserControls
                 {
                     // This setter only adds names. Names from an earlier exchange stay until
                     // RefreshComboBoxes clears the list.
-                    case "NFO":
+                    case "NSEFO":
                         if (!instrumentCB.Items.Contains("FUTIDX"))
                             instrumentCB.Items.Add("FUTIDX");
                         if (!instrumentCB.Items.Contains("FUTIVX"))
@@ -82,7 +82,7 @@ namespace quarovel.UserControls
                         if (!instrumentCB.Items.Contains("OPTSTK"))
                             instrumentCB.Items.Add("OPTSTK");
                         break;
-                    case "CDS":
+                    case "NSECUR":
                         if (!instrumentCB.Items.Contains("FUTCUR"))
                             instrumentCB.Items.Add("FUTCUR");
                         if (!instrumentCB.Items.Contains("FUTIRC"))
@@ -254,10 +254,11 @@ namespace quarovel.UserControls
             set
             {
                 _gvStrike = value;
-                // Strikes are stored as scaled integers. CDS divides by 100 and every other
-                // exchange by 10,000,000, so 7250 on CDS shows as 72.5 and 1800000000 on NFO as
-                // 180. The divider reads _gvExchange, so set GvExchange before GvStrike.
-                var divider = _gvExchange == EXCHANGE.NSECUR.ToString() ? 100 : 10000000;
+                // Strikes are stored as scaled integers, as Main loads them. NSECUR divides by
+                // 10,000,000 and every other exchange by 100, so 880000000 on NSECUR shows as 88
+                // and 2600000 on NSEFO as 26000. The divider reads _gvExchange, so set GvExchange
+                // before GvStrike.
+                var divider = _gvExchange == EXCHANGE.NSECUR.ToString() ? 10000000 : 100;
 
                 strikeCB.SelectedItem = (_gvStrike / (double)divider);
             }
@@ -472,7 +473,7 @@ namespace quarovel.UserControls
         }
         private void strikeCB_SelectedIndexChanged(object sender, EventArgs e)
         {
-            var divider = _gvExchange == EXCHANGE.NSECUR.ToString() ? 100 : 10000000;
+            var divider = _gvExchange == EXCHANGE.NSECUR.ToString() ? 10000000 : 100;
             _gvStrike = Convert.ToInt32( Convert.ToDouble(strikeCB.Text.Trim()) * divider );
 
             OnUcUpdate();
@@ -486,7 +487,7 @@ namespace quarovel.UserControls
 
             var clsSymbol = symbolCB.Text.Trim();
             var clsSeries = instrumentCB.Text.Trim();
-            var divider = _gvExchange == EXCHANGE.NSECUR.ToString() ? 100 : 10000000;
+            var divider = _gvExchange == EXCHANGE.NSECUR.ToString() ? 10000000 : 100;
             foreach (var stmp in _cygvNsecontracts)
             {
                 foreach (var stmp1 in stmp.Value)
@@ -540,7 +541,7 @@ namespace quarovel.UserControls
             _gvInstrument = clsInstrument;
             symbolCB.Items.Clear();
             // The key has the form "<exchange>_NORMAL_<instrument>", for example
-            // "NFO_NORMAL_OPTIDX". A missing key throws KeyNotFoundException. No handler here
+            // "NSEFO_NORMAL_OPTIDX". A missing key throws KeyNotFoundException. No handler here
             // copies exchangeCB's choice into _gvExchange, so the key follows the last GvExchange
             // assignment.
             symbolCB.Items.AddRange(_cgvStgyWatch[_gvExchange + "_NORMAL_" + _gvInstrument].ToArray());
