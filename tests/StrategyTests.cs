@@ -141,10 +141,18 @@ namespace Tests
             var grid = Grid(_watch, "logicsetDataGridView");
             grid.CurrentCell = grid.Rows[0].Cells[0];
 
+            // A third leg, the NIFTY Jan 26000 call, shown at its strike as Main's table holds it.
+            var changed = NiftySpread();
+            changed.CyContractCount = 3;
+            changed.CyTokens[2] = 40001;
+            changed.CyQtyRation[2] = 1;
+            changed.CyBuySellFlag[2] = 'B';
+            TestHost.Call(_watch, "LoadEditor", changed);
+            Assert.Equal("26000", TestHost.Field<ComboBox>(TestHost.Field<InstrumentUc[]>(_watch, "_cygvLegs")[2], "strikeCB").Text);
             TestHost.Field<NumericUpDown>(_watch, "buyQtyUpDown").Value = 130;
             Click("ModifyButton");
             Assert.True(TestHost.WaitFor(() => _main.CygvLogicsets[idx].CyBuyQty == 130));
-            Assert.Equal(130u, Cell("buyQty_SWDGV"));
+            Assert.Equal("NIFTY27JANFUT, NIFTY27FEBFUT, NIFTY27JAN26000CE", Cell("legs_SWDGV"));
 
             Click("StartButton");
             Assert.True(TestHost.WaitFor(() => (string)Cell("status_SWDGV") == "Started"));
@@ -214,7 +222,7 @@ namespace Tests
             finally { done = true; }
             Assert.Equal(new[] { MessageCode.StrategyStartedState, MessageCode.StrategyStartedState, MessageCode.StrategyPausedState,
                                  MessageCode.SquareoffCurMonExpContractSuccess, MessageCode.SquareoffNearMonExpContractSuccess, MessageCode.SquareoffFarMonExpContractSuccess },
-                         answers.Where(c => c != MessageCode.DebugPacketLog && c != MessageCode.LogicsetDownloadBegin && c != MessageCode.LogicsetDownloadEnd && c != MessageCode.StrategiesDownloadResponse));
+                         answers.Where(c => c != MessageCode.DebugPacketLog && c != MessageCode.LogicsetDownloadBegin && c != MessageCode.LogicsetDownloadEnd && c != MessageCode.StrategiesDownloadResponse).ToArray());
         }
 
         [Fact]

@@ -385,11 +385,11 @@ namespace quarovel.UserControls
             logicsetDataGridView = new DataGridView { Name = "logicsetDataGridView", Dock = DockStyle.Fill, AllowUserToAddRows = false, ReadOnly = true, RowHeadersVisible = false, SelectionMode = DataGridViewSelectionMode.FullRowSelect, MultiSelect = false };
             foreach (var column in new[] {
                 new[] { "index_SWDGV", "Index" }, new[] { "strategy_SWDGV", "Strategy" }, new[] { "exchange_SWDGV", "Exchange" }, new[] { "legs_SWDGV", "Legs" },
-                new[] { "ratios_SWDGV", "Ratios" }, new[] { "buySell_SWDGV", "B/S" }, new[] { "buyQty_SWDGV", "Buy Qty" }, new[] { "maxBuyQty_SWDGV", "Max Buy Qty" },
-                new[] { "buyValue_SWDGV", "Buy Value" }, new[] { "sellQty_SWDGV", "Sell Qty" }, new[] { "maxSellQty_SWDGV", "Max Sell Qty" },
-                new[] { "sellValue_SWDGV", "Sell Value" }, new[] { "buyExecQty_SWDGV", "Buy Exec Qty" }, new[] { "buyExecValue_SWDGV", "Buy Exec Value" },
-                new[] { "sellExecQty_SWDGV", "Sell Exec Qty" }, new[] { "sellExecValue_SWDGV", "Sell Exec Value" }, new[] { "status_SWDGV", "Status" },
-                new[] { "spread_SWDGV", "Spread" } })
+                new[] { "status_SWDGV", "Status" }, new[] { "spread_SWDGV", "Spread" }, new[] { "ratios_SWDGV", "Ratios" }, new[] { "buySell_SWDGV", "B/S" },
+                new[] { "buyQty_SWDGV", "Buy Qty" }, new[] { "maxBuyQty_SWDGV", "Max Buy Qty" }, new[] { "buyValue_SWDGV", "Buy Value" },
+                new[] { "sellQty_SWDGV", "Sell Qty" }, new[] { "maxSellQty_SWDGV", "Max Sell Qty" }, new[] { "sellValue_SWDGV", "Sell Value" },
+                new[] { "buyExecQty_SWDGV", "Buy Exec Qty" }, new[] { "buyExecValue_SWDGV", "Buy Exec Value" },
+                new[] { "sellExecQty_SWDGV", "Sell Exec Qty" }, new[] { "sellExecValue_SWDGV", "Sell Exec Value" } })
                 logicsetDataGridView.Columns.Add(column[0], column[1]);
             logicsetDataGridView.Columns["legs_SWDGV"].Width = 250;
             logicsetDataGridView.CellDoubleClick += (s, e) => { if (e.RowIndex >= 0) LoadEditor(_cygvLogicsets[(uint)logicsetDataGridView.Rows[e.RowIndex].Cells["index_SWDGV"].Value]); };
