@@ -2000,7 +2000,7 @@ namespace quarovel
                             var err = (ErrCode)BitConverter.ToInt32(buf, 6);
                             //raise backendnotification message
                             OnErrorMessage(err, false);
-                            OnMsgUpdate(MessageCode.LogicsetAddFailure, "[ERROR] Logicset update failure !!");
+                            OnMsgUpdate(MessageCode.LogicsetModifyFailure, "[ERROR] Logicset update failure !!");
                         }
                         break;
 
@@ -2376,7 +2376,7 @@ namespace quarovel
 
                     case MessageCode.SquareoffFarMonExpContractFailure:
                         {
-                            OnMsgUpdate(MessageCode.SquareoffFarMonExpContractSuccess, "Could not perform far month squareoff.");
+                            OnMsgUpdate(MessageCode.SquareoffFarMonExpContractFailure, "Could not perform far month squareoff.");
                         }
                         break;
                 }
