@@ -79,13 +79,13 @@ namespace quarovel.UserControls
 
             foreach (KeyValuePair<Int64, Dictionary<Int64, StOrderResponse>> cyOrderErrorSet in cygvOrderErrorSets)
             {
-                Dictionary<Int64, StOrderResponse> cyorder = cyOrderErrorSet.Value;
+                // The inner dictionary is keyed by exchange order id, so its orders are read by
+                // position from a list of its values.
+                List<StOrderResponse> cyorder = cyOrderErrorSet.Value == null ? null : new List<StOrderResponse>(cyOrderErrorSet.Value.Values);
 
                 if (cyorder == null)
                     continue;
 
-                // The inner dictionary is read by position used as a key, so its keys must run 0
-                // to Count-1; any gap throws KeyNotFoundException.
                 for (int cyindexOrder = 0; cyindexOrder < cyorder.Count; cyindexOrder++)
                 {
                     int cyindex = UtilityMain.ReturnHashcodeGivenExngToken((int)cyorder[cyindexOrder]._Exchange,
@@ -111,10 +111,7 @@ namespace quarovel.UserControls
                     orderErrorsDisplayDataGridView.Rows[0].Cells["strategy_OEDDGV"].Value =
                         ((Strategy)((int)cyorder[cyindexOrder]._Strategy)).ToString();
 
-                    // The symbol is always looked up in the NSE_CM table while the expiry uses the
-                    // order's own exchange, so both tables must hold a contract under the same
-                    // index.
-                    orderErrorsDisplayDataGridView.Rows[0].Cells["symbol_OEDDGV"].Value = (_cygvNsecontracts[EXCHANGE.NSECASH][cyindex].Symbol) + " " +
+                    orderErrorsDisplayDataGridView.Rows[0].Cells["symbol_OEDDGV"].Value = (_cygvNsecontracts[(EXCHANGE)cyorder[cyindexOrder]._Exchange][cyindex].Symbol) + " " +
                         (_cygvNsecontracts[(EXCHANGE)cyorder[cyindexOrder]._Exchange][cyindex].ExpiryDt);
 
                     orderErrorsDisplayDataGridView.Rows[0].Cells["orderType_OEDDGV"].Value = (cyorder[cyindexOrder]._OrderType).ToString().ToUpper();
@@ -157,8 +154,8 @@ namespace quarovel.UserControls
                 orderErrorsDisplayDataGridView.Rows[0].Cells["strategy_OEDDGV"].Value =
                     ((Strategy)((int)cfvorder._Strategy)).ToString();
 
-                // Unlike the bulk loader, the symbol here comes from the order's own exchange
-                // table; a missing exchange or index throws KeyNotFoundException.
+                // The symbol comes from the order's own exchange table; a missing exchange or
+                // index throws KeyNotFoundException.
                 orderErrorsDisplayDataGridView.Rows[0].Cells["symbol_OEDDGV"].Value = (_cygvNsecontracts[(EXCHANGE)cfvorder._Exchange][cyindex].Symbol) + " " +
                     (_cygvNsecontracts[(EXCHANGE)cfvorder._Exchange][cyindex].ExpiryDt);
 
@@ -193,7 +190,7 @@ namespace quarovel.UserControls
 
             // Selecting the only exchange fires the change handler hooked above, which fills the
             // strategy box; the handler must be hooked before this line.
-            exchangeOEDCB.Items.Add("NFO");
+            exchangeOEDCB.Items.Add(EXCHANGE.NSEFO.ToString());
             exchangeOEDCB.SelectedIndex = 0;
         }
 
@@ -231,11 +228,11 @@ namespace quarovel.UserControls
 
                 foreach (KeyValuePair<Int64, Dictionary<Int64, StOrderResponse>> cyOrder in cygvOrderSets)
                 {
-                    Dictionary<Int64, StOrderResponse> cyorder = cyOrder.Value;
+                    List<StOrderResponse> cyorder = cyOrder.Value == null ? null : new List<StOrderResponse>(cyOrder.Value.Values);
 
                     if (cyorder == null)
                         continue;
-                    // Same positional read as the bulk loader: keys must be 0 to Count-1.
+                    // Same positional read of the values as the bulk loader.
                     for (int cyindexOrder = 0; cyindexOrder < cyorder.Count; cyindexOrder++)
                     {
                         if (((EXCHANGE)cyorder[cyindexOrder]._Exchange).ToString() == cyexchangeName)
@@ -302,14 +299,14 @@ namespace quarovel.UserControls
             {
                 // Series options depend on the exact strategy name; the box is never cleared, so
                 // choosing again appends duplicates.
-                if (exchangeOEDCB.Text.Trim() == "NFO" && strategyOEDCB.Text.Trim() == "SPREAD_2LIOC")
+                if (exchangeOEDCB.Text.Trim() == "NSEFO" && strategyOEDCB.Text.Trim() == "SPREAD_2LIOC")
                 {
                     seriesOEDCB.Items.Add("FUTIDX");
                     seriesOEDCB.Items.Add("FUTSTK");
 
                     seriesOEDCB.SelectedIndex = 0;
                 }
-                else if (exchangeOEDCB.Text.Trim() == "NFO" &&
+                else if (exchangeOEDCB.Text.Trim() == "NSEFO" &&
                          (strategyOEDCB.Text.Trim() == "Traingle" || strategyOEDCB.Text.Trim() == "BUTTERFLY_3LIOC"))
                 {
                     seriesOEDCB.Items.Add("OPTIDX");
