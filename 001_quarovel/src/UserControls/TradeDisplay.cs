@@ -68,7 +68,7 @@ namespace quarovel.UserControls
             int cydivisor = cfvTrade.CyExchange == (uint)EXCHANGE.BSECASH ? 10000 : 100;
             DateTime cytime = new DateTime(1970, 1, 1, 0, 0, 0, 0).AddSeconds(cfvTrade.CyTradeTime).ToLocalTime();
 
-            // The newest trade goes on top.
+            // Each trade goes on top as it arrives.
             tradeDisplayDataGridView.Rows.Insert(0, 1);
             DataGridViewRow cyrow = tradeDisplayDataGridView.Rows[0];
             cyrow.Cells["symbol"].Value = cysymbol;
