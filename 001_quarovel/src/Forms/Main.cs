@@ -268,6 +268,8 @@ namespace quarovel.Forms
             _strategyWatch.Show();
             _strategyWiseReport.Show();
             _NetPosition.Show();
+            // The tabs left open at the last close come back, now that the screens they reattach exist.
+            PerformLoadAndUpdateLayout();
             adminToolStripMenuItem.Properties.Visible = UserLoggedIn && Usertype == 'A';
             NUIManager.Palette.Scheme = ColorScheme.Office2010_Silver;
             NUIManager.SetPredefinedFrame(PredefinedFrame.Office2010);
@@ -1907,6 +1909,12 @@ namespace quarovel.Forms
                         _indexWatch = IndexWatch.GetInstance(this, _broadcastReceiver, GeneralContracts, _cygvLogger);
                         _indexWatch.Dock = DockStyle.Fill;
                         document.Client = _indexWatch;
+                    }
+                    else if (document.Text == "Tbt Screen")
+                    {
+                        _tbtScreen = Tbtscreen.GetInstance(this, _cgvBackendConnection);
+                        _tbtScreen.Dock = DockStyle.Fill;
+                        document.Client = _tbtScreen;
                     }
                     else if (document.Text == "Net Position")
                     {

@@ -58,6 +58,7 @@ namespace quarovel.Forms
             this.bhavcopybrowser = new System.Windows.Forms.OpenFileDialog();
             this.tbtSnapshotMenuItem = new Nevron.UI.WinForm.Controls.NCommand();
             this.marketWatchMenuItem = new Nevron.UI.WinForm.Controls.NCommand();
+            this.indexToolStripMenuItem = new Nevron.UI.WinForm.Controls.NCommand();
             this.mainWindowPanel.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.m_DockManager)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.nInformationStatusBar)).BeginInit();
@@ -88,7 +89,8 @@ namespace quarovel.Forms
             // 
             this.marketWatchToolStripMenuItem1.Commands.AddRange(new Nevron.UI.WinForm.Controls.NCommand[] {
             this.marketWatchMenuItem,
-            this.tbtSnapshotMenuItem});
+            this.tbtSnapshotMenuItem,
+            this.indexToolStripMenuItem});
             this.marketWatchToolStripMenuItem1.Properties.Name = "marketWatchToolStripMenuItem1";
             this.marketWatchToolStripMenuItem1.Properties.ShowArrowStyle = Nevron.UI.WinForm.Controls.ShowArrowStyle.Popup;
             this.marketWatchToolStripMenuItem1.Properties.Text = "MarketWatch";
@@ -359,6 +361,12 @@ namespace quarovel.Forms
             this.marketWatchMenuItem.Properties.Text = "Market Watch";
             this.marketWatchMenuItem.Click += new Nevron.UI.WinForm.Controls.CommandEventHandler(this.marketWatchToolStripMenuItem1_Click);
             // 
+            // indexToolStripMenuItem
+            // 
+            this.indexToolStripMenuItem.Properties.Name = "indexToolStripMenuItem";
+            this.indexToolStripMenuItem.Properties.Text = "Index Watch";
+            this.indexToolStripMenuItem.Click += new Nevron.UI.WinForm.Controls.CommandEventHandler(this.indexToolStripMenuItem_Click);
+            // 
             // Main
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
@@ -425,6 +433,7 @@ namespace quarovel.Forms
         private NCommand nRiskParamsMenuItem;
         private NCommand marketWatchMenuItem;
         private NCommand tbtSnapshotMenuItem;
+        private NCommand indexToolStripMenuItem;
 
 
     }
