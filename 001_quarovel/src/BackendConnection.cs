@@ -869,6 +869,8 @@ namespace quarovel
             var cyBuffer = new byte[cyLength];
 
             var ptr = Marshal.AllocHGlobal(cyLength);
+            // Mono writes a char array only up to its first NUL, so the memory is zeroed first.
+            Marshal.Copy(cyBuffer, 0, ptr, cyLength);
             Marshal.StructureToPtr(cfvUser, ptr, true);
             Marshal.Copy(ptr, cyBuffer, 0, cyLength);
             Buffer.BlockCopy(cyBuffer, 0, clvArr, 14, cyLength);
@@ -912,6 +914,8 @@ namespace quarovel
             var cyBuffer = new byte[cyLength];
 
             var ptr = Marshal.AllocHGlobal(cyLength);
+            // Mono writes a char array only up to its first NUL, so the memory is zeroed first.
+            Marshal.Copy(cyBuffer, 0, ptr, cyLength);
             Marshal.StructureToPtr(cfvLimits, ptr, true);
             Marshal.Copy(ptr, cyBuffer, 0, cyLength);
             Buffer.BlockCopy(cyBuffer, 0, clvArr, 14, cyLength);
@@ -981,6 +985,8 @@ namespace quarovel
             var cyBuffer = new byte[cyLength];
 
             var ptr = Marshal.AllocHGlobal(cyLength);
+            // Mono writes a char array only up to its first NUL, so the memory is zeroed first.
+            Marshal.Copy(cyBuffer, 0, ptr, cyLength);
             Marshal.StructureToPtr(cfvCtclLimits, ptr, true);
             Marshal.Copy(ptr, cyBuffer, 0, cyLength);
             Buffer.BlockCopy(cyBuffer, 0, clvArr, 14, cyLength);
@@ -1067,6 +1073,8 @@ namespace quarovel
             var cyBuffer = new byte[cyLength];
 
             var ptr = Marshal.AllocHGlobal(cyLength);
+            // Mono writes a char array only up to its first NUL, so the memory is zeroed first.
+            Marshal.Copy(cyBuffer, 0, ptr, cyLength);
             Marshal.StructureToPtr(fvContractfileupload, ptr, true);
             Marshal.Copy(ptr, cyBuffer, 0, cyLength);
             Buffer.BlockCopy(cyBuffer, 0, clvArr, 14, cyLength);
@@ -2168,7 +2176,7 @@ namespace quarovel
                                 + ((double)cvalRmDprlimits.ClDpr / cyDivisor).ToString(cyDivMultiplyWd) + "] [" + ((double)cvalRmDprlimits.CrDpr / cyDivisor).ToString(cyDivMultiplyWd) + "] [" + cvalRmDprlimits.CmaxSingleQty.ToString(cyDivMultiplyWd) + "]");
 
                             //pass to GUI
-                            OnRmDprUpdate(MessageCode.RmLimitsDownloadResponse, cvalRmDprlimits);
+                            OnRmDprUpdate(MessageCode.RmDprDownloadResponse, cvalRmDprlimits);
                         }
                         break;
 
