@@ -44,7 +44,7 @@ namespace quarovel.UserControls
                 BeginInvoke(new MethodInvoker(() => _cgvBackendConnetion_MsgUpdate(cfvType, cfvMessage)));
             else
             {
-                if (cfvType == MessageCode.RmLimitsDownloadFailure)
+                if (cfvType == MessageCode.CTCLLimitsDownloadFailure)
                     MessageBox.Show("Unable to browse ctcl limits.");
             }
         }
@@ -59,13 +59,11 @@ namespace quarovel.UserControls
                 // CtclCode arrives as a NUL-padded char array. Keeping only the text before the
                 // first NUL gives the key, so "AB12" plus seven NULs becomes "AB12".
                 var ctclCode = System.Text.Encoding.UTF8.GetString(en.GetBytes(cfvCtclLimits.CtclCode)).Split('\0')[0];
-                // The first record for a code is kept and later updates for the same code are
-                // ignored, so each code appears only once in the combo box.
+                // A later record for a code replaces the one held, and each code appears only once
+                // in the combo box.
                 if (!_ctclLimits.ContainsKey(ctclCode))
-                {
-                    _ctclLimits.Add(ctclCode, cfvCtclLimits);
                     CtclCodeCbox.Items.Add(ctclCode);
-                }
+                _ctclLimits[ctclCode] = cfvCtclLimits;
             }
         }
 
@@ -98,6 +96,8 @@ namespace quarovel.UserControls
                 cydsCtclLimitDetails.BadPricePer = Convert.ToUInt16(BadPriceTBox.Text.Trim().Replace(",", ""));
 
                 _cgvBackendConnetion.SaveCtclLimits(cydsCtclLimitDetails);
+                // Downloaded again so that the codes and values held are the backend's.
+                _cgvBackendConnetion.DownloadCtclLimits();
             }
             catch (Exception ex)
             {

@@ -24,10 +24,6 @@ namespace quarovel.UserControls
         private StContract _contract;
 
 
-        /// <summary>
-        /// The constructor attaches the update handler before asking for the ban list, so the
-        /// server's reply reaches the grid.
-        /// </summary>
         private Mwpl(Main cgvParent, BroadcastReceiver multicastReceiver, Logger cgvLogger,
             BackendConnection cgvBackendConnetion)
         {
@@ -39,12 +35,6 @@ namespace quarovel.UserControls
             InitializeComponent();
 
             _bannedContractDgv = new Dictionary<string, DataGridViewRow>();
-
-            //--- banned script updates from backend
-            _cgvBackendConnetion.BannedScriptUpdate += _cgvBackendConnetion_BannedScriptUpdate;
-
-            //---- request backend to send banned scripts
-            _cgvBackendConnetion.DownloadBannedScripts();
         }
 
         public static Mwpl GetInstance(Main cygvParent, BroadcastReceiver multicastReceiver, Logger cygvLogger,
@@ -56,6 +46,12 @@ namespace quarovel.UserControls
 
         private void _cgvBackendConnetion_BannedScriptUpdate(CydsBanScripts cfvScripts)
         {
+            // Raised on the backend's reader thread; the grid is changed on the UI thread.
+            if (InvokeRequired)
+            {
+                BeginInvoke(new MethodInvoker(() => _cgvBackendConnetion_BannedScriptUpdate(cfvScripts)));
+                return;
+            }
             var hashcode = UtilityMain.ReturnHashcodeGivenExngToken((int) cfvScripts.CyExchange, (int) cfvScripts.CyToken);
 
             // Bans for contracts missing from the parent's contract list for that exchange are not
@@ -71,6 +67,11 @@ namespace quarovel.UserControls
         private void Mwpl_Load(object sender, System.EventArgs e)
         {
             contractSearch1.Init(_cgvParent);
+
+            // The update handler is attached before asking for the ban list, and both wait for
+            // the control's handle so that the reply can be re-posted to the UI thread.
+            _cgvBackendConnetion.BannedScriptUpdate += _cgvBackendConnetion_BannedScriptUpdate;
+            _cgvBackendConnetion.DownloadBannedScripts();
         }
 
         private void addBtn_Click(object sender, System.EventArgs e)
