@@ -347,7 +347,9 @@ namespace BackendStandIn
                     if (Save(s, admin && Str(rm.CyUserId) != "", MessageCode.RmLimitsSaveSuccess, MessageCode.RmLimitsSaveFailure)) RmLimits[Str(rm.CyUserId)] = rm;
                     break;
                 case MessageCode.RmLimitsDownloadRequest:
-                    SendAll(s, RmLimits.Values.Where(r => admin || Str(r.CyUserId) == me), MessageCode.RmLimitsDownloadResponse, MessageCode.RmLimitsDownloadSuccess, true);
+                    // A user with no limits saved gets a record of zeros, which the admin edits.
+                    SendAll(s, Users.Where(u => admin || u.Id == me).Select(u => RmLimits.ContainsKey(u.Id) ? RmLimits[u.Id] : new CydsRmLimits { CyUserId = Chars(u.Id, 11) }),
+                            MessageCode.RmLimitsDownloadResponse, MessageCode.RmLimitsDownloadSuccess, true);
                     break;
                 case MessageCode.UsersSaveRequest:
                     SaveUser(s, admin, Payload<CydsUsers>(buf));
@@ -361,7 +363,10 @@ namespace BackendStandIn
                     if (Save(s, admin, MessageCode.RmDprSaveSuccess, MessageCode.RmDprSaveFailure)) Dpr[Key(dpr.CyExchange, dpr.CyToken)] = dpr;
                     break;
                 case MessageCode.RmDprDownloadRequest:
-                    SendAll(s, Dpr.Values, MessageCode.RmDprDownloadResponse, MessageCode.RmDprDownloadSuccess, true);
+                    // Each contract of the contract files, with zeros until its limits are saved.
+                    var dprKeys = Contracts == null ? Dpr.Keys.ToList() : Contracts.SelectMany(c => c.Value.Select(t => Key(c.Key, t))).Union(Dpr.Keys).ToList();
+                    SendAll(s, dprKeys.Select(k => Dpr.ContainsKey(k) ? Dpr[k] : new CydsRmInputDpr { CyExchange = (uint)(k >> 32), CyToken = (uint)k }),
+                            MessageCode.RmDprDownloadResponse, MessageCode.RmDprDownloadSuccess, true);
                     break;
                 case MessageCode.CTCLLimitsSaveRequest:
                     var ctcl = Payload<CydsCtclLimitDetails>(buf);
