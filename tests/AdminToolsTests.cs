@@ -14,10 +14,15 @@ using Xunit;
 
 namespace Tests
 {
+    // Mono's WinForms fails when forms are built on two test threads at once: these run alone.
+    [CollectionDefinition("admin tools", DisableParallelization = true)]
+    public class AdminToolsCollection { }
+
     /// <summary>
     /// The Admintools screens against the backend stand-in: RM limits, users, DPR, CTCL, banned
     /// scripts and the contract upload.
     /// </summary>
+    [Collection("admin tools")]
     public class AdminToolsTests : IDisposable
     {
         readonly Main _main = TestHost.NewMain();
@@ -25,10 +30,17 @@ namespace Tests
         Process _backend;
         int _port;
 
+        // The backend goes first, and the disconnections reach the screens while their forms
+        // still have handles to re-post them on.
         public void Dispose()
         {
+            if (_backend != null)
+            {
+                _backend.Kill();
+                _backend.WaitForExit();
+                TestHost.WaitFor(() => false, 300);
+            }
             foreach (var f in _hosts) f.Dispose();
-            if (_backend != null) _backend.Kill();
         }
 
         BackendConnection LogIn(string user, string password, List<string> messages = null)

@@ -134,9 +134,8 @@ namespace quarovel.UserControls
 
         private void reloadBtn_Click(object sender, EventArgs e)
         {
-            usersDataGridView.Rows.Clear();
-            _cygvUserRows.Clear();
-            _cygvUsers.Clear();
+            // The records downloaded again update their users' rows. The rows are not cleared:
+            // Mono's grid keeps the current cell of cleared rows, and the next click on it throws.
             _cygvBackendConnection.DownloadUsers();
         }
 

@@ -82,8 +82,8 @@ namespace quarovel.UserControls
 
         private void reloadBtn_Click(object sender, EventArgs e)
         {
-            rmLimitsDataGridView.Rows.Clear();
-            _cygvUserRows.Clear();
+            // The records downloaded again update their users' rows. The rows are not cleared:
+            // Mono's grid keeps the current cell of cleared rows, and the next click on it throws.
             _cygvBackendConnection.DownloadRmLimits();
         }
 
@@ -102,6 +102,8 @@ namespace quarovel.UserControls
         /// </summary>
         private string SaveRmLimits()
         {
+            // A cell still being edited holds its text in the editor until the edit ends.
+            rmLimitsDataGridView.EndEdit();
             var cyLimits = new List<CydsRmLimits>();
             foreach (DataGridViewRow cyRow in rmLimitsDataGridView.Rows)
             {
@@ -147,7 +149,8 @@ namespace quarovel.UserControls
                 new[] { "singleOrderValue", "Single Order Value" }, new[] { "usedBuyExposure", "Used Buy Exposure" },
                 new[] { "usedSellExposure", "Used Sell Exposure" }, new[] { "grossExposure", "Gross Exposure" }
             })
-                rmLimitsDataGridView.Columns.Add(new DataGridViewTextBoxColumn { Name = cyColumn[0], HeaderText = cyColumn[1] });
+                // Text columns: what is typed reaches the save, which refuses what is not a number.
+                rmLimitsDataGridView.Columns.Add(new DataGridViewTextBoxColumn { Name = cyColumn[0], HeaderText = cyColumn[1], ValueType = typeof(string) });
             // What the backend counts is shown, not edited.
             foreach (var cyColumn in new[] { "userId", "buyQtyUsed", "sellQtyUsed", "usedBuyExposure", "usedSellExposure" })
                 rmLimitsDataGridView.Columns[cyColumn].ReadOnly = true;
