@@ -2168,7 +2168,7 @@ namespace quarovel
                                 + ((double)cvalRmDprlimits.ClDpr / cyDivisor).ToString(cyDivMultiplyWd) + "] [" + ((double)cvalRmDprlimits.CrDpr / cyDivisor).ToString(cyDivMultiplyWd) + "] [" + cvalRmDprlimits.CmaxSingleQty.ToString(cyDivMultiplyWd) + "]");
 
                             //pass to GUI
-                            OnRmDprUpdate(MessageCode.RmLimitsDownloadResponse, cvalRmDprlimits);
+                            OnRmDprUpdate(MessageCode.RmDprDownloadResponse, cvalRmDprlimits);
                         }
                         break;
 
