@@ -1,6 +1,6 @@
 // Stand-in for the trading backend: the server the program logs in to, which takes its orders and
 // logicsets to the exchange's machines and pushes back confirmations, trades and badla. The real
-// one can't be had. This one speaks the backend link of PROTOCOL.md section 1 with the program's
+// one can't be had. This one speaks the backend link as BackendConnection.cs reads and writes it, with the program's
 // own structs, keeps its state in memory (users in a users file) and answers only from what it is
 // sent; orders fill and logicsets trade when it is told so on standard input.
 //   backend.exe <ip> <port> [users file] [--contracts DIR] [--uploads DIR]

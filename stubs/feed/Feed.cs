@@ -6,8 +6,8 @@
 //    group and port of its segment, read from a configuration.ini like the program's; it sends
 //    only on the loopback interface (127.0.0.1) with a multicast TTL of 0, so nothing leaves
 //    this machine;
-//  - tcp-serve / tcp-connect: sends each quote as a CydsNetBroadcast frame (PROTOCOL.md section
-//    3) to a program that connects to it, or to a program that listens.
+//  - tcp-serve / tcp-connect: sends each quote as a CydsNetBroadcast frame (as TcpReceiver reads
+//    it) to a program that connects to it, or to a program that listens.
 // The message layouts are DataReceiver's own structs; compression goes through its Lzo class.
 using System;
 using System.Collections.Generic;
