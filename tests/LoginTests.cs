@@ -138,6 +138,22 @@ namespace Tests
         }
 
         [Fact]
+        public void IdleReLoginLogsTheUserInAgainOnANewConnection()
+        {
+            Login("trader1", "trade123");
+            Assert.True(TestHost.WaitFor(() => _connection.ExgLoggedIn));
+            _connection.Logout();
+            Assert.NotNull(Next(MessageCode.UserDisconnected));
+
+            var main = TestHost.NewMain();
+            var dialog = new UserInactiveReLogin(main, _connection);
+            TestHost.Field<TextBox>(dialog, "passwordTextBox").Text = "trade123";
+            TestHost.Call(dialog, "loginButton_Click", null, EventArgs.Empty);
+            Assert.True(TestHost.WaitFor(() => _connection.ExgLoggedIn));
+            Assert.Equal("trade123", main.UserPasswrd);
+        }
+
+        [Fact]
         public void DialogRefusesAnEmptyFieldAndReportsARefusedConnection()
         {
             var main = TestHost.NewMain();
