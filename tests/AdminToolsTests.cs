@@ -50,8 +50,13 @@ namespace Tests
             if (messages != null) connection.MsgUpdate += (code, text) => { lock (messages) messages.Add(code + " " + text); };
             connection.Connect();
             connection.Login();
-            TestHost.WaitFor(() => connection.ExgLoggedIn || (messages != null && messages.Any(m => m.StartsWith(MessageCode.LoginFailure.ToString()))));
+            TestHost.WaitFor(() => connection.ExgLoggedIn || (messages != null && Seen(messages, MessageCode.LoginFailure.ToString())));
             return connection;
+        }
+
+        static bool Seen(List<string> messages, string start)
+        {
+            lock (messages) return messages.Any(m => m.StartsWith(start));
         }
 
         // A new instance of the singleton screen, shown in a form of its own so that Load runs.
@@ -135,7 +140,7 @@ namespace Tests
             Assert.True(TestHost.WaitFor(() => Equals(Row(grid, "userId", "newbie")?.Cells["status"].Value, UserStatus.InactiveByAdmin)));
             var messages = new List<string>();
             Assert.False(LogIn("newbie", "new123", messages).ExgLoggedIn);
-            Assert.Contains(messages, m => m.StartsWith(MessageCode.LoginFailure + " UserIsInActive"));
+            Assert.True(Seen(messages, MessageCode.LoginFailure + " UserIsInActive"));
         }
 
         [Fact]

@@ -121,20 +121,7 @@ namespace Tests
             var fields = new[] { "ipAddressTextBox", "portTextBox", "userIdTextBox", "passwordTextBox" };
             var values = new[] { address, port, user, password };
             for (var i = 0; i < fields.Length; i++) TestHost.Field<TextBox>(dialog, fields[i]).Text = values[i];
-            var shown = new List<string>();
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
-                {
-                    shown.Add(string.Join(" ", box.Controls.Cast<Control>().Select(c => c.Text)));
-                    box.Close();
-                }
-            };
-            timer.Start();
-            TestHost.Call(dialog, "loginButton_Click", null, EventArgs.Empty);
-            timer.Stop();
-            return shown;
+            return TestHost.Boxes(() => TestHost.Call(dialog, "loginButton_Click", null, EventArgs.Empty));
         }
 
         [Fact]

@@ -98,37 +98,6 @@ namespace Tests
             return row == null ? null : Convert.ToString(row.Cells[column].Value);
         }
 
-        /// <summary>
-        /// Runs the action; each modal window it opens is handed to onModal, which must close it.
-        /// </summary>
-        static void WhileModal(Action action, Action<Form> onModal)
-        {
-            var seen = new HashSet<Form>();
-            var timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && seen.Add(f)).ToList())
-                    onModal(form);
-            };
-            timer.Start();
-            action();
-            timer.Stop();
-        }
-
-        /// <summary>
-        /// Runs the action, closes each message box it opens and gives their captions and texts.
-        /// </summary>
-        static List<string> Boxes(Action action)
-        {
-            var texts = new List<string>();
-            WhileModal(action, box =>
-            {
-                texts.Add(box.Text + ": " + box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
-                box.Close();
-            });
-            return texts;
-        }
-
         static void Select(PendingOrderDisplay screen, DataGridView grid, long refId)
         {
             TestHost.Call(screen, "ordersDatagridview_CellClick", grid, new DataGridViewCellEventArgs(0, Row(grid, refId).Index));
@@ -209,9 +178,9 @@ namespace Tests
 
                 Select(screen, open, 2);
                 TestHost.Field<TextBox>(screen, "quantityTextBox").Text = "0";
-                var zero = Boxes(() => TestHost.Field<Button>(screen, "modifyButton").PerformClick());
+                var zero = TestHost.Boxes(() => TestHost.Field<Button>(screen, "modifyButton").PerformClick());
                 Select(screen, done, 1);
-                var finished = Boxes(() =>
+                var finished = TestHost.Boxes(() =>
                 {
                     TestHost.Field<Button>(screen, "modifyButton").PerformClick();
                     TestHost.Field<Button>(screen, "cancelButton").PerformClick();
@@ -243,7 +212,7 @@ namespace Tests
                 var grid = Grid(screen, "tradeDisplayDataGridView");
                 Assert.Equal(0, grid.RowCount);
 
-                WhileModal(() => TestHost.Call(desk.Main, "downldToolStripMenuItem_Click", null, EventArgs.Empty), dialog =>
+                TestHost.WhileModal(() => TestHost.Call(desk.Main, "downldToolStripMenuItem_Click", null, EventArgs.Empty), dialog =>
                 {
                     TestHost.Field<Button>(dialog, "tradeHistoryButton").PerformClick();
                     dialog.Close();
@@ -271,7 +240,7 @@ namespace Tests
             {
                 dialog.Show();
                 TestHost.Field<DateTimePicker>(dialog, "toDateTimePicker").Value = TestHost.Field<DateTimePicker>(dialog, "fromDateTimePicker").Value.AddSeconds(-1);
-                var boxes = Boxes(() =>
+                var boxes = TestHost.Boxes(() =>
                 {
                     TestHost.Field<Button>(dialog, "tradeHistoryButton").PerformClick();
                     TestHost.Field<Button>(dialog, "orderErrorsButton").PerformClick();

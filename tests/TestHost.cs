@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using quarovel.Forms;
 
 namespace Tests
@@ -50,10 +53,41 @@ namespace Tests
             while (!condition())
             {
                 if (DateTime.Now > end) return false;
-                System.Windows.Forms.Application.DoEvents();
+                Application.DoEvents();
                 Thread.Sleep(20);
             }
             return true;
+        }
+
+        /// <summary>
+        /// Runs the action; each modal window it opens is handed to onModal, which must close it.
+        /// </summary>
+        public static void WhileModal(Action action, Action<Form> onModal)
+        {
+            var seen = new HashSet<Form>();
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && seen.Add(f)).ToList())
+                    onModal(form);
+            };
+            timer.Start();
+            action();
+            timer.Stop();
+        }
+
+        /// <summary>
+        /// Runs the action, closes each message box it opens and gives their captions and texts.
+        /// </summary>
+        public static List<string> Boxes(Action action)
+        {
+            var texts = new List<string>();
+            WhileModal(action, box =>
+            {
+                texts.Add(box.Text + ": " + box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
+                box.Close();
+            });
+            return texts;
         }
 
         static int FreePort()
