@@ -5,11 +5,8 @@ namespace quarovel.Forms
 {
     public class Aboutus : Form
     {
-        private readonly Main _cygvParent;
-
         public Aboutus(Main cygvParent)
         {
-            _cygvParent = cygvParent;
             InitializeComponent();
         }
 

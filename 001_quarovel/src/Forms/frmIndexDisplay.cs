@@ -9,20 +9,14 @@ namespace quarovel.Forms
 {
     public class frmIndexDisplay : Form
     {
-        private readonly Main _cygvParent;
         private readonly BroadcastReceiver _cygvBroadcastReceiver;
-        private readonly Dictionary<EXCHANGE, Dictionary<int, StContract>> _cygvContracts;
-        private readonly Logger _cygvLogger;
         private DataGridView indexDisplayDataGridView;
 
         private static frmIndexDisplay _instance;
 
         private frmIndexDisplay(Main cyfvParent, BroadcastReceiver cyfvBroadcastReceiver, Dictionary<EXCHANGE, Dictionary<int, StContract>> cyfvContracts, Logger cyfvLogger)
         {
-            _cygvParent = cyfvParent;
             _cygvBroadcastReceiver = cyfvBroadcastReceiver;
-            _cygvContracts = cyfvContracts;
-            _cygvLogger = cyfvLogger;
             InitializeComponent();
             _cygvBroadcastReceiver.IndexUpdate += _cygvBroadcastReceiver_IndexUpdate;
         }

@@ -12,7 +12,6 @@ namespace quarovel.Forms
     public class frmPortfolioMtm : Form
     {
         private readonly Main _cygvParent;
-        private readonly Dictionary<EXCHANGE, Dictionary<int, StContract>> _cygvContracts;
         private Label mtmValueLabel;
         private Label realizedValueLabel;
         private Label unrealizedValueLabel;
@@ -25,7 +24,6 @@ namespace quarovel.Forms
         private frmPortfolioMtm(Main cyfvParent, Dictionary<EXCHANGE, Dictionary<int, StContract>> cyfvContracts)
         {
             _cygvParent = cyfvParent;
-            _cygvContracts = cyfvContracts;
             InitializeComponent();
             DisplayTotals();
             refreshTimer.Tick += (s, e) => DisplayTotals();

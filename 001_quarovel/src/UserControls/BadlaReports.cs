@@ -11,26 +11,16 @@ namespace quarovel.UserControls
     public class BadlaReports : UserControl
     {
         private static BadlaReports _instance;
-        private readonly Main _cygvParent;
         private readonly Dictionary<EXCHANGE, Dictionary<int, StContract>> _cygvContracts;
         private readonly BackendConnection _cygvBackendConnection;
-        private readonly Dictionary<long, CydsStrategyLogicset> _cygvLogicsets;
-        private readonly Dictionary<int, Dictionary<long, Dictionary<uint, CydsTrade>>> _cygvTradeSets;
         private readonly Dictionary<long, CydsBadla> _cygvBadla;
-        private readonly Logger _cygvLogger;
-        private readonly BroadcastReceiver _cygvBroadcastReceiver;
         private DataGridView strategyWiseReportDataGridView;
 
         private BadlaReports(Main cyfvParent, Dictionary<EXCHANGE, Dictionary<int, StContract>> cyfvContracts, BackendConnection cyfvBackendConnection, Dictionary<long, CydsStrategyLogicset> cyfvLogicsets, Dictionary<int, Dictionary<long, Dictionary<uint, CydsTrade>>> cyfvTradeSets, Dictionary<long, CydsBadla> cyfvBadla, Logger cyfvLogger, BroadcastReceiver cyfvBroadcastReceiver)
         {
-            _cygvParent = cyfvParent;
             _cygvContracts = cyfvContracts;
             _cygvBackendConnection = cyfvBackendConnection;
-            _cygvLogicsets = cyfvLogicsets;
-            _cygvTradeSets = cyfvTradeSets;
             _cygvBadla = cyfvBadla;
-            _cygvLogger = cyfvLogger;
-            _cygvBroadcastReceiver = cyfvBroadcastReceiver;
             InitializeComponent();
             _cygvBackendConnection.BadlaNotification += _cygvBackendConnection_BadlaNotification;
         }

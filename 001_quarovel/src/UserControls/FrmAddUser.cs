@@ -16,8 +16,6 @@ namespace quarovel.UserControls
     public class FrmAddUser : UserControl
     {
         private static FrmAddUser _instance;
-        private readonly Main _cygvParent;
-        private readonly Logger _cygvLogger;
         private readonly BackendConnection _cygvBackendConnection;
         // The record and grid row of each user id, so a record downloaded again updates its row.
         private readonly Dictionary<string, CydsUsers> _cygvUsers = new Dictionary<string, CydsUsers>();
@@ -41,8 +39,6 @@ namespace quarovel.UserControls
 
         private FrmAddUser(Main cyfvParent, Logger cyfvLogger, BackendConnection cyfvBackendConnection)
         {
-            _cygvParent = cyfvParent;
-            _cygvLogger = cyfvLogger;
             _cygvBackendConnection = cyfvBackendConnection;
             InitializeComponent();
         }

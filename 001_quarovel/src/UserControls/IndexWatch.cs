@@ -11,18 +11,12 @@ namespace quarovel.UserControls
     public class IndexWatch : UserControl
     {
         private static IndexWatch _instance;
-        private readonly Main _cygvParent;
         private readonly BroadcastReceiver _cygvBroadcastReceiver;
-        private readonly Dictionary<EXCHANGE, Dictionary<int, StContract>> _cygvContracts;
-        private readonly Logger _cygvLogger;
         private DataGridView indexWatchDataGridView;
 
         private IndexWatch(Main cyfvParent, BroadcastReceiver cyfvBroadcastReceiver, Dictionary<EXCHANGE, Dictionary<int, StContract>> cyfvContracts, Logger cyfvLogger)
         {
-            _cygvParent = cyfvParent;
             _cygvBroadcastReceiver = cyfvBroadcastReceiver;
-            _cygvContracts = cyfvContracts;
-            _cygvLogger = cyfvLogger;
             InitializeComponent();
             _cygvBroadcastReceiver.IndexUpdate += _cygvBroadcastReceiver_IndexUpdate;
         }

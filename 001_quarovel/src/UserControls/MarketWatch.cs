@@ -17,10 +17,8 @@ namespace quarovel.UserControls
         private static MarketWatch _instance;
         private readonly Main _cygvParent;
         private readonly BroadcastReceiver _cygvBroadcastReceiver;
-        private readonly Dictionary<int, StOhlc> _cygvOneMinuteOhlc;
         private readonly Dictionary<int, StBcastData> _cygvLatestBcastdata;
         private readonly Dictionary<EXCHANGE, Dictionary<int, StContract>> _cygvContracts;
-        private readonly Logger _cygvLogger;
         private readonly BackendConnection _cygvBackendConnection;
         /// <summary>
         /// The row of each added contract, keyed by the exchange and token hash the quotes carry.
@@ -43,10 +41,8 @@ namespace quarovel.UserControls
         {
             _cygvParent = cyfvParent;
             _cygvBroadcastReceiver = cyfvBroadcastReceiver;
-            _cygvOneMinuteOhlc = cyfvOneMinuteOhlc;
             _cygvLatestBcastdata = cyfvLatestBcastdata;
             _cygvContracts = cyfvContracts;
-            _cygvLogger = cyfvLogger;
             _cygvBackendConnection = cyfvBackendConnection;
             InitializeComponent();
 
@@ -253,7 +249,7 @@ namespace quarovel.UserControls
             if (quantity % lotSize != 0) return "The quantity must be a multiple of the lot size " + lotSize + ".";
             if (!_cygvBackendConnection.ExgLoggedIn) return "Log in to place orders.";
 
-            var price = (long)Math.Round(priceNumericUpDown.Value * OrderPriceMultiplier(contract.Exchange));
+            var price = (long)Math.Round(priceNumericUpDown.Value * OrderPriceScale(contract.Exchange));
             var disclosedQty = (uint)disclosedQtyNumericUpDown.Value;
             var uniqueClientId = Interlocked.Increment(ref BackendConnection.UserOrderId);
             switch (orderTypeComboBox.SelectedIndex)
@@ -274,9 +270,9 @@ namespace quarovel.UserControls
         /// <summary>
         /// The scale of order prices on the backend link, as BackendConnection reads them back in
         /// order notifications: BSE cash and NSE currency in 1/10000, MCX F&amp;O in 1/100000, the
-        /// rest in paise.
+        /// rest in paise. The order book reads them back with it.
         /// </summary>
-        private static int OrderPriceMultiplier(EXCHANGE cyfvExchange)
+        internal static int OrderPriceScale(EXCHANGE cyfvExchange)
         {
             if (cyfvExchange == EXCHANGE.BSECASH || cyfvExchange == EXCHANGE.NSECUR) return 10000;
             return cyfvExchange == EXCHANGE.MCXFO ? 100000 : 100;

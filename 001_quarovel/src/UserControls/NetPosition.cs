@@ -13,11 +13,6 @@ namespace quarovel.UserControls
         private static NetPosition _instance;
         private readonly Main _cygvParent;
         private readonly Dictionary<EXCHANGE, Dictionary<int, StContract>> _cygvContracts;
-        private readonly BackendConnection _cygvBackendConnection;
-        private readonly Dictionary<long, CydsStrategyLogicset> _cygvLogicsets;
-        private readonly Dictionary<int, Dictionary<long, Dictionary<uint, CydsTrade>>> _cygvTradeSets;
-        private readonly Dictionary<long, CydsBadla> _cygvBadla;
-        private readonly Logger _cygvLogger;
         private readonly BroadcastReceiver _cygvBroadcastReceiver;
         /// <summary>
         /// One grid row per instrument, keyed by exchange and token; the contracts of these keys
@@ -32,11 +27,6 @@ namespace quarovel.UserControls
         {
             _cygvParent = cyfvParent;
             _cygvContracts = cyfvContracts;
-            _cygvBackendConnection = cyfvBackendConnection;
-            _cygvLogicsets = cyfvLogicsets;
-            _cygvTradeSets = cyfvTradeSets;
-            _cygvBadla = cyfvBadla;
-            _cygvLogger = cyfvLogger;
             _cygvBroadcastReceiver = cyfvBroadcastReceiver;
             InitializeComponent();
             // Main's trade and broadcast handlers fill the records on the backend and feed threads,

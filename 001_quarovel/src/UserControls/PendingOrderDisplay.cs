@@ -13,8 +13,6 @@ namespace quarovel.UserControls
         private readonly Main _cygvParent;
         private readonly Dictionary<EXCHANGE, Dictionary<int, StContract>> _cygvContracts;
         private readonly BackendConnection _cygvBackendConnection;
-        private readonly Dictionary<long, CydsStrategyLogicset> _cygvLogicsets;
-        private readonly Logger _cygvLogger;
         // The latest notification and the grid row of each order, by reference id.
         private readonly Dictionary<long, StOrderResponse> _cygvOrders = new Dictionary<long, StOrderResponse>();
         private readonly Dictionary<long, DataGridViewRow> _cygvOrderRows = new Dictionary<long, DataGridViewRow>();
@@ -32,8 +30,6 @@ namespace quarovel.UserControls
             _cygvParent = cyfvParent;
             _cygvContracts = cyfvContracts;
             _cygvBackendConnection = cyfvBackendConnection;
-            _cygvLogicsets = cyfvLogicsets;
-            _cygvLogger = cyfvLogger;
             InitializeComponent();
         }
 
@@ -80,7 +76,7 @@ namespace quarovel.UserControls
                 cyrow.Cells["exchange"].Value = ((EXCHANGE)cfvOrder._Exchange).ToString();
                 cyrow.Cells["symbol"].Value = Symbol(cfvOrder);
                 cyrow.Cells["side"].Value = cfvOrder._OrderType.ToString().ToUpper();
-                cyrow.Cells["price"].Value = ((double)cfvOrder._OrderPrice / PriceDivisor(cfvOrder._Exchange)).ToString("0.00###");
+                cyrow.Cells["price"].Value = ((double)cfvOrder._OrderPrice / MarketWatch.OrderPriceScale((EXCHANGE)cfvOrder._Exchange)).ToString("0.00###");
                 cyrow.Cells["orderQty"].Value = cfvOrder._OrderQty;
                 cyrow.Cells["tradedQty"].Value = cfvOrder._TTQ;
                 cyrow.Cells["remQty"].Value = cfvOrder._RemQty;
@@ -93,14 +89,6 @@ namespace quarovel.UserControls
         {
             var cystatus = (OrderStatus)cfvOrder._Status;
             return cystatus == OrderStatus.CompletelyFilled || cystatus == OrderStatus.CancelConfirmed || cystatus == OrderStatus.OrderRejected;
-        }
-
-        // Order prices are scaled integers: /10000 for BSECASH and NSECUR, /100000 for MCXFO,
-        // /100 for the rest, as BackendConnection reads 1122.
-        private static int PriceDivisor(int cfvExchange)
-        {
-            if (cfvExchange == (int)EXCHANGE.BSECASH || cfvExchange == (int)EXCHANGE.NSECUR) return 10000;
-            return cfvExchange == (int)EXCHANGE.MCXFO ? 100000 : 100;
         }
 
         private string Symbol(StOrderResponse cfvOrder)
@@ -117,7 +105,7 @@ namespace quarovel.UserControls
             var cygrid = (DataGridView)sender;
             _cygvSelectedRefId = Convert.ToInt64(cygrid.Rows[e.RowIndex].Cells["refId"].Value);
             StOrderResponse cyorder = _cygvOrders[_cygvSelectedRefId];
-            priceTextBox.Text = ((decimal)cyorder._OrderPrice / PriceDivisor(cyorder._Exchange)).ToString();
+            priceTextBox.Text = ((decimal)cyorder._OrderPrice / MarketWatch.OrderPriceScale((EXCHANGE)cyorder._Exchange)).ToString();
             quantityTextBox.Text = cyorder._OrderQty.ToString();
         }
 
@@ -147,7 +135,7 @@ namespace quarovel.UserControls
                 MessageBox.Show("The price must be a number.", Global.Appname);
             else
                 _cygvBackendConnection.ModifyOrder((uint)cyorder._Exchange, cyorder._RefId, new string(cyorder._cyUserID).Trim('\0', ' '), cyorder._ExecutionType,
-                    cyorder._UniqueClientId, Symbol(cyorder), cyorder._Token, cyqty, cyorder._DisclosedQty, (long)(cyprice * PriceDivisor(cyorder._Exchange)), cyorder._TTQ);
+                    cyorder._UniqueClientId, Symbol(cyorder), cyorder._Token, cyqty, cyorder._DisclosedQty, (long)(cyprice * MarketWatch.OrderPriceScale((EXCHANGE)cyorder._Exchange)), cyorder._TTQ);
         }
 
         private void cancelButton_Click(object sender, EventArgs e)

@@ -14,9 +14,7 @@ namespace quarovel.UserControls
     public class RmLimits : UserControl
     {
         private static RmLimits _instance;
-        private readonly Main _cygvParent;
         private readonly BackendConnection _cygvBackendConnection;
-        private readonly Logger _cygvLogger;
         // The grid row of each user id, so a record downloaded again updates its row.
         private readonly Dictionary<string, DataGridViewRow> _cygvUserRows = new Dictionary<string, DataGridViewRow>();
         private DataGridView rmLimitsDataGridView;
@@ -26,9 +24,7 @@ namespace quarovel.UserControls
 
         private RmLimits(Main cyfvParent, BackendConnection cyfvBackendConnection, Logger cyfvLogger)
         {
-            _cygvParent = cyfvParent;
             _cygvBackendConnection = cyfvBackendConnection;
-            _cygvLogger = cyfvLogger;
             InitializeComponent();
         }
 

@@ -16,7 +16,6 @@ namespace quarovel.UserControls
         private readonly Dictionary<EXCHANGE, Dictionary<int, StContract>> _cygvContracts;
         private readonly BackendConnection _cygvBackendConnection;
         private readonly Dictionary<long, CydsStrategyLogicset> _cygvLogicsets;
-        private readonly Logger _cygvLogger;
         private readonly Dictionary<string, List<string>> _cygvInstrumentWiseListOfSymbols;
         private readonly BroadcastReceiver _cygvBroadcastReceiver;
         // Last traded price per exchange and token of the legs, for the live spread.
@@ -37,7 +36,6 @@ namespace quarovel.UserControls
             _cygvContracts = cyfvContracts;
             _cygvBackendConnection = cyfvBackendConnection;
             _cygvLogicsets = cyfvLogicsets;
-            _cygvLogger = cyfvLogger;
             _cygvInstrumentWiseListOfSymbols = cyfvInstrumentWiseListOfSymbols;
             _cygvBroadcastReceiver = cyfvBroadcastReceiver;
             InitializeComponent();

@@ -11,24 +11,18 @@ namespace quarovel.UserControls
     public class TradeDisplay : UserControl
     {
         private static TradeDisplay _instance;
-        private readonly Main _cygvParent;
         private readonly Dictionary<EXCHANGE, Dictionary<int, StContract>> _cygvContracts;
         private readonly BackendConnection _cygvBackendConnection;
-        private readonly Dictionary<long, CydsStrategyLogicset> _cygvLogicsets;
         private readonly Dictionary<int, Dictionary<long, Dictionary<uint, CydsTrade>>> _cygvTradeSets;
-        private readonly Logger _cygvLogger;
         // Each trade is shown once, by its exchange order id and trade id, as Main counts it.
         private readonly HashSet<KeyValuePair<long, uint>> _cygvShownTrades = new HashSet<KeyValuePair<long, uint>>();
         private DataGridView tradeDisplayDataGridView;
 
         private TradeDisplay(Main cyfvParent, Dictionary<EXCHANGE, Dictionary<int, StContract>> cyfvContracts, BackendConnection cyfvBackendConnection, Dictionary<long, CydsStrategyLogicset> cyfvLogicsets, Dictionary<int, Dictionary<long, Dictionary<uint, CydsTrade>>> cyfvTradeSets, Logger cyfvLogger)
         {
-            _cygvParent = cyfvParent;
             _cygvContracts = cyfvContracts;
             _cygvBackendConnection = cyfvBackendConnection;
-            _cygvLogicsets = cyfvLogicsets;
             _cygvTradeSets = cyfvTradeSets;
-            _cygvLogger = cyfvLogger;
             InitializeComponent();
         }
 
