@@ -226,6 +226,23 @@ namespace Tests
         }
 
         [Fact]
+        public void TheLinksEndReportedAfterTheWindowIsGoneIsDropped()
+        {
+            // As the program closes: the window goes, then the listener reports the end of the
+            // link on its own thread.
+            _form.Dispose();
+            Exception error = null;
+            var listener = new Thread(() =>
+            {
+                try { TestHost.Call(_watch, "_cygvBackendConnection_MsgUpdate", MessageCode.UserDisconnected, "Connection was forcibly closed"); }
+                catch (Exception e) { error = e; }
+            });
+            listener.Start();
+            listener.Join();
+            Assert.Null(error);
+        }
+
+        [Fact]
         public void EditorRefusesLegCountMissingContractAndZeroQuantity()
         {
             var checks = TestHost.Field<CheckBox[]>(_watch, "_cygvLegChecks");

@@ -472,7 +472,8 @@ namespace quarovel.Forms
 
             if (InvokeRequired)
             {
-                BeginInvoke(new MethodInvoker(() => _cgvBackendConnection_MsgUpdate(cfvType, cfvMessage)));
+                // Not once the window is gone: the link reports its end as the program closes.
+                if (IsHandleCreated) BeginInvoke(new MethodInvoker(() => _cgvBackendConnection_MsgUpdate(cfvType, cfvMessage)));
             }
             else
             {

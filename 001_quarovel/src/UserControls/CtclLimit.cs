@@ -39,9 +39,12 @@ namespace quarovel.UserControls
         private void _cgvBackendConnetion_MsgUpdate(MessageCode cfvType, string cfvMessage)
         {
             // Backend events may be raised off the UI thread, so they are re-posted to it before
-            // any control is touched.
+            // any control is touched, and not once the window is gone: the link reports its end as
+            // the program closes.
             if (InvokeRequired)
-                BeginInvoke(new MethodInvoker(() => _cgvBackendConnetion_MsgUpdate(cfvType, cfvMessage)));
+            {
+                if (IsHandleCreated) BeginInvoke(new MethodInvoker(() => _cgvBackendConnetion_MsgUpdate(cfvType, cfvMessage)));
+            }
             else
             {
                 if (cfvType == MessageCode.CTCLLimitsDownloadFailure)

@@ -61,7 +61,10 @@ namespace quarovel.UserControls
         private void _cygvBackendConnection_MsgUpdate(MessageCode cfvType, string cfvMessage)
         {
             if (InvokeRequired)
-                BeginInvoke(new MethodInvoker(() => _cygvBackendConnection_MsgUpdate(cfvType, cfvMessage)));
+            {
+                // Not once the window is gone: the link reports its end as the program closes.
+                if (IsHandleCreated) BeginInvoke(new MethodInvoker(() => _cygvBackendConnection_MsgUpdate(cfvType, cfvMessage)));
+            }
             else if (cfvType == MessageCode.UsersDownloadFailure)
                 MessageBox.Show("Unable to browse users.", Global.Appname);
             else if (cfvType == MessageCode.UserStateChangeToActiveSuccess || cfvType == MessageCode.UserStateChangeToIdleSuccess)

@@ -110,7 +110,8 @@ namespace quarovel.UserControls
         {
             if (InvokeRequired)
             {
-                BeginInvoke(new MethodInvoker(() => _cygvBackendConnection_MsgUpdate(cfvType, cfvMessage)));
+                // Not once the window is gone: the link reports its end as the program closes.
+                if (IsHandleCreated) BeginInvoke(new MethodInvoker(() => _cygvBackendConnection_MsgUpdate(cfvType, cfvMessage)));
                 return;
             }
             switch (cfvType)
