@@ -125,19 +125,40 @@ namespace Tests
         }
 
         [Fact]
-        public void IdleReLoginLogsTheUserInAgainOnANewConnection()
+        public void IdleReLoginEndsTheLiveSessionAndLogsTheUserInAgain()
         {
+            var logins = 0;
+            _connection.LoginSuccess += (code, user) => logins++;
             Login("trader1", "trade123");
-            Assert.True(TestHost.WaitFor(() => _connection.ExgLoggedIn));
-            _connection.Logout();
-            Assert.NotNull(Next(MessageCode.UserDisconnected));
+            Assert.True(TestHost.WaitFor(() => logins == 1));
 
             var main = TestHost.NewMain();
             var dialog = new UserInactiveReLogin(main, _connection);
             TestHost.Field<TextBox>(dialog, "passwordTextBox").Text = "trade123";
             TestHost.Call(dialog, "loginButton_Click", null, EventArgs.Empty);
-            Assert.True(TestHost.WaitFor(() => _connection.ExgLoggedIn));
+            Assert.True(TestHost.WaitFor(() => logins == 2));
+            Assert.True(_connection.ExgLoggedIn);
+            // The live session was logged out, not dropped.
+            Assert.NotNull(Next(MessageCode.LogoutSuccess));
             Assert.Equal("trade123", main.UserPasswrd);
+            lock (_messages) Assert.DoesNotContain(_messages, m => m.Item1 == MessageCode.UserAlreadyLoggedin);
+        }
+
+        [Fact]
+        public void LoginPressedWhileLoggedInLeavesTheSessionAsItIs()
+        {
+            Login("trader1", "trade123");
+            Assert.True(TestHost.WaitFor(() => _connection.ExgLoggedIn));
+            var dialog = new BackendLogin(TestHost.NewMain(), _connection);
+            dialog.Show();
+            TestHost.Field<TextBox>(dialog, "passwordTextBox").Text = "trade123";
+            TestHost.Field<Button>(dialog, "loginButton").PerformClick();
+            Assert.False(TestHost.WaitFor(() => { lock (_messages) return _messages.Any(m => m.Item1 == MessageCode.UserAlreadyLoggedin || m.Item1 == MessageCode.UserDisconnected); }, 1000));
+            dialog.Close();
+
+            // The same session goes on: it answers the logout.
+            _connection.Logout();
+            Assert.NotNull(Next(MessageCode.LogoutSuccess));
         }
 
         [Fact]

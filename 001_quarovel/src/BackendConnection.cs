@@ -29,6 +29,7 @@ namespace quarovel
         public int Port;
         private Thread _clvHeartBeat;
         private Thread _clvReaderThread;
+        private Thread _clvListenerThread;
         private ASCIIEncoding _cyAsen;
         private TcpClient _cySocket;
         private NetworkStream _cyStream;
@@ -280,6 +281,10 @@ namespace quarovel
 
         public void Connect()
         {
+            // The listener reads the connection's fields, so a previous connection is closed and
+            // its listener has ended before they take the new one.
+            if (_cySocket != null) _cySocket.Close();
+            if (_clvListenerThread != null) _clvListenerThread.Join();
             //estabilish a connection with backend
             IPAddress cylocvIpadrss = IPAddress.Parse(IpAddress);
             _cygvIpendpoint = new IPEndPoint(cylocvIpadrss, Port);
@@ -328,8 +333,8 @@ namespace quarovel
 
                 BackendVersion = _cyAsen.GetString(clvArr, 10, cyfTotalBytes - 6);
 
-                var listenerThread = new Thread(Listener) { IsBackground = true };
-                listenerThread.Start();
+                _clvListenerThread = new Thread(Listener) { IsBackground = true };
+                _clvListenerThread.Start();
             }
         }
 

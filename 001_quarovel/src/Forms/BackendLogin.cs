@@ -28,6 +28,8 @@ namespace quarovel.Forms
             ipAddressTextBox.Text = _cgvBackendConnection.IpAddress;
             if (_cgvBackendConnection.Port != 0) portTextBox.Text = _cgvBackendConnection.Port.ToString();
             userIdTextBox.Text = _cgvBackendConnection.ExgUserId;
+            // A logged-in user is offered Logout only: a second Login would start a second session.
+            loginButton.Enabled = !_cgvBackendConnection.ExgLoggedIn;
             logoutButton.Enabled = _cgvBackendConnection.ExgLoggedIn;
         }
 

@@ -1,12 +1,13 @@
 using System;
 using System.Drawing;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace quarovel.Forms
 {
     /// <summary>
-    /// Asks the logged-in user for the password after the idle limit, and logs in again on a new
-    /// connection.
+    /// Asks the logged-in user for the password after the idle limit, ends the live session and
+    /// logs in again on a new connection.
     /// </summary>
     public class UserInactiveReLogin : Form
     {
@@ -33,6 +34,13 @@ namespace quarovel.Forms
             _cgvBackendConnection.NewPasswd = "";
             try
             {
+                // The backend refuses a second session: the live one ends first, as the Login/Logout
+                // dialog's logout ends it, and its answer is awaited.
+                if (_cgvBackendConnection.ExgLoggedIn)
+                {
+                    _cgvBackendConnection.Logout();
+                    for (var i = 0; i < 100 && _cgvBackendConnection.ExgLoggedIn; i++) Thread.Sleep(50);
+                }
                 _cgvBackendConnection.Connect();
                 _cgvBackendConnection.Login();
             }
