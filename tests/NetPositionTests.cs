@@ -97,6 +97,51 @@ namespace Tests
         }
 
         [Fact]
+        public void AfterLogoutAndLoginTheTotalsComeBackFromTheTradesThatFollow()
+        {
+            int port;
+            var backend = TestHost.StartBackend(out port);
+            try
+            {
+                var main = TestHost.NewMain();
+                main.CygvInstrumentRecords = new Dictionary<EXCHANGE, Dictionary<int, CydsInstrumentRecord>>();
+                main.CygvTradeSets = new Dictionary<int, Dictionary<long, Dictionary<uint, CydsTrade>>>();
+                main.Trades = new Dictionary<long, Dictionary<uint, CydsTrade>>();
+                // A window of its own, so the link's events are posted to it as to the program's.
+                Assert.NotEqual(IntPtr.Zero, main.Handle);
+                var connection = new BackendConnection(main.GeneralContracts) { IpAddress = "127.0.0.1", Port = port, ExgUserId = "trader1", Passwd = "trade123", NewPasswd = "" };
+                connection.LoginSuccess += (t, user) => TestHost.Call(main, "_cgvBackendConnection_LoginSuccess", t, user);
+                connection.TradeUpdate += (t, trade) => TestHost.Call(main, "_cgvBackendConnection_TradeUpdate", t, trade);
+                Func<uint> bought = () =>
+                {
+                    var records = main.CygvInstrumentRecords.ContainsKey(EXCHANGE.NSEFO) ? main.CygvInstrumentRecords[EXCHANGE.NSEFO] : null;
+                    return records != null && records.ContainsKey(35001) ? records[35001].CyTotalBuyQty : 0;
+                };
+                var confirmed = false;
+                connection.PendingOrder += (t, order) => confirmed = true;
+                connection.Connect();
+                connection.Login();
+                Assert.True(TestHost.WaitFor(() => main.UserLoggedIn));
+                connection.PlaceNormalOrder((uint)EXCHANGE.NSEFO, "trader1", 'l', 1, "NIFTY27JANFUT", 35001, 'b', 130, 0, 2610000);
+                Assert.True(TestHost.WaitFor(() => confirmed));
+                backend.StandardInput.WriteLine("fill 1");
+                Assert.True(TestHost.WaitFor(() => bought() == 130));
+
+                connection.Logout();
+                Assert.True(TestHost.WaitFor(() => !connection.ExgLoggedIn));
+                main.UserLoggedIn = false;
+                connection.Connect();
+                connection.Login();
+                Assert.True(TestHost.WaitFor(() => main.UserLoggedIn));
+                Assert.True(TestHost.WaitFor(() => bought() == 130));
+            }
+            finally
+            {
+                backend.Kill();
+            }
+        }
+
+        [Fact]
         public void UserSettingsComeBackAsMainLoadReadsThem()
         {
             // Under the test host Application.StartupPath is the SDK's folder, so the settings

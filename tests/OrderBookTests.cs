@@ -133,6 +133,37 @@ namespace Tests
         }
 
         [Fact]
+        public void TheOrderBookAsksForThePendingOrdersAtLoginNotBefore()
+        {
+            using (var desk = new Desk())
+            {
+                bool confirmed = false, disconnected = false;
+                var refused = new List<string>();
+                desk.Conn.PendingOrder += (c, o) => confirmed = true;
+                desk.Conn.MsgUpdate += (c, m) =>
+                {
+                    if (c == MessageCode.UserDisconnected) disconnected = true;
+                    if (c == MessageCode.LoginFailure) lock (refused) refused.Add(m);
+                };
+                desk.Order(35001, 130, 2512550);
+                Assert.True(TestHost.WaitFor(() => confirmed));
+                desk.Conn.Logout();
+                Assert.True(TestHost.WaitFor(() => disconnected));
+
+                // As at a start that restores the tab before a login.
+                var screen = desk.Open<PendingOrderDisplay>("pendingOrdersToolStripMenuItem_Click", "_pendingOrderDisplay");
+                var open = Grid(screen, "pendingOrdersDatagridview");
+                Application.DoEvents();
+                lock (refused) Assert.Empty(refused);
+
+                desk.Conn.Connect();
+                desk.Conn.Login();
+                Assert.True(TestHost.WaitFor(() => Row(open, 1) != null));
+                Assert.Equal("OrderConfirmed", Cell(open, 1, "status"));
+            }
+        }
+
+        [Fact]
         public void ModifyAndCancelOfTheSelectedOrderReachTheStandInAndComeBack()
         {
             using (var desk = new Desk())

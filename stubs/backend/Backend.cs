@@ -477,6 +477,8 @@ namespace BackendStandIn
             }
             s.User = u;
             Send(s, MessageCode.LoginSuccess, ToBytes(UserRecord(u)));
+            // The user's trades of the day follow the login, so the program rebuilds its position.
+            foreach (var t in Trades.Where(t => Str(t.CyUserID) == u.Id)) Send(s, MessageCode.TradeNotification, ToBytes(t));
         }
 
         static bool Inactive(int status)

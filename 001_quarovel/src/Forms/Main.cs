@@ -320,14 +320,17 @@ namespace quarovel.Forms
         {
             if (InvokeRequired)
             {
+                // Instrument records and the trades already seen are cleared on each successful
+                // login, here on the link's thread before it reads the trade updates that follow.
+                // Totals are then rebuilt from them.
+                CygvInstrumentRecords.Clear();
+                CygvTradeSets.Clear();
+                Trades.Clear();
                 BeginInvoke(new MethodInvoker(() => { _cgvBackendConnection_LoginSuccess(cfvMessageCode, cfvUser); }));
             }
             else
             {
                 frmMainUpdateTimetimer.Start();
-                // Instrument records are cleared on each successful login. Totals are then rebuilt
-                // from the trade updates that follow.
-                CygvInstrumentRecords.Clear();
                 UserLoggedIn = true;
                 nConnectionStatusBar.Icon = Properties.Resources.green;
                 nConnectionStatusBar.Text = "Online";

@@ -43,9 +43,11 @@ namespace quarovel.UserControls
             pendingOrdersDatagridview.LoadColumnLayout(_cygvParent.AppSettings);
             completeOrdersDatagridview.LoadColumnLayout(_cygvParent.AppSettings);
 
-            // The handler is attached before the download so that no answer is missed.
+            // The handlers are attached before the download so that no answer is missed. The
+            // pending orders are asked for at each login, and now if the user is logged in.
             _cygvBackendConnection.PendingOrder += _cygvBackendConnection_PendingOrder;
-            _cygvBackendConnection.DownloadPendingOrders();
+            _cygvBackendConnection.LoginSuccess += (cfvType, cfvUser) => _cygvBackendConnection.DownloadPendingOrders();
+            if (_cygvBackendConnection.ExgLoggedIn) _cygvBackendConnection.DownloadPendingOrders();
         }
 
         private void _cygvBackendConnection_PendingOrder(MessageCode cfvType, StOrderResponse cfvOrder)
