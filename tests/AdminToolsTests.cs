@@ -77,22 +77,30 @@ namespace Tests
             return grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => Equals(Convert.ToString(r.Cells[column].Value), Convert.ToString(value)));
         }
 
+        // As the user types into the cell; the save ends the edit.
+        static void Type(DataGridViewCell cell, string text)
+        {
+            cell.DataGridView.CurrentCell = cell;
+            Assert.True(cell.DataGridView.BeginEdit(true));
+            cell.DataGridView.EditingControl.Text = text;
+        }
+
         [Fact]
         public void RmLimitsSavedComeBackInTheTradersDownload()
         {
             var admin = Open<RmLimits>(_main, LogIn("admin", "admin123"), null);
             var grid = TestHost.Field<DataGridView>(admin, "rmLimitsDataGridView");
             Assert.True(TestHost.WaitFor(() => Row(grid, "userId", "trader1") != null));
-            Row(grid, "userId", "trader1").Cells["singleQty"].Value = "500";
-            Row(grid, "userId", "trader1").Cells["grossExposure"].Value = "1,000,000";
+            Type(Row(grid, "userId", "trader1").Cells["singleQty"], "500");
+            Type(Row(grid, "userId", "trader1").Cells["grossExposure"], "1,000,000");
             Assert.Null(TestHost.Call(admin, "SaveRmLimits"));
 
             // Risk-Vars: the trader sees the limits the admin saved.
             var trader = Open<RmLimits>(_main, LogIn("trader1", "trade123"), null);
             var traderGrid = TestHost.Field<DataGridView>(trader, "rmLimitsDataGridView");
             Assert.True(TestHost.WaitFor(() => traderGrid.Rows.Count == 1));
-            Assert.Equal(500u, traderGrid.Rows[0].Cells["singleQty"].Value);
-            Assert.Equal(1000000L, traderGrid.Rows[0].Cells["grossExposure"].Value);
+            Assert.Equal("500", traderGrid.Rows[0].Cells["singleQty"].Value);
+            Assert.Equal("1000000", traderGrid.Rows[0].Cells["grossExposure"].Value);
         }
 
         [Fact]
@@ -104,12 +112,12 @@ namespace Tests
             var screen = Open<RmLimits>(_main, connection, null);
             TestHost.Call(screen, "_cygvBackendConnection_RmLimitUpdate", MessageCode.RmLimitsDownloadResponse, new CydsRmLimits { CyUserId = "trader1".PadRight(11, '\0').ToCharArray() });
             var grid = TestHost.Field<DataGridView>(screen, "rmLimitsDataGridView");
-            grid.Rows[0].Cells["lossLimit"].Value = "ten";
+            Type(grid.Rows[0].Cells["lossLimit"], "12x");
             sent.Clear();
 
             var refusal = (string)TestHost.Call(screen, "SaveRmLimits");
 
-            Assert.Equal("Loss Limit of trader1 is not a number: ten", refusal);
+            Assert.Equal("Loss Limit of trader1 is not a number: 12x", refusal);
             Assert.Empty(sent);
         }
 

@@ -67,16 +67,18 @@ namespace quarovel.UserControls
                 row = rmLimitsDataGridView.Rows[rmLimitsDataGridView.Rows.Add()];
                 _cygvUserRows.Add(userId, row);
             }
+            // The cells hold text, as the user's edits do: under Mono a cell given a number takes a
+            // numeric type and keeps an edit that is not one from reaching the save's check.
             row.Cells["userId"].Value = userId;
-            row.Cells["singleQty"].Value = cfvRmLimits.CySingleQtyLimit;
-            row.Cells["overallQty"].Value = cfvRmLimits.CyOverallQtyLimit;
-            row.Cells["buyQtyUsed"].Value = cfvRmLimits.CyBuyOverallQtyLimitUsed;
-            row.Cells["sellQtyUsed"].Value = cfvRmLimits.CySellOverallQtyLimitUsed;
-            row.Cells["lossLimit"].Value = cfvRmLimits.CyLossLimit;
-            row.Cells["singleOrderValue"].Value = cfvRmLimits.CySingleOrderValue;
-            row.Cells["usedBuyExposure"].Value = cfvRmLimits.CyUsedBuyExposure;
-            row.Cells["usedSellExposure"].Value = cfvRmLimits.CyUsedSellExposure;
-            row.Cells["grossExposure"].Value = cfvRmLimits.CyGrossExposure;
+            row.Cells["singleQty"].Value = cfvRmLimits.CySingleQtyLimit.ToString();
+            row.Cells["overallQty"].Value = cfvRmLimits.CyOverallQtyLimit.ToString();
+            row.Cells["buyQtyUsed"].Value = cfvRmLimits.CyBuyOverallQtyLimitUsed.ToString();
+            row.Cells["sellQtyUsed"].Value = cfvRmLimits.CySellOverallQtyLimitUsed.ToString();
+            row.Cells["lossLimit"].Value = cfvRmLimits.CyLossLimit.ToString();
+            row.Cells["singleOrderValue"].Value = cfvRmLimits.CySingleOrderValue.ToString();
+            row.Cells["usedBuyExposure"].Value = cfvRmLimits.CyUsedBuyExposure.ToString();
+            row.Cells["usedSellExposure"].Value = cfvRmLimits.CyUsedSellExposure.ToString();
+            row.Cells["grossExposure"].Value = cfvRmLimits.CyGrossExposure.ToString();
         }
 
         private void reloadBtn_Click(object sender, EventArgs e)
