@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -77,6 +78,22 @@ namespace Tests
             Assert.Equal("26129.00", row.Cells["bidPrice_MWDGV"].Value);
             Assert.Equal("26131.00", row.Cells["askPrice_MWDGV"].Value);
             Assert.Equal("10.00", row.Cells["change_MWDGV"].Value);
+        }
+
+        [Fact]
+        public void AfterBrowseBhavcopyANewRowShowsTheFilesCloseUntilTheFeedGivesOne()
+        {
+            TestHost.Field<OpenFileDialog>(_main, "bhavcopybrowser").FileName = Path.Combine(TestHost.Root, "001_quarovel", "Res", "foBhavcopy.csv");
+            TestHost.Call(_main, "InitializeBhavcopyForTokens");
+            var screen = NewScreen(new BackendConnection(_main.GeneralContracts));
+            TestHost.Call(screen, "AddContract", _main.GeneralContracts[EXCHANGE.NSEFO][35001]);
+            TestHost.Call(screen, "AddContract", _main.GeneralContracts[EXCHANGE.NSEFO][40001]);
+            var row = Row(screen, "NIFTY27JANFUT");
+            Assert.Equal("26245.60", row.Cells["close_MWDGV"].Value);
+            Assert.Equal("431.75", Row(screen, "NIFTY27JAN26000CE").Cells["close_MWDGV"].Value);
+
+            FeedQuote(35001, 2613000, 2612900, 2613100);
+            Assert.True(TestHost.WaitFor(() => (string)row.Cells["close_MWDGV"].Value == "26120.00"));
         }
 
         [Fact]

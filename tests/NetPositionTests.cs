@@ -187,15 +187,5 @@ namespace Tests
                 type.GetMethod("Save").Invoke(defaults, null);
             }
         }
-
-        [Fact]
-        public void BhavcopyRowSetsItsContractsClosingPrice()
-        {
-            var main = TestHost.NewMain();
-            TestHost.Field<OpenFileDialog>(main, "bhavcopybrowser").FileName = Path.Combine(TestHost.Root, "001_quarovel", "Res", "foBhavcopy.csv");
-            TestHost.Call(main, "InitializeBhavcopyForTokens");
-            Assert.Equal(2624560, main.GeneralContracts[EXCHANGE.NSEFO][35001].ClosingPrice);
-            Assert.Equal(43175, main.GeneralContracts[EXCHANGE.NSEFO][40001].ClosingPrice);
-        }
     }
 }

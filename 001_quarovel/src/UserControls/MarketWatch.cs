@@ -96,7 +96,8 @@ namespace quarovel.UserControls
 
         /// <summary>
         /// A contract already listed only gets its row selected. A new one is registered for quotes
-        /// and shows the last quote received for it, if any.
+        /// and shows the last quote received for it, if any; until the feed gives one, its Close is
+        /// the bhavcopy's (Utility > Browse bhavcopy), if one was loaded.
         /// </summary>
         private void AddContract(StContract cyfvContract)
         {
@@ -115,6 +116,8 @@ namespace quarovel.UserControls
                 StBcastData lastQuote;
                 if (_cygvLatestBcastdata.TryGetValue(hashcode, out lastQuote))
                     UpdateRow(row, lastQuote);
+                else if (cyfvContract.ClosingPrice != 0)
+                    row.Cells["close_MWDGV"].Value = ((double)cyfvContract.ClosingPrice / cyfvContract.Divisor).ToString(cyfvContract.CurDivisorFormat);
             }
             marketWatchDataGridView.ClearSelection();
             marketWatchDataGridView.CurrentCell = row.Cells["symbol_MWDGV"];
