@@ -259,8 +259,11 @@ namespace Tests
 
         // ---- TCP ----
 
-        [Fact]
-        public void TcpFrameReachesBcastDataUpdateAndClosesABar()
+        /// <summary>
+        /// One start of the TCP receiver as its caller makes it, with the market info table, on a
+        /// feed that the session writes frames to.
+        /// </summary>
+        static void OverTcp(Action<Feed, Func<byte[], StBcastData>> session)
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -269,42 +272,87 @@ namespace Tests
                 feed.Receiver = new BroadcastReceiver(feed.Contracts, feed.Spreads, new Dictionary<int, StBcastData>(), new Dictionary<long, StBcastSpread>(), feed.Ohlc, feed.Log, true, false);
                 feed.Hook();
                 feed.Receiver.StartBroadcastReceiver("127.0.0.1", ((IPEndPoint) listener.LocalEndpoint).Port);
-                var symbol = "T" + DateTime.Now.Ticks % 1000000000;
                 using (var client = listener.AcceptTcpClient())
-                {
-                    var stream = client.GetStream();
-                    stream.Write(Frame(71000, symbol, 12345), 0, 489);
-                    Assert.Equal(12345, Next(feed.Quotes).LastTradePrice);
-
-                    var bar = feed.Ohlc[71000];
-                    bar.LastUpdateTime = DateTime.Now.AddMinutes(-1); // a minute passes
-                    feed.Ohlc[71000] = bar;
-                    stream.Write(Frame(71000, symbol, 12400), 0, 489);
-                    Assert.Equal(12400, Next(feed.Quotes).LastTradePrice);
-                    bar = Next(feed.Bars);
-                    Assert.Equal(new[] {1, 71000}, new[] {bar.CyIndex, bar.CyKey});
-                    Assert.Equal(new[] {123.45, 124.00}, new[] {bar.CyOpen[0], bar.CyClose[0]});
-                }
-                using (var db = new SQLiteConnection("data source=cortexplus.dbf;Password=DB_PASSWORD_PLACEHOLDER"))
-                {
-                    db.Open();
-                    var cmd = db.CreateCommand();
-                    cmd.CommandText = "SELECT count(*) FROM marketWiseInfo WHERE InstrumentName = @symbol AND Series = 'FUTSTK'";
-                    cmd.Parameters.Add(new SQLiteParameter("@symbol", symbol));
-                    Assert.Equal(1L, cmd.ExecuteScalar());
-                }
+                    session(feed, frame =>
+                    {
+                        client.GetStream().Write(frame, 0, frame.Length);
+                        return Next(feed.Quotes);
+                    });
             }
             listener.Stop();
         }
 
+        // A minute passes: the next quote closes the token's one-minute bar.
+        static void MinutePasses(Feed feed, int token)
+        {
+            var bar = feed.Ohlc[token];
+            bar.LastUpdateTime = DateTime.Now.AddMinutes(-1);
+            feed.Ohlc[token] = bar;
+        }
+
+        static long MarketInfo(string symbol, string column)
+        {
+            using (var db = new SQLiteConnection("data source=cortexplus.dbf;Password=DB_PASSWORD_PLACEHOLDER"))
+            {
+                db.Open();
+                var cmd = db.CreateCommand();
+                cmd.CommandText = "SELECT " + column + " FROM marketWiseInfo WHERE InstrumentName = @symbol AND Series = 'FUTSTK'";
+                cmd.Parameters.Add(new SQLiteParameter("@symbol", symbol));
+                return Convert.ToInt64(cmd.ExecuteScalar());
+            }
+        }
+
+        [Fact]
+        public void TcpFramesGiveQuotesBarsAndTheIndicesOfThisMonthsIndexFutures()
+        {
+            var symbol = "T" + DateTime.Now.Ticks % 1000000000;
+            OverTcp((feed, send) =>
+            {
+                Assert.Equal(12345, send(Frame(71000, symbol, 12345)).LastTradePrice);
+                MinutePasses(feed, 71000);
+                Assert.Equal(12400, send(Frame(71000, symbol, 12400)).LastTradePrice);
+                var bar = Next(feed.Bars);
+                Assert.Equal(new[] {1, 71000}, new[] {bar.CyIndex, bar.CyKey});
+                Assert.Equal(new[] {123.45, 124.00}, new[] {bar.CyOpen[0], bar.CyClose[0]});
+
+                // The change against the close is in hundredths of a percent: up 0.28%, down 0.5%.
+                var month = DateTime.Now.ToString("ddMMMyyyy").ToUpper();
+                send(Frame(71001, "NIFTY", 2612345, series: "FUTIDX", expiry: month, close: 2605000));
+                var index = Next(feed.Indices);
+                Assert.Equal("NIFTY", index.CyIndexName);
+                Assert.Equal(28, index.CyPercentageChange);
+                send(Frame(71002, "BANKNIFTY", 5970000, series: "FUTIDX", expiry: month, close: 6000000));
+                Assert.Equal(-50, Next(feed.Indices).CyPercentageChange);
+            });
+            Assert.Equal(1L, MarketInfo(symbol, "count(*)"));
+        }
+
+        [Fact]
+        public void ASecondStartOnTheSameDayKeepsOneMarketInfoRowThatGoesOnUpdating()
+        {
+            var symbol = "T" + DateTime.Now.Ticks % 1000000000;
+            OverTcp((feed, send) => send(Frame(71000, symbol, 12345)));
+            // The update reads the two bars closed last, with volume traded in the later one.
+            OverTcp((feed, send) =>
+            {
+                send(Frame(71000, symbol, 12345, volume: 10));
+                MinutePasses(feed, 71000);
+                send(Frame(71000, symbol, 12400, volume: 20));
+                MinutePasses(feed, 71000);
+                send(Frame(71000, symbol, 12500, volume: 35));
+            });
+            Assert.Equal(1L, MarketInfo(symbol, "count(*)"));
+            Assert.Equal(125L, MarketInfo(symbol, "LastClosePrice"));
+        }
+
         /// <summary>FF 00, Int16 length, 6 ignored bytes, then CydsNetBroadcast, little-endian.</summary>
-        static byte[] Frame(int token, string symbol, int ltp)
+        static byte[] Frame(int token, string symbol, int ltp, int volume = 10, string series = "FUTSTK", string expiry = "", int close = 0)
         {
             var bcast = new CydsNetBroadcast
             {
-                Exchange = EXCHANGE.NSEFO, Token = token, LastTradePrice = ltp, VolumeTradedToday = 10,
+                Exchange = EXCHANGE.NSEFO, Token = token, LastTradePrice = ltp, VolumeTradedToday = volume, ClosePrice = close,
                 BestbuyPrice = new int[5], BestsellPrice = new int[5], BestbuyQty = new int[5], BestsellQty = new int[5], BuyOrders = new int[5], SellOrders = new int[5],
-                ContractDetails = new CydsNetContract {Exchange = EXCHANGE.NSEFO, ExchangeString = "NSEFO", Token = token, Series = "FUTSTK", Symbol = symbol, Divisor = 100, ExpiryDt = ""}
+                ContractDetails = new CydsNetContract {Exchange = EXCHANGE.NSEFO, ExchangeString = "NSEFO", Token = token, Series = series, Symbol = symbol, Divisor = 100, ExpiryDt = expiry}
             };
             int size = Marshal.SizeOf(typeof (CydsNetBroadcast));
             var frame = new byte[10 + size];

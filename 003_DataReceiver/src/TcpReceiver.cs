@@ -194,7 +194,8 @@ namespace DataReceiver
                     CyLowIndexValue = cylvData.LowPrice,
                     CyOpeningIndex = cylvData.OpenPrice,
                     CyClosingIndex = cylvData.ClosePrice,
-                    CyPercentageChange = (cylvData.LastTradePrice / cylvData.ClosePrice - 1) * 100
+                    // In hundredths of a percent, as CyIndexDivisor below says: 0.28% is 28.
+                    CyPercentageChange = (int)Math.Round(((double)cylvData.LastTradePrice / cylvData.ClosePrice - 1) * 100 * 100)
                 };
             cylvHoldingData.CyNetChangeIndicator = cylvHoldingData.CyPercentageChange < 0 ? '-' : '+';
             cylvHoldingData.CyIndexDivisor = 100;
