@@ -1,11 +1,15 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using CortexUtility;
 using quarovel;
 using quarovel.Forms;
+using quarovel.UserControls;
 using Xunit;
 
 namespace Tests
@@ -13,6 +17,7 @@ namespace Tests
     /// <summary>
     /// The backend link from the login dialog: BackendConnection against the backend stand-in.
     /// </summary>
+    [Collection("log file")]
     public class LoginTests : IDisposable
     {
         readonly System.Diagnostics.Process _backend;
@@ -159,6 +164,32 @@ namespace Tests
             // The same session goes on: it answers the logout.
             _connection.Logout();
             Assert.NotNull(Next(MessageCode.LogoutSuccess));
+        }
+
+        [Fact]
+        public void AMessageRaisedOnTheLinksThreadReachesTheListAndTheLogFileOnce()
+        {
+            var main = TestHost.NewMain();
+            Assert.NotEqual(IntPtr.Zero, main.Handle);
+            var logger = new Logger();
+            // As main_Load sets them up before the login.
+            typeof(Main).GetField("_cygvLogger", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(main, logger);
+            typeof(Main).GetField("_logsDisplay", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(main, LogsDisplay.GetInstance());
+            var text = "from the link " + Guid.NewGuid();
+            var link = new Thread(() => TestHost.Call(main, "_cgvBackendConnection_MsgUpdate", MessageCode.LogicsetDownloadEnd, text));
+            link.Start();
+            link.Join();
+            Assert.True(TestHost.WaitFor(() => TestHost.Field<ListBox>(main, "msgListView").Items.Cast<string>().Any(m => m.EndsWith(text))));
+
+            Func<string> log = () =>
+            {
+                using (var file = new FileStream("LOG_" + DateTime.Now.ToString("ddMMMyyyy").ToUpper() + ".log", FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                    return new StreamReader(file).ReadToEnd();
+            };
+            Assert.True(TestHost.WaitFor(() => log().Contains(text)));
+            Thread.Sleep(300);
+            Assert.Single(log().Split('\n'), line => line.Contains(text));
+            logger.Close();
         }
 
         [Fact]

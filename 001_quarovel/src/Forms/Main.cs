@@ -467,9 +467,11 @@ namespace quarovel.Forms
 
         private void _cgvBackendConnection_MsgUpdate(MessageCode cfvType, string cfvMessage)
         {
-            // Every message is written to the file log before filtering, so debug packet logs
-            // reach the file but never the screen.
-            _cygvLogger.Write("[" + cfvType + "] " + cfvMessage, Logger.LogFlag.ERROR);
+            // Every message is written to the file log once, before filtering, so debug packet logs
+            // reach the file but never the screen. One posted to the UI thread below is written
+            // there.
+            if (!InvokeRequired || cfvType == MessageCode.DebugPacketLog || cfvType == MessageCode.None)
+                _cygvLogger.Write("[" + cfvType + "] " + cfvMessage, Logger.LogFlag.ERROR);
 
             if (cfvType == MessageCode.DebugPacketLog || cfvType == MessageCode.None) return;
 
