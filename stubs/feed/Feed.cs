@@ -290,7 +290,7 @@ namespace Feed
                 TotalBuyQty = q["bidqty"], TotalSellQty = q["askqty"],
                 ContractDetails = new CydsNetContract
                 {
-                    Exchange = exchange, ExchangeString = exchange.ToString(), Token = q.Token, Divisor = 100,
+                    Exchange = exchange, ExchangeString = exchange.ToString(), Token = q.Token, Divisor = exchange == EXCHANGE.NSECUR ? 10000000 : 100,
                     Symbol = q.Values.TryGetValue("symbol", out value) ? value : "TOKEN" + q.Token,
                     Series = q.Values.TryGetValue("series", out value) ? value : "EQ",
                     ExpiryDt = q.Values.TryGetValue("expiry", out value) ? value : DateTime.Now.ToString("ddMMMyyyy").ToUpper()
