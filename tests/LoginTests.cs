@@ -3,8 +3,11 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using CortexUtility;
 using quarovel;
@@ -164,6 +167,30 @@ namespace Tests
             // The same session goes on: it answers the logout.
             _connection.Logout();
             Assert.NotNull(Next(MessageCode.LogoutSuccess));
+        }
+
+        [Fact]
+        public void AConnectionResetInsideAPacketEndsTheSessionAsADisconnect()
+        {
+            var server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            var serving = Task.Run(() =>
+            {
+                using (var client = server.AcceptSocket())
+                {
+                    // The greeting, then the first 14 bytes of a 100-byte packet, then a reset.
+                    client.Send(new byte[] { 255, 0, 20, 0 }.Concat(new byte[16]).ToArray());
+                    client.Send(new byte[] { 255, 0, 100, 0 }.Concat(new byte[10]).ToArray());
+                    Thread.Sleep(500);
+                    client.LingerState = new LingerOption(true, 0);
+                }
+            });
+            _connection.IpAddress = "127.0.0.1";
+            _connection.Port = ((IPEndPoint)server.LocalEndpoint).Port;
+            _connection.Connect();
+            Assert.NotNull(Next(MessageCode.UserDisconnected));
+            serving.Wait();
+            server.Stop();
         }
 
         [Fact]

@@ -1378,7 +1378,16 @@ namespace quarovel
 
                 while (totalBytes < messageLen)
                 {
-                    int read = _cyStream.Read(clvArr, totalBytes, messageLen - totalBytes);
+                    // A connection reset inside the body ends the session like a zero-byte read.
+                    int read;
+                    try
+                    {
+                        read = _cyStream.Read(clvArr, totalBytes, messageLen - totalBytes);
+                    }
+                    catch (Exception)
+                    {
+                        read = 0;
+                    }
                     if (read < 0)
                     {
                         OnMsgUpdate(MessageCode.UserDisconnected, "Listener : Connection was forcibly closed from server side, need to relogin.");
