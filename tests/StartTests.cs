@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using CortexUtility;
 using Xunit;
@@ -21,6 +23,24 @@ namespace Tests
             Assert.Contains("NIFTY", main.InstrumentWiseListOfSymbols.Values.SelectMany(s => s));
             Assert.Contains("NORMAL", main.ExchangeWiseNormalOrSpreadDictionary["NSEFO"]);
             Assert.NotEmpty(main.SpreadContracts[EXCHANGE.NSEFO]);
+        }
+
+        [Fact]
+        public void AShortMoscowRowIsSkippedAndTheOthersLoad()
+        {
+            var file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Res", "moscow_fut.txt");
+            var rows = File.ReadAllText(file);
+            try
+            {
+                File.AppendAllText(file, "SiZ9||7099|Si-12.29|\n");
+                var main = TestHost.NewMain();
+                Assert.Equal(File.ReadAllLines(file).Length - 2, main.GeneralContracts[EXCHANGE.Moscow].Count);
+                Assert.False(main.GeneralContracts[EXCHANGE.Moscow].ContainsKey(7099));
+            }
+            finally
+            {
+                File.WriteAllText(file, rows);
+            }
         }
     }
 }

@@ -774,7 +774,7 @@ namespace quarovel.Forms
                 string[] clvContractetails = data.Split('|');
                 // Short or blank rows are skipped so the fixed field indexes below cannot run past
                 // the row.
-                if (clvContractetails.Length < 5)
+                if (clvContractetails.Length < 7)
                 {
                     continue;
                 }
@@ -791,7 +791,7 @@ namespace quarovel.Forms
                 clvMoscowContract.CompanyName = clvContractetails[3];
                 // The expiry is taken from the fourth-from-last field as yyyyMMdd with the
                 // invariant culture, so rows may carry a variable number of middle fields. Rows
-                // with fewer than 5 fields are skipped above.
+                // with fewer than 7 fields are skipped above.
                 clvMoscowContract.BCendDate = DateTime.ParseExact(clvContractetails[clvContractetails.Length - 4], "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
                 clvMoscowContract.ExpiryDt = clvMoscowContract.BCendDate.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
                 clvMoscowContract.DivNews = "";
