@@ -118,9 +118,9 @@ namespace Tests
         }
 
         [Fact]
-        public void SavedColumnLayoutIsApplied()
+        public void SavedColumnLayoutIsAppliedAndAColumnTheGridLacksIsSkipped()
         {
-            _main.AppSettings.StrategySettings.MarketWatchColumns = "ltp_MWDGV,False,90|";
+            _main.AppSettings.StrategySettings.MarketWatchColumns = "gone_MWDGV,True,50|ltp_MWDGV,False,90|";
             var column = Control<DataGridView>(NewScreen(new BackendConnection(_main.GeneralContracts)), "marketWatchDataGridView").Columns["ltp_MWDGV"];
             Assert.False(column.Visible);
             Assert.Equal(90, column.Width);

@@ -98,9 +98,10 @@ namespace quarovel
                 if (s.Length > 0)
                 {
                     var info = s.Split(',');
-                    // Entries with fewer than three parts are ignored. Columns are looked up by
-                    // name, so their order may differ from when they were saved.
-                    if (info.Length > 2)
+                    // Entries with fewer than three parts, or naming a column the grid no longer
+                    // has, are ignored. Columns are looked up by name, so their order may differ
+                    // from when they were saved.
+                    if (info.Length > 2 && dgv.Columns.Contains(info[0]))
                     {
                         dgv.Columns[info[0]].Visible = Convert.ToBoolean(info[1]);
                         dgv.Columns[info[0]].Width = Convert.ToInt32(info[2]);
