@@ -147,8 +147,14 @@ namespace Tests
             changed.CyTokens[2] = 40001;
             changed.CyQtyRation[2] = 1;
             changed.CyBuySellFlag[2] = 'B';
+            // A Feb call at another strike is not offered for the Jan expiry.
+            var feb = _main.GeneralContracts[EXCHANGE.NSEFO][40001];
+            feb.Token = 40999; feb.ExpiryDt = "24FEB27"; feb.Strike = 2700000;
+            _main.GeneralContracts[EXCHANGE.NSEFO].Add(feb.Token, feb);
             TestHost.Call(_watch, "LoadEditor", changed);
-            Assert.Equal("26000", TestHost.Field<ComboBox>(TestHost.Field<InstrumentUc[]>(_watch, "_cygvLegs")[2], "strikeCB").Text);
+            var strikes = TestHost.Field<ComboBox>(TestHost.Field<InstrumentUc[]>(_watch, "_cygvLegs")[2], "strikeCB");
+            Assert.Equal("26000", strikes.Text);
+            Assert.Single(strikes.Items);
             TestHost.Field<NumericUpDown>(_watch, "buyQtyUpDown").Value = 130;
             Click("ModifyButton");
             Assert.True(TestHost.WaitFor(() => _main.CygvLogicsets[idx].CyBuyQty == 130));

@@ -492,10 +492,10 @@ namespace quarovel.UserControls
             {
                 foreach (var stmp1 in stmp.Value)
                 {
-                    if (stmp1.Value.Symbol != clsSymbol || stmp1.Value.Series != clsSeries)
+                    if (stmp1.Value.Symbol != clsSymbol || stmp1.Value.Series != clsSeries || stmp1.Value.ExpiryDt != _gvExpiry || stmp.Key.ToString() != _gvExchange)
                         continue;
-                    // Strikes are collected across every exchange in the map, not only the
-                    // selected one. Boxed doubles compare by value, so each strike is listed once.
+                    // Strikes are collected from the selected exchange's contracts of the chosen
+                    // expiry. Boxed doubles compare by value, so each strike is listed once.
                     if (strikeCB.Items.Contains(stmp1.Value.Strike/ (double)divider))
                         continue;
                     // A strike of -1 is never listed.
@@ -529,9 +529,10 @@ namespace quarovel.UserControls
                     expiryCB.Items.Add(stmp1.Value.ExpiryDt);
                 }
             }
-            // This throws when no contract matched. Selecting fires the expiry handler, which
-            // fills strikes and selects CE. One symbol pick therefore raises UcUpdate three times.
-            expiryCB.SelectedIndex = 0;
+            // With no matching contract nothing is selected. Selecting fires the expiry handler,
+            // which fills strikes and selects CE. One symbol pick therefore raises UcUpdate three
+            // times.
+            if (expiryCB.Items.Count > 0) expiryCB.SelectedIndex = 0;
             OnUcUpdate();
         }
 
