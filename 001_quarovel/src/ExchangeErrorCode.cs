@@ -104,12 +104,7 @@ namespace quarovel
         OeAuctionPending = 16303,
 
         OeQtyFreezeCanceled = 16307,
-        /// <summary>
-        /// This value has six digits while its neighbours have five, so it does not fall inside the
-        /// 16300 block around it; matching on it only works for a reply carrying exactly this
-        /// number.
-        /// </summary>
-        OePriceFreezeCan = 163808,
+        OePriceFreezeCan = 16308,
         OeSolPeriodOver = 16311,
         OeCompPeriodOver = 16312,
         OeAucPeriodGreater = 16313,
