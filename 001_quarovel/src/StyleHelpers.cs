@@ -26,9 +26,9 @@ namespace quarovel
             // Text that fails to parse leaves dValue at 0, so it is painted as a zero value.
             double.TryParse(value.ToString(), System.Globalization.NumberStyles.Any,
                        Thread.CurrentThread.CurrentCulture, out dValue);
-            // Values within 0.0001 of zero get green; all others get the normal colours from the
-            // fields.
-            if (Math.Abs(dValue - 0) < 0.0001)
+            // Values more than 0.0001 above zero get green; all others get the normal colours
+            // from the fields.
+            if (dValue > 0.0001)
             {
                 _mColor = Color.LimeGreen;
                 Style.BackColor = _mColor;
