@@ -379,7 +379,7 @@ namespace quarovel.UserControls
       cboExpiry.SelectedItem = contract.ExpiryDt;
       if (contract.Series.Contains("OPT") || contract.Series.Contains("IO") || contract.Series.Contains("SO"))
         cboOpType.SelectedIndex = contract.OptionTp == "PE" ? 1 : 0;
-      cboStrike.SelectedItem = Math.Round((decimal)(contract.Strike / contract.Divisor), contract.Precision).ToString(CultureInfo.InvariantCulture);
+      cboStrike.SelectedItem = ((double)contract.Strike / contract.Divisor).ToString(contract.CurDivisorFormat);
     }
     #endregion 
 
