@@ -380,6 +380,18 @@ namespace Tests
         }
 
         [Fact]
+        public void LzoGivesBackLongDataAndRefusesCutData()
+        {
+            var lzo = new Lzo();
+            var data = Enumerable.Range(0, 40000).Select(i => (byte) (i % 251)).ToArray();
+            var compressed = lzo.Compress(data);
+            Assert.Equal(data, lzo.Decompress(compressed));
+
+            var cut = compressed.Take(compressed.Length / 2).Concat(compressed.Skip(compressed.Length - 4)).ToArray();
+            Assert.ThrowsAny<Exception>(() => lzo.Decompress(cut));
+        }
+
+        [Fact]
         public void ParserSkipsUnknownCodes()
         {
             var parser = new NseParser();

@@ -11,13 +11,13 @@ namespace DataReceiver
         [DllImport("lzo.dll", CallingConvention = CallingConvention.Cdecl)]
         private static extern int __lzo_init3();
         [DllImport("lzo.dll", CallingConvention = CallingConvention.Cdecl)]
-        private static extern string lzo_version_string();
+        private static extern IntPtr lzo_version_string();
         [DllImport("lzo.dll", CallingConvention = CallingConvention.Cdecl)]
-        private static extern string lzo_version_date();
+        private static extern IntPtr lzo_version_date();
         [DllImport("lzo.dll", CallingConvention = CallingConvention.Cdecl)]
-        private static extern int lzo1z_1_compress(byte[] src, int srcLen, byte[] dst, ref int dstLen, ref byte[] wrkmem);
+        private static extern int lzo1z_1_compress(byte[] src, int srcLen, byte[] dst, ref int dstLen, byte[] wrkmem);
         [DllImport("lzo.dll", CallingConvention = CallingConvention.Cdecl)]
-        private static extern int lzo1z_decompress(byte[] src, int srcLen, byte[] dst, ref int dstLen, ref byte[] wrkmem);
+        private static extern int lzo1z_decompress(byte[] src, int srcLen, byte[] dst, ref int dstLen, byte[] wrkmem);
 
         static Lzo()
         {
@@ -35,12 +35,12 @@ namespace DataReceiver
 
         public string Version
         {
-            get { return lzo_version_string(); }
+            get { return Marshal.PtrToStringAnsi(lzo_version_string()); }
         }
 
         public string VersionDate
         {
-            get { return lzo_version_date(); }
+            get { return Marshal.PtrToStringAnsi(lzo_version_date()); }
         }
 
         public byte[] Compress(byte[] src)
@@ -51,7 +51,7 @@ namespace DataReceiver
             byte[] dst = new byte[src.Length + src.Length / 64 + 16 + 3 + 4];
             int dstLen = 0;
 
-            lzo1z_1_compress(src, src.Length, dst, ref dstLen, ref _workMemory);
+            lzo1z_1_compress(src, src.Length, dst, ref dstLen, _workMemory);
 
             if (TraceSwitch.TraceVerbose)
                 Debug.WriteLine("Result from lzo1x_1_compress (" + dstLen + ")", "nseparser");
@@ -70,12 +70,14 @@ namespace DataReceiver
             if (TraceSwitch.TraceVerbose)
                 Debug.WriteLine("Call lzo1x_decompress (" + src.Length + ")", "nseparser");
 
-            Int16 dstLen = BitConverter.ToInt16(src, src.Length - 4);
+            Int32 dstLen = BitConverter.ToInt32(src, src.Length - 4);
             byte[] result = new byte[dstLen];
 
             int newLen = dstLen;
 
-            lzo1z_decompress(src, src.Length - 4, result, ref newLen, ref _workMemory);
+            if (lzo1z_decompress(src, src.Length - 4, result, ref newLen, _workMemory) != 0)
+                throw new Exception("Decompression with LZO failed !");
+            Array.Resize(ref result, newLen);
 
             if (TraceSwitch.TraceVerbose)
                 Debug.WriteLine("Result from lzo1x_decompress (" + result.Length + ")", "nseparser");

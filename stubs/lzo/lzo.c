@@ -18,7 +18,8 @@ int __lzo_init3(void)
     return lzo_init() == LZO_E_OK ? 0 : -1;
 }
 
-/* Mono frees a returned string with free(), so each call hands out its own copy. */
+/* lzo.dll returns its own static strings, which Lzo reads without freeing; this stand-in hands
+ * out a copy on each call. */
 const char *lzo_version_string(void)
 {
     return strdup((const char *) _lzo_version_string());
@@ -29,9 +30,8 @@ const char *lzo_version_date(void)
     return strdup((const char *) _lzo_version_date());
 }
 
-/* The caller's lengths are 32-bit ints and its work memory a "ref byte[]" (a pointer to a
- * pointer whose size the marshaller does not keep), so lengths are widened here and the
- * compressor gets work memory of its own. */
+/* The caller's lengths are 32-bit ints, so they are widened here; the compressor uses work
+ * memory of its own, not the caller's wrkmem buffer. */
 int lzo1z_1_compress(const unsigned char *src, int src_len, unsigned char *dst, int *dst_len, void *wrkmem)
 {
     lzo_uint out_len = 0;
