@@ -91,6 +91,7 @@ namespace Tests
             public readonly Dictionary<EXCHANGE, Dictionary<int, StContract>> Contracts = new[] {EXCHANGE.NSECASH, EXCHANGE.NSEFO, EXCHANGE.NSECUR}.ToDictionary(e => e, e => new Dictionary<int, StContract>());
             public readonly Dictionary<EXCHANGE, Dictionary<long, StContract>> Spreads = new Dictionary<EXCHANGE, Dictionary<long, StContract>> {{EXCHANGE.NSEFO, new Dictionary<long, StContract>()}};
             public readonly Dictionary<int, StOhlc> Ohlc = new Dictionary<int, StOhlc>();
+            public readonly Dictionary<int, StBcastData> Latest = new Dictionary<int, StBcastData>();
             public readonly BlockingCollection<StBcastData> Quotes = new BlockingCollection<StBcastData>();
             public readonly BlockingCollection<StBcastIndex> Indices = new BlockingCollection<StBcastIndex>();
             public readonly BlockingCollection<StBcastSpread> SpreadQuotes = new BlockingCollection<StBcastSpread>();
@@ -112,7 +113,7 @@ namespace Tests
                 var rtvars = new RuntimeVariables[3];
                 for (int i = 0; i < 3; i++)
                     rtvars[i] = new RuntimeVariables {MulticastIp = "239.7.7." + (i + 1), MulticastLocalIp = "0.0.0.0", MulticastPort = _port + i};
-                Receiver = new BroadcastReceiver(Contracts, Spreads, new Dictionary<int, StBcastData>(), new Dictionary<long, StBcastSpread>(), Ohlc, 3, rtvars, Log, false);
+                Receiver = new BroadcastReceiver(Contracts, Spreads, Latest, new Dictionary<long, StBcastSpread>(), Ohlc, 3, rtvars, Log, false);
                 Hook();
                 Receiver.RegisterSymbol(registered);
                 Receiver.StartBroadcastReceiver();
@@ -254,6 +255,58 @@ namespace Tests
                 var option = Next(feed.Quotes);
                 Assert.Equal(61001, option.Token);
                 Assert.Equal(0.2, option.ImpliedVol, 3);
+            }
+        }
+
+        [Fact]
+        public void QuoteOfAContractNotTradedTodayReachesBcastDataUpdateOnEachSegment()
+        {
+            using (var feed = new Feed())
+            {
+                feed.StartMulticast(feed.Add(EXCHANGE.NSECASH, 23), feed.Add(EXCHANGE.NSEFO, 35003), feed.Add(EXCHANGE.NSECUR, 1235));
+                feed.Send(0, Datagram(true, Quote(typeof (NsecashmarketTc7208), "DATACM1", 23, 0, 249995, 250010)));
+                feed.Send(1, Datagram(true, FoQuote(35003, 0)));
+                feed.Send(2, Datagram(true, Quote(typeof (NsecumarketTc7208), "DATA1", 1235, 0, 8312000, 8313000)));
+
+                var quotes = new[] {Next(feed.Quotes), Next(feed.Quotes), Next(feed.Quotes)};
+                Assert.Equal(new[] {0.0, 0.0, 0.0}, quotes.Select(q => q.PercentageChange));
+            }
+        }
+
+        [Fact]
+        public void OpenInterestStaysWithTheNextQuote()
+        {
+            using (var feed = new Feed())
+            {
+                feed.StartMulticast(feed.Add(EXCHANGE.NSEFO, 36001));
+                var type = typeof (NsefomarketTc7130);
+                var openInterest = Message(type, 7130);
+                Set(openInterest, type, "NoOfRecords", 1);
+                Put(openInterest, (int) Marshal.OffsetOf(type, "Oi"), 36001, 4);
+                Put(openInterest, (int) Marshal.OffsetOf(type, "Oi") + 4, 125000, 4);
+                feed.Send(1, Datagram(true, FoQuote(36001, 1000), openInterest, FoQuote(36001, 1005)));
+
+                Next(feed.Quotes);
+                Assert.Equal(125000, Next(feed.Quotes).OpenInterest);
+            }
+        }
+
+        [Fact]
+        public void QuotesOfTheThreeSegmentsArrivingTogetherAreAllKept()
+        {
+            using (var feed = new Feed())
+            {
+                var types = new[] {typeof (NsecashmarketTc7208), typeof (NsefomarketTc7208), typeof (NsecumarketTc7208)};
+                var exchanges = new[] {EXCHANGE.NSECASH, EXCHANGE.NSEFO, EXCHANGE.NSECUR};
+                for (int token = 0; token < 6000; token++) feed.Add(exchanges[token % 3], 10000 + token);
+                feed.StartMulticast();
+                for (int first = 0; first < 6000; first += 150)
+                    for (int segment = 0; segment < 3; segment++)
+                        feed.Send(segment, Datagram(true, Enumerable.Range(first, 150).Where(token => token % 3 == segment)
+                            .Select(token => Quote(types[segment], segment == 0 ? "DATACM1" : "DATA1", 10000 + token, 1000, 995, 1005)).ToArray()));
+
+                for (int i = 0; i < 100 && feed.Latest.Count < 6000; i++) Thread.Sleep(100);
+                Assert.Equal(6000, feed.Latest.Count);
             }
         }
 

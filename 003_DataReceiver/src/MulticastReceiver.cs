@@ -27,7 +27,8 @@ namespace DataReceiver
         private readonly RuntimeVariables[] _cygvRtvars;
         /// <summary>
         /// Latest quote per contract, keyed by the exchange and token hash. This dictionary is
-        /// shared with the caller and written from all three decrypter threads.
+        /// shared with the caller and written from all three decrypter threads, each holding a
+        /// lock on it.
         /// </summary>
         private readonly Dictionary<int, StBcastData> _cygvLatestBcastdata;
         /// <summary>
@@ -336,41 +337,45 @@ namespace DataReceiver
             bcastData.VolumeTradedToday = curPacket.VolumeTradedToday;
 
             // The net change is the close minus the last traded price. For example, a close of 100
-            // and a last price of 98 give 2, and a percentage of 2*100/98, which is about 2.04.
+            // and a last price of 98 give 2, and a percentage of 2*100/98, which is about 2.04;
+            // with no trade yet the percentage is 0.
             bcastData.NetPriceChangeFromClosingPrice = curPacket.ClosingPrice - bcastData.LastTradePrice;
-            bcastData.PercentageChange = (bcastData.NetPriceChangeFromClosingPrice*100)/bcastData.LastTradePrice;
+            bcastData.PercentageChange = bcastData.LastTradePrice == 0 ? 0 : (bcastData.NetPriceChangeFromClosingPrice*100)/bcastData.LastTradePrice;
             // This lookup cannot fail, because the contract's presence was checked on entry.
             bcastData.ContractDetails = _cygvNsecontracts[EXCHANGE.NSECUR][cyfvContractHashcode];
 
-            // On the first quote for a contract there is nothing to compare against, so every
-            // depth cell starts black.
-            if (!_cygvLatestBcastdata.ContainsKey(cyfvContractHashcode))
+            lock (_cygvLatestBcastdata)
             {
-                bcastData.BestBuyColor[0] = Color.Black;
-                bcastData.BestBuyColor[1] = Color.Black;
-                bcastData.BestBuyColor[2] = Color.Black;
-                bcastData.BestBuyColor[3] = Color.Black;
-                bcastData.BestBuyColor[4] = Color.Black;
-                bcastData.BestSellColor[0] = Color.Black;
-                bcastData.BestSellColor[1] = Color.Black;
-                bcastData.BestSellColor[2] = Color.Black;
-                bcastData.BestSellColor[3] = Color.Black;
-                bcastData.BestSellColor[4] = Color.Black;
-                _cygvLatestBcastdata.Add(cyfvContractHashcode, bcastData);
+                // On the first quote for a contract there is nothing to compare against, so every
+                // depth cell starts black.
+                if (!_cygvLatestBcastdata.ContainsKey(cyfvContractHashcode))
+                {
+                    bcastData.BestBuyColor[0] = Color.Black;
+                    bcastData.BestBuyColor[1] = Color.Black;
+                    bcastData.BestBuyColor[2] = Color.Black;
+                    bcastData.BestBuyColor[3] = Color.Black;
+                    bcastData.BestBuyColor[4] = Color.Black;
+                    bcastData.BestSellColor[0] = Color.Black;
+                    bcastData.BestSellColor[1] = Color.Black;
+                    bcastData.BestSellColor[2] = Color.Black;
+                    bcastData.BestSellColor[3] = Color.Black;
+                    bcastData.BestSellColor[4] = Color.Black;
+                    _cygvLatestBcastdata.Add(cyfvContractHashcode, bcastData);
+                }
+                else
+                {
+                    // The previous quote is passed with the new one so the utility can colour each
+                    // depth cell by how it changed.
+                    StBcastData temp = _cygvLatestBcastdata[cyfvContractHashcode];
+                    _cygvBroadcastUtility.cyf_set_cell_color(temp,bcastData);
+                    // The last traded volume is not in the packet, so it is carried over from the
+                    // stored quote.
+                    bcastData.LastTradedVolume = temp.LastTradedVolume;
+                    _cygvLatestBcastdata[cyfvContractHashcode] = bcastData;
+                }
+                // An option quote gets its implied volatility and greeks, stored with it.
+                _cygvBroadcastUtility.update_option_calculations(ref bcastData, cyfvContractHashcode);
             }
-            else
-            {
-                // The previous quote is passed with the new one so the utility can colour each
-                // depth cell by how it changed.
-                StBcastData temp = _cygvLatestBcastdata[cyfvContractHashcode];
-                _cygvBroadcastUtility.cyf_set_cell_color(temp,bcastData);
-                // The last traded volume is not in the packet, so it is carried over from the
-                // stored quote.
-                bcastData.LastTradedVolume = temp.LastTradedVolume;
-                _cygvLatestBcastdata[cyfvContractHashcode] = bcastData;
-            }
-            // An option quote gets its implied volatility and greeks, stored with it.
-            _cygvBroadcastUtility.update_option_calculations(ref bcastData, cyfvContractHashcode);
 
             // The parent is notified only for registered contracts, and only after the stored
             // quote has been replaced.
@@ -551,35 +556,38 @@ namespace DataReceiver
             bcastData.TotalSellQty = cmPacket.TotalSellQuantity;
             bcastData.VolumeTradedToday = cmPacket.VolumeTradedToday;
             // The net change is the close minus the last traded price. The percentage divides that
-            // change by the last traded price.
+            // change by the last traded price, and is 0 while nothing has traded.
             bcastData.NetPriceChangeFromClosingPrice = cmPacket.ClosingPrice - bcastData.LastTradePrice;
-            bcastData.PercentageChange = (bcastData.NetPriceChangeFromClosingPrice*100)/bcastData.LastTradePrice;
+            bcastData.PercentageChange = bcastData.LastTradePrice == 0 ? 0 : (bcastData.NetPriceChangeFromClosingPrice*100)/bcastData.LastTradePrice;
             bcastData.ContractDetails = _cygvNsecontracts[EXCHANGE.NSECASH][cyfvContractHashcode];
 
-            // On the first quote for a contract, every depth cell starts black.
-            if (!_cygvLatestBcastdata.ContainsKey(cyfvContractHashcode))
+            lock (_cygvLatestBcastdata)
             {
-                bcastData.BestBuyColor[0] = Color.Black;
-                bcastData.BestBuyColor[1] = Color.Black;
-                bcastData.BestBuyColor[2] = Color.Black;
-                bcastData.BestBuyColor[3] = Color.Black;
-                bcastData.BestBuyColor[4] = Color.Black;
-                bcastData.BestSellColor[0] = Color.Black;
-                bcastData.BestSellColor[1] = Color.Black;
-                bcastData.BestSellColor[2] = Color.Black;
-                bcastData.BestSellColor[3] = Color.Black;
-                bcastData.BestSellColor[4] = Color.Black;
+                // On the first quote for a contract, every depth cell starts black.
+                if (!_cygvLatestBcastdata.ContainsKey(cyfvContractHashcode))
+                {
+                    bcastData.BestBuyColor[0] = Color.Black;
+                    bcastData.BestBuyColor[1] = Color.Black;
+                    bcastData.BestBuyColor[2] = Color.Black;
+                    bcastData.BestBuyColor[3] = Color.Black;
+                    bcastData.BestBuyColor[4] = Color.Black;
+                    bcastData.BestSellColor[0] = Color.Black;
+                    bcastData.BestSellColor[1] = Color.Black;
+                    bcastData.BestSellColor[2] = Color.Black;
+                    bcastData.BestSellColor[3] = Color.Black;
+                    bcastData.BestSellColor[4] = Color.Black;
 
-                _cygvLatestBcastdata.Add(cyfvContractHashcode, bcastData);
-            }
-            else
-            {
-                StBcastData temp = _cygvLatestBcastdata[cyfvContractHashcode];
-                _cygvBroadcastUtility.cyf_set_cell_color(temp, bcastData);
-                // The last traded volume is carried over from the stored quote, because the packet
-                // does not supply it.
-                bcastData.LastTradedVolume = temp.LastTradedVolume;
-                _cygvLatestBcastdata[cyfvContractHashcode] = bcastData;
+                    _cygvLatestBcastdata.Add(cyfvContractHashcode, bcastData);
+                }
+                else
+                {
+                    StBcastData temp = _cygvLatestBcastdata[cyfvContractHashcode];
+                    _cygvBroadcastUtility.cyf_set_cell_color(temp, bcastData);
+                    // The last traded volume is carried over from the stored quote, because the packet
+                    // does not supply it.
+                    bcastData.LastTradedVolume = temp.LastTradedVolume;
+                    _cygvLatestBcastdata[cyfvContractHashcode] = bcastData;
+                }
             }
 
             // The parent is notified only for registered contracts.
@@ -673,20 +681,23 @@ namespace DataReceiver
         {
             // Only contracts that already have a stored quote receive the open interest. The
             // others are skipped without error.
-            for (int i = 0; i < cyfvPacket.NoOfRecords; i++)
+            lock (_cygvLatestBcastdata)
             {
-                NsefoMwBcast curPacket = cyfvPacket.MW_Bcast[i];
-                int cyfvContractHashcode = UtilityMain.ReturnHashcodeGivenExngToken((int)EXCHANGE.NSEFO, curPacket.Token);
-                if (!_cygvLatestBcastdata.ContainsKey(cyfvContractHashcode))
+                for (int i = 0; i < cyfvPacket.NoOfRecords; i++)
                 {
-                    continue;
-                }
+                    NsefoMwBcast curPacket = cyfvPacket.MW_Bcast[i];
+                    int cyfvContractHashcode = UtilityMain.ReturnHashcodeGivenExngToken((int)EXCHANGE.NSEFO, curPacket.Token);
+                    if (!_cygvLatestBcastdata.ContainsKey(cyfvContractHashcode))
+                    {
+                        continue;
+                    }
 
-                // The quote is written back after the change, so the update holds whether the
-                // stored quote is a class or a struct.
-                StBcastData bcastData = _cygvLatestBcastdata[cyfvContractHashcode];
-                bcastData.OpenInterest = curPacket.OpenInterest;
-                _cygvLatestBcastdata[cyfvContractHashcode] = bcastData;
+                    // The quote is written back after the change, so the update holds whether the
+                    // stored quote is a class or a struct.
+                    StBcastData bcastData = _cygvLatestBcastdata[cyfvContractHashcode];
+                    bcastData.OpenInterest = curPacket.OpenInterest;
+                    _cygvLatestBcastdata[cyfvContractHashcode] = bcastData;
+                }
             }
         }
 
@@ -698,20 +709,23 @@ namespace DataReceiver
         {
               // Same rule as for the 7201 packet: only quotes already stored are patched, here
               // with the current open interest.
-              for (int i = 0; i < cyfvPacket.NoOfRecords; i++)
+              lock (_cygvLatestBcastdata)
               {
-                  NsefoOpenInt curPacket = cyfvPacket.Oi[i];
-                  int cyfvContractHashcode = UtilityMain.ReturnHashcodeGivenExngToken((int)EXCHANGE.NSEFO, curPacket.Token);
-                  if (!_cygvLatestBcastdata.ContainsKey(cyfvContractHashcode))
+                  for (int i = 0; i < cyfvPacket.NoOfRecords; i++)
                   {
-                      continue;
-                  }
+                      NsefoOpenInt curPacket = cyfvPacket.Oi[i];
+                      int cyfvContractHashcode = UtilityMain.ReturnHashcodeGivenExngToken((int)EXCHANGE.NSEFO, curPacket.Token);
+                      if (!_cygvLatestBcastdata.ContainsKey(cyfvContractHashcode))
+                      {
+                          continue;
+                      }
 
-                  // The quote is written back after the change, so the update holds whether the
-                  // stored quote is a class or a struct.
-                  StBcastData bcastData = _cygvLatestBcastdata[cyfvContractHashcode];
-                  bcastData.OpenInterest = curPacket.CurrentOi;
-                  _cygvLatestBcastdata[cyfvContractHashcode] = bcastData ;
+                      // The quote is written back after the change, so the update holds whether the
+                      // stored quote is a class or a struct.
+                      StBcastData bcastData = _cygvLatestBcastdata[cyfvContractHashcode];
+                      bcastData.OpenInterest = curPacket.CurrentOi;
+                      _cygvLatestBcastdata[cyfvContractHashcode] = bcastData ;
+                  }
               }
         }
 
@@ -798,37 +812,42 @@ namespace DataReceiver
             bcastData.TotalSellQty = nfoPacket.TotalSellQuantity;
             bcastData.VolumeTradedToday = nfoPacket.VolumeTradedToday;
             // The net change is the close minus the last traded price. The percentage divides that
-            // change by the last traded price.
+            // change by the last traded price, and is 0 while nothing has traded.
             bcastData.NetPriceChangeFromClosingPrice = nfoPacket.ClosingPrice - bcastData.LastTradePrice;
-            bcastData.PercentageChange = (bcastData.NetPriceChangeFromClosingPrice*100)/bcastData.LastTradePrice;
+            bcastData.PercentageChange = bcastData.LastTradePrice == 0 ? 0 : (bcastData.NetPriceChangeFromClosingPrice*100)/bcastData.LastTradePrice;
             bcastData.ContractDetails = _cygvNsecontracts[EXCHANGE.NSEFO][cyfvContractHashcode];
 
-            // On the first quote for a contract, every depth cell starts black.
-            if (!_cygvLatestBcastdata.ContainsKey(cyfvContractHashcode))
+            lock (_cygvLatestBcastdata)
             {
-                bcastData.BestBuyColor[0] = Color.Black;
-                bcastData.BestBuyColor[1] = Color.Black;
-                bcastData.BestBuyColor[2] = Color.Black;
-                bcastData.BestBuyColor[3] = Color.Black;
-                bcastData.BestBuyColor[4] = Color.Black;
-                bcastData.BestSellColor[0] = Color.Black;
-                bcastData.BestSellColor[1] = Color.Black;
-                bcastData.BestSellColor[2] = Color.Black;
-                bcastData.BestSellColor[3] = Color.Black;
-                bcastData.BestSellColor[4] = Color.Black;
+                // On the first quote for a contract, every depth cell starts black.
+                if (!_cygvLatestBcastdata.ContainsKey(cyfvContractHashcode))
+                {
+                    bcastData.BestBuyColor[0] = Color.Black;
+                    bcastData.BestBuyColor[1] = Color.Black;
+                    bcastData.BestBuyColor[2] = Color.Black;
+                    bcastData.BestBuyColor[3] = Color.Black;
+                    bcastData.BestBuyColor[4] = Color.Black;
+                    bcastData.BestSellColor[0] = Color.Black;
+                    bcastData.BestSellColor[1] = Color.Black;
+                    bcastData.BestSellColor[2] = Color.Black;
+                    bcastData.BestSellColor[3] = Color.Black;
+                    bcastData.BestSellColor[4] = Color.Black;
 
-                _cygvLatestBcastdata.Add(cyfvContractHashcode, bcastData);
+                    _cygvLatestBcastdata.Add(cyfvContractHashcode, bcastData);
+                }
+                else
+                {
+                    // Open interest set by the 7130 or 7201 packets lives on the stored quote, and
+                    // the last traded volume is not in the packet, so both are carried over.
+                    StBcastData temp = _cygvLatestBcastdata[cyfvContractHashcode];
+                    _cygvBroadcastUtility.cyf_set_cell_color(temp, bcastData);
+                    bcastData.OpenInterest = temp.OpenInterest;
+                    bcastData.LastTradedVolume = temp.LastTradedVolume;
+                    _cygvLatestBcastdata[cyfvContractHashcode] = bcastData;
+                }
+                // An option quote gets its implied volatility and greeks, stored with it.
+                _cygvBroadcastUtility.update_option_calculations(ref bcastData, cyfvContractHashcode);
             }
-            else
-            {
-                // Open interest set by the 7130 or 7201 packets lives on the stored quote. This
-                // step replaces the stored quote with the new one built from the packet.
-                StBcastData temp = _cygvLatestBcastdata[cyfvContractHashcode];
-                _cygvBroadcastUtility.cyf_set_cell_color(temp, bcastData);
-                _cygvLatestBcastdata[cyfvContractHashcode] = bcastData;
-            }
-            // An option quote gets its implied volatility and greeks, stored with it.
-            _cygvBroadcastUtility.update_option_calculations(ref bcastData, cyfvContractHashcode);
 
             // The parent is notified only for registered contracts.
             if (_cygvRegisteredSymbols.ContainsKey(cyfvContractHashcode))
