@@ -314,9 +314,9 @@ namespace Tests
 
         /// <summary>
         /// One start of the TCP receiver as its caller makes it, with the market info table, on a
-        /// feed that the session writes frames to.
+        /// feed that the session writes frames to, whole or in pieces.
         /// </summary>
-        static void OverTcp(Action<Feed, Func<byte[], StBcastData>> session)
+        static void OverTcp(Action<Feed, Func<byte[], StBcastData>> session, bool inPieces = false)
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -328,11 +328,32 @@ namespace Tests
                 using (var client = listener.AcceptTcpClient())
                     session(feed, frame =>
                     {
+                        if (inPieces) return InPieces(feed, client, frame);
                         client.GetStream().Write(frame, 0, frame.Length);
                         return Next(feed.Quotes);
                     });
             }
             listener.Stop();
+        }
+
+        /// <summary>Writes the frame in three pieces, cut in the header and in the body.</summary>
+        static StBcastData InPieces(Feed feed, TcpClient client, byte[] frame)
+        {
+            foreach (var cut in new[] {new[] {0, 2}, new[] {2, 40}, new[] {40, frame.Length}})
+            {
+                client.GetStream().Write(frame, cut[0], cut[1] - cut[0]);
+                Thread.Sleep(50);
+            }
+            return Next(feed.Quotes);
+        }
+
+        static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint) listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
 
         // A minute passes: the next quote closes the token's one-minute bar.
@@ -396,6 +417,35 @@ namespace Tests
             });
             Assert.Equal(1L, MarketInfo(symbol, "count(*)"));
             Assert.Equal(125L, MarketInfo(symbol, "LastClosePrice"));
+        }
+
+        [Fact]
+        public void FramesArrivingInPiecesGiveWholeQuotes()
+        {
+            OverTcp((feed, send) =>
+            {
+                Assert.Equal("INPIECES", send(Frame(73000, "INPIECES", 12345)).ContractDetails.Symbol);
+                Assert.Equal(12400, send(Frame(73000, "INPIECES", 12400)).LastTradePrice);
+            }, inPieces: true);
+        }
+
+        [Fact]
+        public void AsServerItReadsFramesInPiecesAndFreesItsPortWhenStopped()
+        {
+            int port = FreePort();
+            using (var feed = new Feed())
+            {
+                feed.Receiver = new BroadcastReceiver(feed.Contracts, feed.Spreads, new Dictionary<int, StBcastData>(), new Dictionary<long, StBcastSpread>(), feed.Ohlc, feed.Log, false, true);
+                feed.Hook();
+                feed.Receiver.StartBroadcastReceiver("127.0.0.1", port);
+                Thread.Sleep(500); // the receiver's thread starts listening
+                using (var client = new TcpClient("127.0.0.1", port))
+                    Assert.Equal("INPIECES", InPieces(feed, client, Frame(74000, "INPIECES", 12345)).ContractDetails.Symbol);
+                Thread.Sleep(200); // the receiver sees the client go
+            }
+            var again = new TcpListener(IPAddress.Loopback, port);
+            again.Start();
+            again.Stop();
         }
 
         /// <summary>FF 00, Int16 length, 6 ignored bytes, then CydsNetBroadcast, little-endian.</summary>

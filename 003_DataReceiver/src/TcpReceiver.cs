@@ -57,6 +57,8 @@ namespace DataReceiver
                 if (_cgvServerListernerThread.IsAlive)
                 {
                     _cgvServerListernerThread.Abort();
+                    if (_cgvTcpListener != null)
+                        _cgvTcpListener.Stop();
                     _cgvServerListernerThread = null;
                 }
 
@@ -233,14 +235,16 @@ namespace DataReceiver
                         /* Read broadcaster packets */
                         var cyfvPacket = Enumerable.Repeat<Byte>(0, 1024).ToArray();
                         int cyfvBytesread = networkStream.Read(cyfvPacket, 0, 4);
-                        if (cyfvBytesread == 0)
+                        for (int n = cyfvBytesread; n > 0 && cyfvBytesread < 4; cyfvBytesread += n)
+                            n = networkStream.Read(cyfvPacket, cyfvBytesread, 4 - cyfvBytesread);
+                        if (cyfvBytesread < 4)
                         {
                             _cygvLogger.Write("Server Input Connection: Disconnected client as zero data received!!!",
                                               Logger.LogFlag.MAJOR);
                             break;
                         }
                         int cyfvMsgLen = BitConverter.ToInt32(cyfvPacket, 2);
-                        if (cyfvPacket[0] != 0xFF && cyfvPacket[1] != 0)
+                        if (cyfvPacket[0] != 0xFF || cyfvPacket[1] != 0)
                         {
                             _cygvLogger.Write("Server Input Connection: The data packet is curropted....!!!",
                                               Logger.LogFlag.MAJOR);
@@ -255,7 +259,9 @@ namespace DataReceiver
                             break;
                         }
                         cyfvBytesread = networkStream.Read(cyfvPacket, 4, cyfvMsgLen);
-                        if (cyfvBytesread == 0)
+                        for (int n = cyfvBytesread; n > 0 && cyfvBytesread < cyfvMsgLen; cyfvBytesread += n)
+                            n = networkStream.Read(cyfvPacket, 4 + cyfvBytesread, cyfvMsgLen - cyfvBytesread);
+                        if (cyfvBytesread < cyfvMsgLen)
                         {
                             _cygvLogger.Write("Server Input Connection: Disconnected client as zero data received!!!",
                                               Logger.LogFlag.MAJOR);
@@ -288,7 +294,16 @@ namespace DataReceiver
             {
                 _cgvTcpClient = new TcpClient();
                 /* Connects to the server */
-                _cgvTcpClient.Connect(localEndPoint);
+                try
+                {
+                    _cgvTcpClient.Connect(localEndPoint);
+                }
+                catch (SocketException ex)
+                {
+                    _cygvLogger.Write("Client Input Connection: Error, could not connect to ip " + _cgvIpAdress + " port " + _cgvPort + ". Error-" + ex.Message,
+                                      Logger.LogFlag.MAJOR);
+                    return;
+                }
                 var networkStream = _cgvTcpClient.GetStream();
                 _cygvLogger.Write(
                     "Client Input Connection: Initiating new connetion to ip " + _cgvIpAdress + " port " + _cgvPort + " !!!",
@@ -301,14 +316,16 @@ namespace DataReceiver
                     try
                     {
                         int cyfvBytesread = networkStream.Read(cyfvPacket, 0, 4);
-                        if (cyfvBytesread == 0)
+                        for (int n = cyfvBytesread; n > 0 && cyfvBytesread < 4; cyfvBytesread += n)
+                            n = networkStream.Read(cyfvPacket, cyfvBytesread, 4 - cyfvBytesread);
+                        if (cyfvBytesread < 4)
                         {
                             _cygvLogger.Write("Client Input Connection: Disconnected from server 'received bytes zero'!!!",
                                               Logger.LogFlag.MAJOR);
                             break;
                         }
                         short cyfvMsgLen = BitConverter.ToInt16(cyfvPacket, 2);
-                        if (cyfvPacket[0] != 0xFF && cyfvPacket[1] != 0)
+                        if (cyfvPacket[0] != 0xFF || cyfvPacket[1] != 0)
                         {
                             _cygvLogger.Write("Client Input Connection: The data packet is curropted....!!!",
                                               Logger.LogFlag.MAJOR);
@@ -323,7 +340,9 @@ namespace DataReceiver
                             break;
                         }
                         cyfvBytesread = networkStream.Read(cyfvPacket, 4, cyfvMsgLen);
-                        if (cyfvBytesread == 0)
+                        for (int n = cyfvBytesread; n > 0 && cyfvBytesread < cyfvMsgLen; cyfvBytesread += n)
+                            n = networkStream.Read(cyfvPacket, 4 + cyfvBytesread, cyfvMsgLen - cyfvBytesread);
+                        if (cyfvBytesread < cyfvMsgLen)
                         {
                             _cygvLogger.Write("Client Input Connection: Disconnected from server 'received bytes zero'!!!",
                                               Logger.LogFlag.MAJOR);

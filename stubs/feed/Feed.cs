@@ -264,7 +264,7 @@ namespace Feed
             var stream = client.GetStream();
             foreach (var frame in frames)
             {
-                stream.Write(frame, 0, frame.Length); // one write per frame: the reader does not loop
+                stream.Write(frame, 0, frame.Length);
                 Console.WriteLine("feed: frame of {0} bytes sent", frame.Length);
                 Thread.Sleep(100);
             }
