@@ -155,8 +155,9 @@ namespace DataReceiver
                     m_dbConnectionMarketInfo.Dispose();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                _cygvLogger.Write("Market info insert failed: " + ex.Message);
                 cmd.Dispose();
                 m_dbConnectionMarketInfo.Close();
                 m_dbConnectionMarketInfo.Dispose();
@@ -224,8 +225,9 @@ namespace DataReceiver
 
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                _cygvLogger.Write("Market info update failed: " + ex.Message);
                 if (sqltThree != null)
                     sqltThree.Dispose();
                 m_dbConnectionThree.Close();

@@ -32,8 +32,8 @@ namespace DataReceiver
             _databuff = cyfvBuff;
             _cygvLogger = cygvLogger;
 
-            // The socket is built in the constructor; a failure is only logged and leaves
-            // CorrectInit false, so the listener loop never runs.
+            // The socket is built in the constructor; a failure is logged, closes the socket and
+            // leaves CorrectInit false, so the listener loop never runs.
             initialize_socket_to_receive_data();
         }
 
@@ -61,6 +61,8 @@ namespace DataReceiver
             catch (Exception exception)
             {
                 _cygvLogger.Write("Could not initialize socket : " + exception.Message + " \n Stack Trace" + exception.StackTrace);
+                if (_udpSocket != null)
+                    _udpSocket.Close();
             }
              
         }
@@ -105,8 +107,9 @@ namespace DataReceiver
             try
             {
                 // Aborting first stops the receive loop; if start was never called the thread
-                // field is null and the rest of the cleanup is skipped.
-                _thisthread.Abort();
+                // field is null and there is nothing to abort.
+                if (_thisthread != null)
+                    _thisthread.Abort();
                 _udpSocket.DropMulticastGroup(_ipaddress);
                 _udpSocket.Ttl = 1;
                 _udpSocket.Client.Close();
