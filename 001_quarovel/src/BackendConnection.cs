@@ -2092,6 +2092,10 @@ namespace quarovel
                             DownloadStrategies();
                             DownloadLogicset();
 
+                            // A login on a link that was not closed finds the previous heartbeat still running.
+                            if (_clvHeartBeat != null)
+                                if (_clvHeartBeat.IsAlive)
+                                    _clvHeartBeat.Abort();
                             _clvHeartBeat = new Thread(HeartBeatThread) { IsBackground = true };
                             _clvHeartBeat.Start();
                         }
