@@ -60,7 +60,7 @@ namespace quarovel.UserControls
             {
                 var stockData = _cgvParent.GeneralContracts[(EXCHANGE) (int) cfvScripts.CyExchange][hashcode];
 
-                AddContractToDatagrid(stockData);
+                AddContractToDatagrid(stockData, false);
             }
         }
 
@@ -77,15 +77,16 @@ namespace quarovel.UserControls
         private void addBtn_Click(object sender, System.EventArgs e)
         {
             _contract = contractSearch1.Contract;
-            AddContractToDatagrid(_contract);
+            AddContractToDatagrid(_contract, true);
         }
 
-        private void AddContractToDatagrid(StContract contract)
+        private void AddContractToDatagrid(StContract contract, bool cfvSave)
         {
             var searchKey = contract.ExchangeString + "_" + contract.UniqueSymbolPerExchange;
 
             // The key is the exchange string and the unique symbol joined by "_". It keeps one row
-            // and one save per contract. A repeat add only selects the existing row.
+            // and one save per contract; a ban downloaded from the backend is not saved back. A
+            // repeat add only selects the existing row.
             if (!_bannedContractDgv.ContainsKey(searchKey))
             {
                 var newRow = new DataGridViewRow();
@@ -108,7 +109,7 @@ namespace quarovel.UserControls
                 newRow.Cells["token_dgv"].Value = contract.Token;
 
                 _bannedContractDgv.Add(searchKey, newRow);
-                SendInformationToBackendAboutBanScripts(contract);
+                if (cfvSave) SendInformationToBackendAboutBanScripts(contract);
             }
             else
             {
