@@ -1509,8 +1509,9 @@ namespace quarovel
                             var cvalTrade = (CydsTrade)Marshal.PtrToStructure(cyOrderData, typeof(CydsTrade));
                             Marshal.FreeHGlobal(cyOrderData);
 
-                            var cyDivisor = (cvalTrade.CyExchange == (uint)EXCHANGE.BSECASH) ? 10000 : 100;
-                            var cyDivMultiplyWd = (cvalTrade.CyExchange == (uint)EXCHANGE.BSECASH) ? "0.0000##" : "0.00##";
+                            // A trade is at its order's price, in the scale of order prices.
+                            var cyDivisor = UserControls.MarketWatch.OrderPriceScale((EXCHANGE)cvalTrade.CyExchange);
+                            var cyDivMultiplyWd = (cyDivisor == 100) ? "0.00##" : "0.0000##";
                             var cytradePrice = cvalTrade.CyTradePrice;
 
                             var hash = UtilityMain.ReturnHashcodeGivenExngToken((int)cvalTrade.CyExchange, (int)cvalTrade.CyToken);

@@ -57,9 +57,9 @@ namespace quarovel.UserControls
             string cysymbol = cfvTrade.CyToken.ToString();
             if (_cygvContracts[(EXCHANGE)cfvTrade.CyExchange].ContainsKey(cyhash))
                 cysymbol = _cygvContracts[(EXCHANGE)cfvTrade.CyExchange][cyhash].UniqueSymbolPerExchange;
-            // Trade prices are scaled integers: /10000 for BSECASH, /100 for the rest, as
-            // BackendConnection reads 1021.
-            int cydivisor = cfvTrade.CyExchange == (uint)EXCHANGE.BSECASH ? 10000 : 100;
+            // Trade prices are scaled integers in the scale of order prices, as BackendConnection
+            // reads 1021.
+            int cydivisor = MarketWatch.OrderPriceScale((EXCHANGE)cfvTrade.CyExchange);
             DateTime cytime = new DateTime(1970, 1, 1, 0, 0, 0, 0).AddSeconds(cfvTrade.CyTradeTime).ToLocalTime();
 
             // Each trade goes on top as it arrives.
