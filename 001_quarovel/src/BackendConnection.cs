@@ -1703,8 +1703,6 @@ namespace quarovel
                             var cyBadla = (CydsBadla)Marshal.PtrToStructure(cyBadlaData, typeof(CydsBadla));
                             Marshal.FreeHGlobal(cyBadlaData);
 
-                            cyBadla.CyExchangeId = cyBadla.CyExchangeId.GetHashCode();
-
                             var clvLogicsets = new string(cyBadla.CyLogicset);
                             var cyArray2 = clvLogicsets.Trim(new[] { ' ', '\0' }).Split(',');
                             var cyTempsring = "";
