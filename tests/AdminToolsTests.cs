@@ -196,7 +196,7 @@ namespace Tests
 
             Assert.True(TestHost.WaitFor(() => Row(grid, "TradingSymbol", _main.GeneralContracts[EXCHANGE.NSEFO][35001].UniqueSymbolPerExchange) != null));
             var row = Row(grid, "Token", 35001);
-            Assert.Equal(new object[] { "240.5000", "260.0000", "650.0000" }, new[] { row.Cells["lDpr"].Value, row.Cells["rDpr"].Value, row.Cells["maxSingleQty"].Value });
+            Assert.Equal(new object[] { "240.5000", "260.0000", "650" }, new[] { row.Cells["lDpr"].Value, row.Cells["rDpr"].Value, row.Cells["maxSingleQty"].Value });
         }
 
         [Fact]

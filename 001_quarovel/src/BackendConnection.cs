@@ -2182,7 +2182,7 @@ namespace quarovel
                                     UniqueSymbolPerExchange;
 
                             OnMsgUpdate(MessageCode.RmDprDownloadResponse, " [Input Dpr] [" + (EXCHANGE)cvalRmDprlimits.CyExchange + "] [" + cyScripnameStr + "] [" 
-                                + ((double)cvalRmDprlimits.ClDpr / cyDivisor).ToString(cyDivMultiplyWd) + "] [" + ((double)cvalRmDprlimits.CrDpr / cyDivisor).ToString(cyDivMultiplyWd) + "] [" + cvalRmDprlimits.CmaxSingleQty.ToString(cyDivMultiplyWd) + "]");
+                                + ((double)cvalRmDprlimits.ClDpr / cyDivisor).ToString(cyDivMultiplyWd) + "] [" + ((double)cvalRmDprlimits.CrDpr / cyDivisor).ToString(cyDivMultiplyWd) + "] [" + cvalRmDprlimits.CmaxSingleQty + "]");
 
                             //pass to GUI
                             OnRmDprUpdate(MessageCode.RmDprDownloadResponse, cvalRmDprlimits);

@@ -104,7 +104,7 @@ namespace quarovel.UserControls {
 			DprLimitDataGridView.Rows[idor].Cells["TradingSymbol"].Value = contractName;
 			DprLimitDataGridView.Rows[idor].Cells["lDpr"].Value = ((double)cfvRmDpr.ClDpr / divisor).ToString(decimalFormat);
 			DprLimitDataGridView.Rows[idor].Cells["rDpr"].Value = ((double)cfvRmDpr.CrDpr / divisor).ToString(decimalFormat);
-			DprLimitDataGridView.Rows[idor].Cells["maxSingleQty"].Value = cfvRmDpr.CmaxSingleQty.ToString(decimalFormat);
+			DprLimitDataGridView.Rows[idor].Cells["maxSingleQty"].Value = cfvRmDpr.CmaxSingleQty.ToString();
 			}
 		}
 		
@@ -130,7 +130,7 @@ namespace quarovel.UserControls {
 			CydsRmInputDpr cgvoRmDpr = new CydsRmInputDpr();
 
 			// One request object is reused for every row, and each row is sent on its own; a row
-			// that fails to parse is logged and skipped while the rest are still saved.
+			// that fails to parse is logged, shown and skipped while the rest are still saved.
 			foreach( DataGridViewRow cVRow in DprLimitDataGridView.Rows )
 			{
 				try
@@ -154,6 +154,7 @@ namespace quarovel.UserControls {
 				catch (Exception ex)
 				{
 					_cygvLogger.Write("Error comes to write different data types in DprLimits." + ex.Message, Logger.LogFlag.Error);
+					MessageBox.Show("Saving DPR limits of " + cVRow.Cells["TradingSymbol"].Value + " failed : " + ex.Message);
 				}
 
 			}
