@@ -207,10 +207,9 @@ namespace quarovel.UserControls
 
         private void OEDButton_Click(object sender, EventArgs e)
         {
-            // The check is on the trade sets, not the error sets, so filtering is refused until at
-            // least one trade notification has arrived.
-            if (_cygvParent.CygvTradeSets.Count == 0)
-                _cygvLogger.Write("Not received any Trade Notification from Server!!", Logger.LogFlag.Error);
+            // Filtering is refused until at least one order error has arrived.
+            if (_cygvParent.CygvOrderErrorSets.Count == 0)
+                _cygvLogger.Write("Not received any Order Error Notification from Server!!", Logger.LogFlag.Error);
             else if (exchangeOEDCB.Text.Trim() == "")
                 _cygvLogger.Write("No EXCHANGE is Selected. Could not display Trades !!!", Logger.LogFlag.Error);
             else
