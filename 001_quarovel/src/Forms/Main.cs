@@ -1010,6 +1010,7 @@ namespace quarovel.Forms
                 if (!vlaueOfExpDay.Contains(clvContractSpread.ExpiryDt)) vlaueOfExpDay.Add(clvContractSpread.ExpiryDt);
                 #endregion
             }
+            srFndspdscript.Close();
 
             ExchangeWiseContractDictionary.Add(EXCHANGE.NSECUR.ToString(), new Dictionary<string, StContract>());
             UniqueKeyWiseContractDictionary.Add(EXCHANGE.NSECUR.ToString(), new Dictionary<string, StContract>());
@@ -1350,6 +1351,7 @@ namespace quarovel.Forms
                     }
                 }
             }
+            sr.Close();
         }
 
         private void BuildFutidxContractDictionary()
