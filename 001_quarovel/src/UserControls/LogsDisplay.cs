@@ -18,6 +18,9 @@ namespace quarovel.UserControls
         {
             InitializeComponent();
             logDisplayListBox.Items.Clear();
+            // The handle is made on the creating thread, so that a worker thread's append is
+            // posted to it even before the logs are first shown.
+            CreateHandle();
         }
 
         public void AppendsInLogs(string inputString)
