@@ -63,9 +63,9 @@ namespace quarovel.Forms
          // Searches under three characters leave the previous matches and height unchanged.
          if (cyfvSearchString.Length < 3 ) return;
          _cygvContractSearch.SearchContract(cyfvContract, cyfvSearchString, cyfvExng);
-         // Height grows 12 pixels per match over a 10-pixel base, e.g. 3 matches give 46. With 50
+         // Height grows 12 pixels per match over a 10-pixel base, e.g. 3 matches give 46. With 17
          // or more it is 210. MinimumSize keeps the height at least 20.
-         if (searchLB.Items.Count < 50) Height = 10 + 12*searchLB.Items.Count;
+         if (searchLB.Items.Count < 17) Height = 10 + 12*searchLB.Items.Count;
          else Height = 210;
       }
 
