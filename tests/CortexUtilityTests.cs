@@ -56,6 +56,19 @@ namespace Tests
             logger.Close();
         }
 
+        [Fact]
+        public void LoggerCloseWritesTheLinesQueuedBeforeIt()
+        {
+            var file = "LOG_" + DateTime.Now.ToString("ddMMMyyyy").ToUpper() + ".log";
+            var logger = new Logger();
+            var line = "last line " + Guid.NewGuid();
+            logger.Write(line);
+            logger.Close();
+            var text = File.ReadAllText(file);
+            Assert.Contains(line, text);
+            Assert.Contains("Closing log file !!", text.Substring(text.IndexOf(line)));
+        }
+
         static Dbcalls NewDb(out string file)
         {
             file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".db");

@@ -38,6 +38,7 @@ namespace CortexUtility
             while (true)
             {
                 var cyfvLogLine = (string)_logbuff.read_from_buffer();
+                if (cyfvLogLine == null) return; // Close's end mark: every line queued before it is written
                 _logFp.WriteLine("[" + DateTime.Now.ToLongTimeString() + "] " + cyfvLogLine);
             }
         }
@@ -67,11 +68,11 @@ namespace CortexUtility
         public void Close()
         {
             Write("Closing log file !!", LogFlag.None);
-            // Queued lines may still be unwritten when the thread is aborted, so these two may not
-            // appear.
             Write("",LogFlag.None); // We will add a blank line after every session for better readablity
-            // Shutdown the logger thread;
-            _logWriterThread.Abort();
+            // Shutdown the logger thread once it has written the queued lines, or after a second if
+            // a thread aborted inside Write has left the buffer locked;
+            _logbuff.write_to_buffer(null);
+            if (!_logWriterThread.Join(1000)) _logWriterThread.Abort();
             _logFp.Close();
         }
     }
