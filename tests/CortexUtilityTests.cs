@@ -148,6 +148,12 @@ namespace Tests
             other.Columns[1].Visible = false;
             WindowUtility.InitializeColumns(other, "nobody", "Market's Watch");
             Assert.Equal(new[] { true, false, true }, other.Columns.Cast<DataGridViewColumn>().Select(c => c.Visible));
+
+            // A column added after the list was saved keeps its visibility.
+            var wider = Grid();
+            wider.Columns.Add("d", "d");
+            WindowUtility.InitializeColumns(wider, "u1", "Market's Watch");
+            Assert.Equal(new[] { true, false, true, true }, wider.Columns.Cast<DataGridViewColumn>().Select(c => c.Visible));
         }
     }
 }

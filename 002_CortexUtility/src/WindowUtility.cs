@@ -14,21 +14,27 @@ namespace CortexUtility
             Dbcalls obj = new Dbcalls(@"data source=cortexplus.dbf;Password=DB_PASSWORD_PLACEHOLDER");
             obj.Connect();
 
-            // Single quotes are doubled so names containing apostrophes still form valid SQL.
-            string query = "SELECT COLUMNLIST FROM SHOWHIDECOLUMNS WHERE USERID = '" + (userId ?? "").Replace("'", "''") + "' AND COMPONENTNAME = '" + (componentName ?? "").Replace("'", "''") + "'";
-            SQLiteDataReader rdr = obj.Select(query);
-
             string[] str = null;
-            if (rdr.HasRows)
+            try
             {
-                // With several rows the last one wins.
-                while (rdr.Read())
+                // Single quotes are doubled so names containing apostrophes still form valid SQL.
+                string query = "SELECT COLUMNLIST FROM SHOWHIDECOLUMNS WHERE USERID = '" + (userId ?? "").Replace("'", "''") + "' AND COMPONENTNAME = '" + (componentName ?? "").Replace("'", "''") + "'";
+                SQLiteDataReader rdr = obj.Select(query);
+
+                if (rdr.HasRows)
                 {
-                    var colrow = rdr["COLUMNLIST"] as string;
-                    if (colrow != null) str = colrow.Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
+                    // With several rows the last one wins.
+                    while (rdr.Read())
+                    {
+                        var colrow = rdr["COLUMNLIST"] as string;
+                        if (colrow != null) str = colrow.Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
+                    }
                 }
             }
-            obj.Close();
+            finally
+            {
+                obj.Close();
+            }
 
             if (str == null) return;
 
@@ -36,8 +42,8 @@ namespace CortexUtility
             //loop through dataGridViewColumn collection
             foreach (DataGridViewColumn column in dataGridViewColumn.Columns)
             {
-                // The saved list must have at least as many entries as the grid has columns, or
-                // the index goes out of range.
+                // Columns past the end of the saved list, e.g. added after it was saved, stay as they are.
+                if (i == str.Length) break;
                 column.Visible = str[i++] == "1";
             }
         }
