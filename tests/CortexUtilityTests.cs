@@ -155,5 +155,16 @@ namespace Tests
             WindowUtility.InitializeColumns(wider, "u1", "Market's Watch");
             Assert.Equal(new[] { true, false, true, true }, wider.Columns.Cast<DataGridViewColumn>().Select(c => c.Visible));
         }
+
+        [Fact]
+        public void ReturnContractKeyFindsTheFutureNotAnOptionOfTheSameExpiry()
+        {
+            var contracts = new Dictionary<int, StContract>
+            {
+                [1] = new StContract { Symbol = "NIFTY", Series = "OPTIDX", ExpiryDt = "30JAN2025", Strike = 2000000, OptionTp = "CE" },
+                [2] = new StContract { Symbol = "NIFTY", Series = "FUTIDX", ExpiryDt = "30JAN2025" },
+            };
+            Assert.Equal(2, ContractUtility.ReturnContractKey(contracts, "NIFTY", "FUTIDX", "30JAN2025", 0, ""));
+        }
     }
 }

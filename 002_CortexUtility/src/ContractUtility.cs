@@ -46,7 +46,7 @@ namespace CortexUtility
             {
                 // Lets match file and return FUTURES token if the criteria meets
                 foreach (var pair in from pair in cfvContractsDic
-                                     where pair.Value.Symbol == cyfvSymbol && pair.Value.ExpiryDt.Contains(cyfvExpiry)
+                                     where pair.Value.Symbol == cyfvSymbol && pair.Value.Series == cyfvSeries && pair.Value.ExpiryDt.Contains(cyfvExpiry)
                                      select pair)
                 {
                     rtvContractKey = pair.Key;
