@@ -110,9 +110,8 @@ namespace CortexUtility
         // created spread key
         public static long ReturnSpreadHashCode(int fToken1, int fToken2)
         {
-            // Computed in int, so it wraps: 677*911*911 is about 5.6e8, and large tokens overflow,
-            // unlike GenerateHashcodeFrom2Params.
-            int key = 677;
+            // Computed in long, as GenerateHashcodeFrom2Params is, so large tokens do not wrap.
+            long key = 677;
             key = key* 911 + fToken1;
             key = key*911 + fToken2;
             return key;
