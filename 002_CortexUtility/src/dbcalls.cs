@@ -38,30 +38,31 @@ namespace CortexUtility
         }
 
         /// <summary>
-        /// Delete then insert inside one transaction; either failing rolls back both, so the row is
-        /// never left missing.
+        /// Delete then insert inside one transaction; either failing or throwing rolls back both, so
+        /// the row is never left missing.
         /// </summary>
         public bool Update(string cfvQueryDelete, string cyfpQueryInsert)
         {
-            _cygvSqltrans = _cygvSqlite.BeginTransaction();
-
-            var resultSet = Delete(cfvQueryDelete);
-            if (!resultSet)
+            // Disposing the transaction rolls it back unless it was committed.
+            using (_cygvSqltrans = _cygvSqlite.BeginTransaction())
             {
-                _cygvSqltrans.Rollback();
-                return false;
+                var resultSet = Delete(cfvQueryDelete);
+                if (!resultSet)
+                {
+                    _cygvSqltrans.Rollback();
+                    return false;
+                }
+
+                resultSet = Insert(cyfpQueryInsert);
+                if (!resultSet)
+                {
+                    _cygvSqltrans.Rollback();
+                    return false;
+                }
+
+                _cygvSqltrans.Commit();
+                return true;
             }
-
-            resultSet = Insert(cyfpQueryInsert);
-            if (!resultSet)
-            {
-                _cygvSqltrans.Rollback();
-                return false;
-            }
-
-            _cygvSqltrans.Commit();
-            return true;
-
         }
 
         public void BeginTransaction()
