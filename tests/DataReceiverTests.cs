@@ -135,11 +135,13 @@ namespace Tests
                 _sender.Send(datagram, datagram.Length, new IPEndPoint(IPAddress.Parse("239.7.7." + (segment + 1)), _port + segment));
             }
 
+            // The log is closed first: a receiver thread aborted while it writes a line would
+            // leave the log's buffer locked for good.
             public void Dispose()
             {
+                Log.Close();
                 Receiver.Dispose();
                 _sender.Close();
-                Log.Close();
             }
         }
 

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using CortexUtility;
@@ -28,7 +27,7 @@ namespace Tests
         [Fact]
         public void AShortMoscowRowIsSkippedAndTheOthersLoad()
         {
-            var file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Res", "moscow_fut.txt");
+            var file = Path.Combine(TestHost.Bin, "Res", "moscow_fut.txt");
             var rows = File.ReadAllText(file);
             try
             {

@@ -17,11 +17,13 @@ namespace Tests
     /// </summary>
     public static class TestHost
     {
+        /// <summary>The tests' output folder, which holds the program's Res/ and cortexplus.dbf.</summary>
+        public static readonly string Bin = Path.GetDirectoryName(typeof(TestHost).Assembly.Location);
         public static readonly string Root = FindRoot();
 
         static string FindRoot()
         {
-            var dir = AppDomain.CurrentDomain.BaseDirectory;
+            var dir = Bin;
             while (!File.Exists(Path.Combine(dir, "quarovel.slnx"))) dir = Path.GetDirectoryName(dir.TrimEnd('/'));
             return dir;
         }
@@ -31,7 +33,7 @@ namespace Tests
         /// </summary>
         public static Main NewMain()
         {
-            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            Environment.CurrentDirectory = Bin;
             var main = new Main();
             Call(main, "InitializeContractStructure");
             return main;
