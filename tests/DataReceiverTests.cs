@@ -349,15 +349,6 @@ namespace Tests
             return Next(feed.Quotes);
         }
 
-        static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint) listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         // A minute passes: the next quote closes the token's one-minute bar.
         static void MinutePasses(Feed feed, int token)
         {
@@ -434,7 +425,7 @@ namespace Tests
         [Fact]
         public void AsServerItReadsFramesInPiecesAndFreesItsPortWhenStopped()
         {
-            int port = FreePort();
+            int port = TestHost.FreePort();
             using (var feed = new Feed())
             {
                 feed.Receiver = new BroadcastReceiver(feed.Contracts, feed.Spreads, new Dictionary<int, StBcastData>(), new Dictionary<long, StBcastSpread>(), feed.Ohlc, feed.Log, false, true);

@@ -92,7 +92,7 @@ namespace Tests
             return texts;
         }
 
-        static int FreePort()
+        public static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
