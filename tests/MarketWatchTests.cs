@@ -56,7 +56,7 @@ namespace Tests
         /// </summary>
         void FeedQuote(int token, int ltp, int bid, int ask)
         {
-            var multicast = TestHost.Field<MulticastReceiver>(_receiver, "_multicastReceiverReceiver");
+            var multicast = TestHost.Field<MulticastReceiver>(_receiver, "_multicastReceiver");
             var cast = typeof(MulticastReceiver).GetMethod("cast_data_to_cortex_bcast_datastructure", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(NsefoMbpData), typeof(int) }, null);
             var quote = new NsefoMbpData { Token = token, LastTradedPrice = ltp, ClosingPrice = ltp - 1000, buy1 = new NseMbpInformation { Price = bid, Quantity = 65 }, sell1 = new NseMbpInformation { Price = ask, Quantity = 130 } };
             var thread = new Thread(() => cast.Invoke(multicast, new object[] { quote, 0 }));

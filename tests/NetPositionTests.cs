@@ -68,7 +68,7 @@ namespace Tests
                 Assert.True(TestHost.WaitFor(() => TestHost.Call(netPosition, "DisplayNetPosition") == null && main.TotalSellQty == 65));
 
                 // The contract is registered with the receiver, so its live price reaches Main.
-                var registered = (System.Collections.IDictionary)TestHost.Field<object>(TestHost.Field<object>(receiver, "_multicastReceiverReceiver"), "_cygvRegisteredSymbols");
+                var registered = (System.Collections.IDictionary)TestHost.Field<object>(TestHost.Field<object>(receiver, "_multicastReceiver"), "_cygvRegisteredSymbols");
                 Assert.True(registered.Contains(35001));
                 TestHost.Call(main, "_broadcastReceiver_BcastDataUpdate", new StBcastData { Exchange = EXCHANGE.NSEFO, Token = 35001, LastTradePrice = 2612345 });
                 TestHost.Call(netPosition, "DisplayNetPosition");

@@ -11,7 +11,7 @@ namespace DataReceiver
     /// </summary>
     public class BroadcastReceiver : IDisposable
     {
-        private MulticastReceiver _multicastReceiverReceiver;
+        private MulticastReceiver _multicastReceiver;
         private TcpReceiver _tcpReceiver;
         private readonly Logger _cygvLogger;
 
@@ -71,11 +71,11 @@ namespace DataReceiver
                 _tcpReceiver.StopTcpReceiver();
                 _tcpReceiver = null;
             }
-            if (_multicastReceiverReceiver == null)
+            if (_multicastReceiver == null)
             {
                 // The receiver gets this instance so it can raise the events above through the
                 // protected internal On* methods.
-                _multicastReceiverReceiver = new MulticastReceiver(this, numberOfExchangeMcastThreads, cygvRtvars, cygvLatestBcastdata, latestSpreadData, cygvLogger, cygvNsecontracts, spreadContracts, cygvOneMinuteOhlc, cygvAccessDatabase);
+                _multicastReceiver = new MulticastReceiver(this, numberOfExchangeMcastThreads, cygvRtvars, cygvLatestBcastdata, latestSpreadData, cygvLogger, cygvNsecontracts, spreadContracts, cygvOneMinuteOhlc, cygvAccessDatabase);
             }
         }
 
@@ -86,10 +86,10 @@ namespace DataReceiver
         public BroadcastReceiver(Dictionary<EXCHANGE, Dictionary<int, StContract>> cygvNsecontracts, Dictionary<EXCHANGE, Dictionary<long, StContract>> spreadContracts, Dictionary<int, StBcastData> cygvLatestBcastdata, Dictionary<long, StBcastSpread> latestSpreadData, Dictionary<int, StOhlc> cygvOneMinuteOhlc, Logger cygvLogger, bool cygvAccessDatabase, bool actAsServer)
         {
             _cygvLogger = cygvLogger;
-            if (_multicastReceiverReceiver != null)
+            if (_multicastReceiver != null)
             {
-                _multicastReceiverReceiver.StopMulticastReceiver();
-                _multicastReceiverReceiver = null;
+                _multicastReceiver.StopMulticastReceiver();
+                _multicastReceiver = null;
             }
             if (_tcpReceiver == null)
             {
@@ -102,7 +102,7 @@ namespace DataReceiver
         /// </summary>
         public void RegisterSymbol(IEnumerable<StContract> cyfvContract)
         {
-            if (_multicastReceiverReceiver != null) _multicastReceiverReceiver.RegisterSymbol(cyfvContract);
+            if (_multicastReceiver != null) _multicastReceiver.RegisterSymbol(cyfvContract);
         }
 
         /// <summary>
@@ -111,9 +111,9 @@ namespace DataReceiver
         /// </summary>
         public void StartBroadcastReceiver()
         {
-            if (_multicastReceiverReceiver != null)
+            if (_multicastReceiver != null)
             {
-                _multicastReceiverReceiver.StartMulticastReceiver();
+                _multicastReceiver.StartMulticastReceiver();
             }
             else
             {
@@ -141,10 +141,10 @@ namespace DataReceiver
         /// </summary>
         public void Dispose()
         {
-            if (_multicastReceiverReceiver != null)
+            if (_multicastReceiver != null)
             {
-                _multicastReceiverReceiver.StopMulticastReceiver();
-                _multicastReceiverReceiver = null;
+                _multicastReceiver.StopMulticastReceiver();
+                _multicastReceiver = null;
             }
             if (_tcpReceiver != null)
             {
