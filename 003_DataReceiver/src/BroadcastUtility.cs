@@ -190,12 +190,12 @@ namespace DataReceiver
                 changepercent = ((currPrice - previousPrice) / currPrice) * 100;
             if (previousVolume > 0)
                 volumePercent = (volumeChange / previousVolume) * 100;
-            var m_dbConnectionThree = new SQLiteConnection("data source=cortexplus.dbf;Password=DB_PASSWORD_PLACEHOLDER");
-            m_dbConnectionThree.Open();
-            var sqltThree = m_dbConnectionThree.CreateCommand();
+            var m_dbConnectionMarketInfo = new SQLiteConnection("data source=cortexplus.dbf;Password=DB_PASSWORD_PLACEHOLDER");
+            m_dbConnectionMarketInfo.Open();
+            var cmd = m_dbConnectionMarketInfo.CreateCommand();
             try
             {
-                using (var trans = m_dbConnectionThree.BeginTransaction())
+                using (var trans = m_dbConnectionMarketInfo.BeginTransaction())
                 {
                     var cmdString = "UPDATE marketWiseInfo set LastPrice=" + previousPrice +
                                     ",LastClosePrice=" + currPrice +
@@ -204,34 +204,34 @@ namespace DataReceiver
                                     ", VolumeChangePercentage=" + volumePercent + " WHERE " +
                                     "(date(LastUpdateTime)=date('now')) AND InstrumentName=@symbol "
                                     + "AND Series=@series AND EXCHANGE=@exchange";
-                    sqltThree.CommandText = cmdString;
-                    sqltThree.Parameters.Add(new SQLiteParameter("@symbol", cyfvContract.Symbol));
-                    sqltThree.Parameters.Add(new SQLiteParameter("@series", cyfvContract.Series));
-                    sqltThree.Parameters.Add(new SQLiteParameter("@exchange", cyfvContract.ExchangeString));
-                    int count = sqltThree.ExecuteNonQuery();
+                    cmd.CommandText = cmdString;
+                    cmd.Parameters.Add(new SQLiteParameter("@symbol", cyfvContract.Symbol));
+                    cmd.Parameters.Add(new SQLiteParameter("@series", cyfvContract.Series));
+                    cmd.Parameters.Add(new SQLiteParameter("@exchange", cyfvContract.ExchangeString));
+                    int count = cmd.ExecuteNonQuery();
                     // Exactly one row must match. With none or several, the transaction is rolled
                     // back so no partial change stays.
                     if (count != 1)
                     {
                         trans.Rollback();
-                        sqltThree.Dispose();
-                        m_dbConnectionThree.Close();
-                        m_dbConnectionThree.Dispose();
+                        cmd.Dispose();
+                        m_dbConnectionMarketInfo.Close();
+                        m_dbConnectionMarketInfo.Dispose();
                         return;
                     }
                     trans.Commit();
-                    sqltThree.Dispose();
-                    m_dbConnectionThree.Close();
+                    cmd.Dispose();
+                    m_dbConnectionMarketInfo.Close();
 
                 }
             }
             catch (Exception ex)
             {
                 _cygvLogger.Write("Market info update failed: " + ex.Message);
-                if (sqltThree != null)
-                    sqltThree.Dispose();
-                m_dbConnectionThree.Close();
-                m_dbConnectionThree.Dispose();
+                if (cmd != null)
+                    cmd.Dispose();
+                m_dbConnectionMarketInfo.Close();
+                m_dbConnectionMarketInfo.Dispose();
             }
 
         }
