@@ -43,10 +43,10 @@ namespace DataReceiver
                 // The difference is previous minus new. A negative value means the price rose
                 // (blue), a positive one that it fell (red), and zero that it is unchanged
                 // (black).
-                var lvChange = cyfvPreviousData.BestbuyPrice[i] - cyfvData.BestbuyPrice[i];
-                if (lvChange < 0)
+                var lvBuyChange = cyfvPreviousData.BestbuyPrice[i] - cyfvData.BestbuyPrice[i];
+                if (lvBuyChange < 0)
                     cyfvData.BestBuyColor[i] = System.Drawing.Color.Blue;
-                else if (lvChange > 0)
+                else if (lvBuyChange > 0)
                 {
                     cyfvData.BestBuyColor[i] = System.Drawing.Color.Red;
                 }
@@ -55,10 +55,10 @@ namespace DataReceiver
                     cyfvData.BestBuyColor[i] = System.Drawing.Color.Black;
                 }
 
-                var lvPreviousChange = cyfvPreviousData.BestsellPrice[i] - cyfvData.BestsellPrice[i];
-                if (lvPreviousChange < 0)
+                var lvSellChange = cyfvPreviousData.BestsellPrice[i] - cyfvData.BestsellPrice[i];
+                if (lvSellChange < 0)
                     cyfvData.BestSellColor[i] = System.Drawing.Color.Blue;
-                else if (lvPreviousChange > 0)
+                else if (lvSellChange > 0)
                 {
                     cyfvData.BestSellColor[i] = System.Drawing.Color.Red;
                 }
@@ -74,10 +74,10 @@ namespace DataReceiver
             // Same colouring rule as the single-instrument overload, applied to spread data.
             for (var i = 0; i < 5; i++)
             {
-                var lvChange = cyfvPreviousData.BestbuyPrice[i] - cyfvData.BestbuyPrice[i];
-                if (lvChange < 0)
+                var lvBuyChange = cyfvPreviousData.BestbuyPrice[i] - cyfvData.BestbuyPrice[i];
+                if (lvBuyChange < 0)
                     cyfvData.BestBuyColor[i] = System.Drawing.Color.Blue;
-                else if (lvChange > 0)
+                else if (lvBuyChange > 0)
                 {
                     cyfvData.BestBuyColor[i] = System.Drawing.Color.Red;
                 }
@@ -86,10 +86,10 @@ namespace DataReceiver
                     cyfvData.BestBuyColor[i] = System.Drawing.Color.Black;
                 }
 
-                var lvPreviousChange = cyfvPreviousData.BestsellPrice[i] - cyfvData.BestsellPrice[i];
-                if (lvPreviousChange < 0)
+                var lvSellChange = cyfvPreviousData.BestsellPrice[i] - cyfvData.BestsellPrice[i];
+                if (lvSellChange < 0)
                     cyfvData.BestSellColor[i] = System.Drawing.Color.Blue;
-                else if (lvPreviousChange > 0)
+                else if (lvSellChange > 0)
                 {
                     cyfvData.BestSellColor[i] = System.Drawing.Color.Red;
                 }
