@@ -274,7 +274,7 @@ namespace DataReceiver
         /// <param name="fvPacketTime"></param>
         private void cast_data_to_cortex_bcast_datastructure(NsecuMbpData curPacket, int fvPacketTime)
         {
-            // The contract is looked up by the NSE_CD hash. Tokens unknown in the currency
+            // The contract is looked up by the NSECUR hash. Tokens unknown in the currency
             // contract table, and a hash of 0, are dropped before any work is done.
             int cyfvContractHashcode = UtilityMain.ReturnHashcodeGivenExngToken((int) EXCHANGE.NSECUR, curPacket.Token);
             if (!_cygvNsecontracts[EXCHANGE.NSECUR].ContainsKey(cyfvContractHashcode) || cyfvContractHashcode == 0)
@@ -499,7 +499,7 @@ namespace DataReceiver
         /// <param name="fvPacketTime"></param>
         private void cast_data_to_cortex_bcast_datastructure(NsecashMbpData cmPacket, int fvPacketTime)
         {
-            // The token is cast to int to build the NSE_EQ hash. Unknown contracts and a hash of 0
+            // The token is cast to int to build the NSECASH hash. Unknown contracts and a hash of 0
             // are dropped.
             int cyfvContractHashcode = UtilityMain.ReturnHashcodeGivenExngToken((int) EXCHANGE.NSECASH, (int) cmPacket.Token );
             if (!_cygvNsecontracts[EXCHANGE.NSECASH].ContainsKey(cyfvContractHashcode) || cyfvContractHashcode == 0)
@@ -751,7 +751,7 @@ namespace DataReceiver
         /// <param name="fvPacketTime"></param>
         private void cast_data_to_cortex_bcast_datastructure(NsefoMbpData nfoPacket, int fvPacketTime)
         {
-            // The contract is looked up by the NSE_FO hash. Unknown contracts and a hash of 0 are
+            // The contract is looked up by the NSEFO hash. Unknown contracts and a hash of 0 are
             // dropped.
             int cyfvContractHashcode = UtilityMain.ReturnHashcodeGivenExngToken((int) EXCHANGE.NSEFO, nfoPacket.Token);
             if (!_cygvNsecontracts[EXCHANGE.NSEFO].ContainsKey(cyfvContractHashcode) || cyfvContractHashcode == 0)
