@@ -160,8 +160,8 @@ namespace DataReceiver
                                                           _cygvRtvars[i].MulticastPort, _multicastBuffer[i],
                                                           _cygvLogger);
 
-                // The listener method is the thread body. It is ended by closing its socket, not
-                // by aborting the thread.
+                // The listener method is the thread body. The listener's stop method ends it: it
+                // aborts this thread and closes the socket.
                 _mcastrecvThreads[i] = new Thread(_multicastListener[i].start_thread_to_listen_socket)
                                            {IsBackground = true};
                 _mcastrecvThreads[i].Start();
@@ -179,8 +179,8 @@ namespace DataReceiver
                 if (_mcastrecvThreads[i] != null)
                     if (_mcastrecvThreads[i].IsAlive)
                     {
-                        // Closing the socket makes the listener thread leave its receive loop, so
-                        // the thread is not aborted here.
+                        // The listener aborts its own thread and closes its socket, so the thread
+                        // is not aborted here.
                         _multicastListener[i].stop_multicasting_and_close_socket();
                     }
             }
