@@ -9,17 +9,17 @@ namespace CortexUtility
         /// Shows or hides grid columns from a saved comma list, where "1" means visible; with no
         /// saved row the grid is left as it is.
         /// </summary>
-        public static void InitializeColumns(DataGridView dataGridViewColumn, string userId, string componentName)
+        public static void InitializeColumns(DataGridView dataGridView, string userId, string componentName)
         {
-            Dbcalls obj = new Dbcalls(@"data source=cortexplus.dbf;Password=DB_PASSWORD_PLACEHOLDER");
-            obj.Connect();
+            Dbcalls db = new Dbcalls(@"data source=cortexplus.dbf;Password=DB_PASSWORD_PLACEHOLDER");
+            db.Connect();
 
-            string[] str = null;
+            string[] columnFlags = null;
             try
             {
                 // Single quotes are doubled so names containing apostrophes still form valid SQL.
                 string query = "SELECT COLUMNLIST FROM SHOWHIDECOLUMNS WHERE USERID = '" + (userId ?? "").Replace("'", "''") + "' AND COMPONENTNAME = '" + (componentName ?? "").Replace("'", "''") + "'";
-                SQLiteDataReader rdr = obj.Select(query);
+                SQLiteDataReader rdr = db.Select(query);
 
                 if (rdr.HasRows)
                 {
@@ -27,24 +27,24 @@ namespace CortexUtility
                     while (rdr.Read())
                     {
                         var colrow = rdr["COLUMNLIST"] as string;
-                        if (colrow != null) str = colrow.Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
+                        if (colrow != null) columnFlags = colrow.Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
                     }
                 }
             }
             finally
             {
-                obj.Close();
+                db.Close();
             }
 
-            if (str == null) return;
+            if (columnFlags == null) return;
 
             var i = 0;
-            //loop through dataGridViewColumn collection
-            foreach (DataGridViewColumn column in dataGridViewColumn.Columns)
+            //loop through dataGridView column collection
+            foreach (DataGridViewColumn column in dataGridView.Columns)
             {
                 // Columns past the end of the saved list, e.g. added after it was saved, stay as they are.
-                if (i == str.Length) break;
-                column.Visible = str[i++] == "1";
+                if (i == columnFlags.Length) break;
+                column.Visible = columnFlags[i++] == "1";
             }
         }
     }
