@@ -46,15 +46,15 @@ namespace CortexUtility
             // Disposing the transaction rolls it back unless it was committed.
             using (_cygvSqltrans = _cygvSqlite.BeginTransaction())
             {
-                var resultSet = Delete(cfvQueryDelete);
-                if (!resultSet)
+                var succeeded = Delete(cfvQueryDelete);
+                if (!succeeded)
                 {
                     _cygvSqltrans.Rollback();
                     return false;
                 }
 
-                resultSet = Insert(cyfpQueryInsert);
-                if (!resultSet)
+                succeeded = Insert(cyfpQueryInsert);
+                if (!succeeded)
                 {
                     _cygvSqltrans.Rollback();
                     return false;
