@@ -20,16 +20,16 @@ namespace CortexUtility
         public double CyTotalProb;
 
         /// <summary>
-        /// cyfvIndex is the length of each value array, not a starting position.
+        /// cyfvValueCount is the length of each value array.
         /// </summary>
-        public CydsIndicatorSignals(int cyfvIndex)
+        public CydsIndicatorSignals(int cyfvValueCount)
         {
             CySindex = 0;
             CyDisplaycount = 0;
             CyInstrumentKey = 0;
-            CyIndicatorValue1 = new double[cyfvIndex];
-            CyIndicatorValue2 = new double[cyfvIndex];
-            CyIndicatorValue3 = new double[cyfvIndex];
+            CyIndicatorValue1 = new double[cyfvValueCount];
+            CyIndicatorValue2 = new double[cyfvValueCount];
+            CyIndicatorValue3 = new double[cyfvValueCount];
             CyIndicatorName = "";
             CyInstrumentName = "";
             CyIndincatorSignal = "";
