@@ -46,10 +46,10 @@ namespace CortexUtility
         public void Write(string cyfvLogLine, LogFlag cyfvLogFlag = LogFlag.None)
         {
             // Frame 1 is Write's caller; file and line are empty or 0 without debug symbols.
-            var mysf = new StackFrame(1, true);
+            var callerFrame = new StackFrame(1, true);
 
-            var mystr = cyfvLogFlag + " FILE=" + mysf.GetFileName() + " LINE=" + mysf.GetFileLineNumber() + " " + cyfvLogLine;
-            _logbuff.write_to_buffer(mystr);
+            var logEntry = cyfvLogFlag + " FILE=" + callerFrame.GetFileName() + " LINE=" + callerFrame.GetFileLineNumber() + " " + cyfvLogLine;
+            _logbuff.write_to_buffer(logEntry);
         }
 
         public enum LogFlag
