@@ -55,5 +55,5 @@ namespace CortexUtility
     /// <summary>
     /// Numbering starts at 1, so default(NetworkMode) is 0 and matches neither member.
     /// </summary>
-    public enum NetworkMode { Mutlicast = 1, Tcp = 2 };
+    public enum NetworkMode { Multicast = 1, Tcp = 2 };
 }
