@@ -746,15 +746,14 @@ namespace CortexUtility
           double[] outSlowD                       /*       OUT  */
       );
 /// <summary>
-/// The period parameter is spelled ptInTimePeriod. Marshaling is positional, so the name has no
-/// effect on the call.
+/// This binding takes one series and one period, with a minimum period of 1.
 /// </summary>
 [DllImport("corefunctions.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern Int32 CYI_ROCR(
           Int32 startIdx,                           /* IN         */
           Int32 endIdx,                             /* IN         */
           double[] inReal,                          /* IN         */
-          Int32 ptInTimePeriod,                    /* From 1 to 100000 */ /* IN         */
+          Int32 optInTimePeriod,                    /* From 1 to 100000 */ /* IN         */
           ref Int32 outBegIdx,                      /*       OUT  */
           ref Int32 outNbElement,                   /*       OUT  */
           double[] outReal                          /*       OUT  */
