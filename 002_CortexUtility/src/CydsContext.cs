@@ -28,8 +28,8 @@ namespace CortexUtility
         public DateTime BCendDate;			/* EC_Time - YYYYMMDD */
         public DateTime DivDate;				/* EC_Time - YYYYMMDD */
         /// <summary>
-        /// Unlike the DateTime fields, Expiry is an int, presumably holding the YYYYMMDD form
-        /// noted.
+        /// Unlike the DateTime fields, Expiry is an int: seconds since the exchange's base time
+        /// (NSE's for NSE contracts, 1970 for BSE's), not the YYYYMMDD form noted.
         /// </summary>
         public int Expiry;						/* EC_Time - YYYYMMDD */
         public int ExpirySpd;					/* EC_Time - YYYYMMDD */
