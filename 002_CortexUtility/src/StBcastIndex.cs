@@ -19,8 +19,8 @@ namespace CortexUtility
         public int CyOpeningIndex;    /*IDX Opening Value - 4 Bytes*/
         public int CyClosingIndex;    /*IDX Closing Value - 4 Bytes*/
         /// <summary>
-        /// Every value here is an int, so any fractional part must already be scaled into it,
-        /// presumably with CyIndexDivisor.
+        /// An int, so its fractional part is scaled into it by CyIndexDivisor: 0.28% with a
+        /// divisor of 100 is 28.
         /// </summary>
         public int CyPercentageChange;/*Loss or Gain - IDX Percentage Change - 4 Bytes*/
         public int CyIndexChange;     /*IDX Change - 4 Bytes*/
