@@ -13,8 +13,8 @@ namespace quarovel.UserControls
         private ComboBox optypeCB;
         private TextBox qtyRatioTb;
         private CheckBox checkBoxMarketBit;
-        private ComboBox lbl;
-        private Label rlbl;
+        private ComboBox ordTypeCB;
+        private Label actualRatioLbl;
         private ComboBox exchangeCB;
 
         /// <summary> 
@@ -50,8 +50,8 @@ namespace quarovel.UserControls
             this.optypeCB = new System.Windows.Forms.ComboBox();
             this.qtyRatioTb = new System.Windows.Forms.TextBox();
             this.checkBoxMarketBit = new System.Windows.Forms.CheckBox();
-            this.lbl = new System.Windows.Forms.ComboBox();
-            this.rlbl = new System.Windows.Forms.Label();
+            this.ordTypeCB = new System.Windows.Forms.ComboBox();
+            this.actualRatioLbl = new System.Windows.Forms.Label();
             this.exchangeCB = new System.Windows.Forms.ComboBox();
             this.SuspendLayout();
             // 
@@ -121,25 +121,25 @@ namespace quarovel.UserControls
             this.checkBoxMarketBit.TabIndex = 6;
             this.checkBoxMarketBit.UseVisualStyleBackColor = true;
             // 
-            // lbl
+            // ordTypeCB
             // 
-            this.lbl.FormattingEnabled = true;
-            this.lbl.Items.AddRange(new object[] {
+            this.ordTypeCB.FormattingEnabled = true;
+            this.ordTypeCB.Items.AddRange(new object[] {
             "B",
             "S"});
-            this.lbl.Location = new System.Drawing.Point(780, 0);
-            this.lbl.Name = "lbl";
-            this.lbl.Size = new System.Drawing.Size(30, 23);
-            this.lbl.TabIndex = 7;
+            this.ordTypeCB.Location = new System.Drawing.Point(780, 0);
+            this.ordTypeCB.Name = "ordTypeCB";
+            this.ordTypeCB.Size = new System.Drawing.Size(30, 23);
+            this.ordTypeCB.TabIndex = 7;
             // 
-            // rlbl
+            // actualRatioLbl
             // 
-            this.rlbl.AutoSize = true;
-            this.rlbl.Location = new System.Drawing.Point(729, 3);
-            this.rlbl.Name = "rlbl";
-            this.rlbl.Size = new System.Drawing.Size(13, 15);
-            this.rlbl.TabIndex = 8;
-            this.rlbl.Text = "1";
+            this.actualRatioLbl.AutoSize = true;
+            this.actualRatioLbl.Location = new System.Drawing.Point(729, 3);
+            this.actualRatioLbl.Name = "actualRatioLbl";
+            this.actualRatioLbl.Size = new System.Drawing.Size(13, 15);
+            this.actualRatioLbl.TabIndex = 8;
+            this.actualRatioLbl.Text = "1";
             // 
             // exchangeCB
             // 
@@ -154,8 +154,8 @@ namespace quarovel.UserControls
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 15F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.Controls.Add(this.rlbl);
-            this.Controls.Add(this.lbl);
+            this.Controls.Add(this.actualRatioLbl);
+            this.Controls.Add(this.ordTypeCB);
             this.Controls.Add(this.checkBoxMarketBit);
             this.Controls.Add(this.qtyRatioTb);
             this.Controls.Add(this.optypeCB);

@@ -22,11 +22,11 @@ namespace quarovel.UserControls
         
         private int _gvQuantityRatio;
         private int _gvRatioLbl;
-        private Dictionary<string, List<string>> _cgvStgyWatch;
+        private Dictionary<string, List<string>> _cgvInstrumentWiseListOfSymbols;
         private int _gvStrike;
         private string _gvSymbol;
 
-        private Dictionary<EXCHANGE, Dictionary<int, StContract>> _cygvNsecontracts;
+        private Dictionary<EXCHANGE, Dictionary<int, StContract>> _cygvContracts;
         #endregion
 
 
@@ -168,7 +168,7 @@ namespace quarovel.UserControls
             set
             {
                 _gvRatioLbl = value;
-                rlbl.Text = value.ToString(CultureInfo.InvariantCulture);
+                actualRatioLbl.Text = value.ToString(CultureInfo.InvariantCulture);
             }
         }
 
@@ -224,11 +224,11 @@ namespace quarovel.UserControls
         {
             get
             {
-                return rlbl.Visible;
+                return actualRatioLbl.Visible;
             }
             set
             {
-                rlbl.Visible = value;
+                actualRatioLbl.Visible = value;
             }
         }
 
@@ -318,22 +318,22 @@ namespace quarovel.UserControls
         {
             get
             {
-                return lbl.Text;
+                return ordTypeCB.Text;
             }
             set
             {
-                lbl.SelectedItem = value;
+                ordTypeCB.SelectedItem = value;
             }
         }
         public bool ShowHideOrdType
         {
             get
             {
-                return lbl.Visible;
+                return ordTypeCB.Visible;
             }
             set
             {
-                lbl.Visible = value;
+                ordTypeCB.Visible = value;
             }
         }
         #endregion
@@ -353,12 +353,12 @@ namespace quarovel.UserControls
         /// <summary>
         /// Initialize.
         /// </summary>
-        /// <param name="cygvNsecontracts">NSE Contracts</param>
-        /// <param name="stgyWatch">Watch</param>
-        public void InitializeInstrumentUc(Dictionary<EXCHANGE, Dictionary<int, StContract>> cygvNsecontracts, Dictionary<string, List<string>> stgyWatch)
+        /// <param name="cygvContracts">The contracts of every exchange</param>
+        /// <param name="instrumentWiseListOfSymbols">The symbols of each "exchange_NORMAL_instrument" key</param>
+        public void InitializeInstrumentUc(Dictionary<EXCHANGE, Dictionary<int, StContract>> cygvContracts, Dictionary<string, List<string>> instrumentWiseListOfSymbols)
         {
-            _cygvNsecontracts = cygvNsecontracts;
-            _cgvStgyWatch = stgyWatch;
+            _cygvContracts = cygvContracts;
+            _cgvInstrumentWiseListOfSymbols = instrumentWiseListOfSymbols;
 
             RefreshComboBoxes();
 
@@ -488,19 +488,19 @@ namespace quarovel.UserControls
             var clsSymbol = symbolCB.Text.Trim();
             var clsSeries = instrumentCB.Text.Trim();
             var divider = _gvExchange == EXCHANGE.NSECUR.ToString() ? 10000000 : 100;
-            foreach (var stmp in _cygvNsecontracts)
+            foreach (var exchangeContracts in _cygvContracts)
             {
-                foreach (var stmp1 in stmp.Value)
+                foreach (var contractEntry in exchangeContracts.Value)
                 {
-                    if (stmp1.Value.Symbol != clsSymbol || stmp1.Value.Series != clsSeries || stmp1.Value.ExpiryDt != _gvExpiry || stmp.Key.ToString() != _gvExchange)
+                    if (contractEntry.Value.Symbol != clsSymbol || contractEntry.Value.Series != clsSeries || contractEntry.Value.ExpiryDt != _gvExpiry || exchangeContracts.Key.ToString() != _gvExchange)
                         continue;
                     // Strikes are collected from the selected exchange's contracts of the chosen
                     // expiry. Boxed doubles compare by value, so each strike is listed once.
-                    if (strikeCB.Items.Contains(stmp1.Value.Strike/ (double)divider))
+                    if (strikeCB.Items.Contains(contractEntry.Value.Strike/ (double)divider))
                         continue;
                     // A strike of -1 is never listed.
-                    if (!(stmp1.Value.Strike.Equals(-1)))
-                        strikeCB.Items.Add((stmp1.Value.Strike / (double)divider));
+                    if (!(contractEntry.Value.Strike.Equals(-1)))
+                        strikeCB.Items.Add((contractEntry.Value.Strike / (double)divider));
                     
                 }
             }
@@ -519,14 +519,14 @@ namespace quarovel.UserControls
             expiryCB.Items.Clear();
 
             var clsSeries = instrumentCB.Text.Trim();
-            foreach (var stmp in _cygvNsecontracts)
+            foreach (var exchangeContracts in _cygvContracts)
             {
-                foreach (var stmp1 in stmp.Value)
+                foreach (var contractEntry in exchangeContracts.Value)
                 {
-                    if (stmp1.Value.Symbol != clSymbol || stmp1.Value.Series != clsSeries)
+                    if (contractEntry.Value.Symbol != clSymbol || contractEntry.Value.Series != clsSeries)
                         continue;
-                    if (expiryCB.Items.Contains(stmp1.Value.ExpiryDt)) continue;
-                    expiryCB.Items.Add(stmp1.Value.ExpiryDt);
+                    if (expiryCB.Items.Contains(contractEntry.Value.ExpiryDt)) continue;
+                    expiryCB.Items.Add(contractEntry.Value.ExpiryDt);
                 }
             }
             // With no matching contract nothing is selected. Selecting fires the expiry handler,
@@ -545,7 +545,7 @@ namespace quarovel.UserControls
             // "NSEFO_NORMAL_OPTIDX". A missing key throws KeyNotFoundException. No handler here
             // copies exchangeCB's choice into _gvExchange, so the key follows the last GvExchange
             // assignment.
-            symbolCB.Items.AddRange(_cgvStgyWatch[_gvExchange + "_NORMAL_" + _gvInstrument].ToArray());
+            symbolCB.Items.AddRange(_cgvInstrumentWiseListOfSymbols[_gvExchange + "_NORMAL_" + _gvInstrument].ToArray());
 
             // Substring throws for names shorter than three characters. Any "FUT" prefix disables
             // strike and option type.
