@@ -1,10 +1,3 @@
-using System.Windows.Forms;
-using CortexUtility;
-using System.Timers;
-
-using DataReceiver;
-
-
 namespace quarovel.UserControls
 {
     /// <summary>
