@@ -13,7 +13,7 @@ namespace quarovel
 
     public class BackendConnection
     {
-        private readonly Dictionary<EXCHANGE, Dictionary<int, StContract>> _cygvNsecontracts;
+        private readonly Dictionary<EXCHANGE, Dictionary<int, StContract>> _cygvContracts;
         private readonly Cirbuffer _receivedCirbuffer;
 
         private int _orderCounter, _orderErrorCounter, _tradeCounter;
@@ -156,9 +156,9 @@ namespace quarovel
         }
 
         //constructor
-        public BackendConnection(Dictionary<EXCHANGE, Dictionary<int, StContract>> cygvNsecontracts)
+        public BackendConnection(Dictionary<EXCHANGE, Dictionary<int, StContract>> cygvContracts)
         {
-            _cygvNsecontracts = cygvNsecontracts;
+            _cygvContracts = cygvContracts;
             ExgLoggedIn = false;
             _receivedCirbuffer = new Cirbuffer(1024);
             _clvReaderThread = new Thread(ReaderThread) { IsBackground = true };
@@ -1517,8 +1517,8 @@ namespace quarovel
                             var hash = UtilityMain.ReturnHashcodeGivenExngToken((int)cvalTrade.CyExchange, (int)cvalTrade.CyToken);
                             var cyScripnameStr = cvalTrade.CyToken.ToString();
 
-                            if (_cygvNsecontracts[(EXCHANGE)cvalTrade.CyExchange].ContainsKey(hash))
-                                cyScripnameStr = _cygvNsecontracts[(EXCHANGE)cvalTrade.CyExchange][hash].
+                            if (_cygvContracts[(EXCHANGE)cvalTrade.CyExchange].ContainsKey(hash))
+                                cyScripnameStr = _cygvContracts[(EXCHANGE)cvalTrade.CyExchange][hash].
                                     UniqueSymbolPerExchange;
 
                             var clvliteralMessage = "[" + _tradeCounter + "][TradeNotification] [" + new string(cvalTrade.CyUserID).Trim(new[] {' ', '\0'}) + "] [" +
@@ -1549,8 +1549,8 @@ namespace quarovel
                             var hash = UtilityMain.ReturnHashcodeGivenExngToken(cvalOrder._Exchange, (int)cvalOrder._Token);
                             var cyScripnameStr = cvalOrder._Token.ToString();
 
-                            if (_cygvNsecontracts[(EXCHANGE)cvalOrder._Exchange].ContainsKey(hash))
-                                cyScripnameStr = _cygvNsecontracts[(EXCHANGE)cvalOrder._Exchange][hash].
+                            if (_cygvContracts[(EXCHANGE)cvalOrder._Exchange].ContainsKey(hash))
+                                cyScripnameStr = _cygvContracts[(EXCHANGE)cvalOrder._Exchange][hash].
                                     UniqueSymbolPerExchange;
 
                             string clvliteralMessage;
@@ -1622,8 +1622,8 @@ namespace quarovel
                             var hash = UtilityMain.ReturnHashcodeGivenExngToken(cvalOrder._Exchange, (int)cvalOrder._Token);
                             var cyScripnameStr = cvalOrder._Token.ToString();
 
-                            if (_cygvNsecontracts[(EXCHANGE)cvalOrder._Exchange].ContainsKey(hash))
-                                cyScripnameStr = _cygvNsecontracts[(EXCHANGE)cvalOrder._Exchange][hash].
+                            if (_cygvContracts[(EXCHANGE)cvalOrder._Exchange].ContainsKey(hash))
+                                cyScripnameStr = _cygvContracts[(EXCHANGE)cvalOrder._Exchange][hash].
                                     UniqueSymbolPerExchange;
 
                             if ((char)cvalOrder._ExecutionType == '2')
@@ -1711,8 +1711,8 @@ namespace quarovel
                                 var hash = UtilityMain.ReturnHashcodeGivenExngToken((int)cyBadla.CyExchange, Convert.ToInt32(cyArray2[i]));
                                 var cyScripnameStr = cyArray2[i];
 
-                                if (_cygvNsecontracts[(EXCHANGE)cyBadla.CyExchange].ContainsKey(hash))
-                                    cyScripnameStr = _cygvNsecontracts[(EXCHANGE)cyBadla.CyExchange][hash].
+                                if (_cygvContracts[(EXCHANGE)cyBadla.CyExchange].ContainsKey(hash))
+                                    cyScripnameStr = _cygvContracts[(EXCHANGE)cyBadla.CyExchange][hash].
                                         UniqueSymbolPerExchange;
 
                                 if (i == 0)
@@ -1755,11 +1755,11 @@ namespace quarovel
                             if (cvalLogicSet.CyStrategy == 10) cyConcatInst = 1;
                             var cyScrips = new StContract[cyConcatInst];
 
-                            cyScrips[0] = _cygvNsecontracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[0]];
+                            cyScrips[0] = _cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[0]];
                             var cyInstString = cyScrips[0].UniqueSymbolPerExchange;
                             for (var i = 1; i < cyConcatInst; i++)
                             {
-                                cyScrips[i] = _cygvNsecontracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[i]];
+                                cyScrips[i] = _cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[i]];
                                 cyInstString = cyInstString + ", " + cyScrips[i].UniqueSymbolPerExchange;
                             }
                             if (cvalLogicSet.CyStrategy == 7 
@@ -1795,11 +1795,11 @@ namespace quarovel
                             if (cvalLogicSet.CyStrategy == 10) cyConcatInst = 1;
                             var cyScrips = new StContract[cyConcatInst];
 
-                            cyScrips[0] = _cygvNsecontracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[0]];
+                            cyScrips[0] = _cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[0]];
                             var cyInstString = cyScrips[0].UniqueSymbolPerExchange;
                             for (var i = 1; i < cyConcatInst; i++)
                             {
-                                cyScrips[i] = _cygvNsecontracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[i]];
+                                cyScrips[i] = _cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[i]];
                                 cyInstString = cyInstString + ", " + cyScrips[i].UniqueSymbolPerExchange;
                             }
                             if (cvalLogicSet.CyStrategy == 7
@@ -1835,11 +1835,11 @@ namespace quarovel
                             if (cvalLogicSet.CyStrategy == 10) cyConcatInst = 1;
                             var cyScrips = new StContract[cyConcatInst];
 
-                            cyScrips[0] = _cygvNsecontracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[0]];
+                            cyScrips[0] = _cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[0]];
                             var cyInstString = cyScrips[0].UniqueSymbolPerExchange;
                             for (var i = 1; i < cyConcatInst; i++)
                             {
-                                cyScrips[i] = _cygvNsecontracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[i]];
+                                cyScrips[i] = _cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[i]];
                                 cyInstString = cyInstString + ", " + cyScrips[i].UniqueSymbolPerExchange;
                             }
                             if (cvalLogicSet.CyStrategy == 7
@@ -1875,11 +1875,11 @@ namespace quarovel
                             if (cvalLogicSet.CyStrategy == 10) cyConcatInst = 1;
                             var cyScrips = new StContract[cyConcatInst];
 
-                            cyScrips[0] = _cygvNsecontracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[0]];
+                            cyScrips[0] = _cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[0]];
                             var cyInstString = cyScrips[0].UniqueSymbolPerExchange;
                             for (var i = 1; i < cyConcatInst; i++)
                             {
-                                cyScrips[i] = _cygvNsecontracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[i]];
+                                cyScrips[i] = _cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[i]];
                                 cyInstString = cyInstString + ", " + cyScrips[i].UniqueSymbolPerExchange;
                             }
                             if (cvalLogicSet.CyStrategy == 7
@@ -1915,11 +1915,11 @@ namespace quarovel
                             if (cvalLogicSet.CyStrategy == 10) cyConcatInst = 1;
                             var cyScrips = new StContract[cyConcatInst];
 
-                            cyScrips[0] = _cygvNsecontracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[0]];
+                            cyScrips[0] = _cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[0]];
                             var cyInstString = cyScrips[0].UniqueSymbolPerExchange;
                             for (var i = 1; i < cyConcatInst; i++)
                             {
-                                cyScrips[i] = _cygvNsecontracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[i]];
+                                cyScrips[i] = _cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[i]];
                                 cyInstString = cyInstString + ", " + cyScrips[i].UniqueSymbolPerExchange;
                             }
                             if (cvalLogicSet.CyStrategy == 7
@@ -1955,11 +1955,11 @@ namespace quarovel
                             if (cvalLogicSet.CyStrategy == 10) cyConcatInst = 1;
                             var cyScrips = new StContract[cyConcatInst];
 
-                            cyScrips[0] = _cygvNsecontracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[0]];
+                            cyScrips[0] = _cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[0]];
                             var cyInstString = cyScrips[0].UniqueSymbolPerExchange;
                             for (var i = 1; i < cyConcatInst; i++)
                             {
-                                cyScrips[i] = _cygvNsecontracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[i]];
+                                cyScrips[i] = _cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[i]];
                                 cyInstString = cyInstString + ", " + cyScrips[i].UniqueSymbolPerExchange;
                             }
                             if (cvalLogicSet.CyStrategy == 7
@@ -1995,8 +1995,8 @@ namespace quarovel
                             var hash = UtilityMain.ReturnHashcodeGivenExngToken((int)cvalLogicSet.CyExchange, (int)cvalLogicSet.CyTokens[0]);
                             var cyScripnameStr = cvalLogicSet.CyTokens[0].ToString();
 
-                            if (_cygvNsecontracts[(EXCHANGE)cvalLogicSet.CyExchange].ContainsKey(hash))
-                                cyScripnameStr = _cygvNsecontracts[(EXCHANGE)cvalLogicSet.CyExchange][hash].
+                            if (_cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange].ContainsKey(hash))
+                                cyScripnameStr = _cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange][hash].
                                     UniqueSymbolPerExchange;
 
                             //get the ErrCode
@@ -2177,8 +2177,8 @@ namespace quarovel
                             var hash = UtilityMain.ReturnHashcodeGivenExngToken((int)cvalRmDprlimits.CyExchange, (int)cvalRmDprlimits.CyToken);
                             var cyScripnameStr = cvalRmDprlimits.CyToken.ToString();
 
-                            if (_cygvNsecontracts[(EXCHANGE)cvalRmDprlimits.CyExchange].ContainsKey(hash))
-                                cyScripnameStr = _cygvNsecontracts[(EXCHANGE)cvalRmDprlimits.CyExchange][hash].
+                            if (_cygvContracts[(EXCHANGE)cvalRmDprlimits.CyExchange].ContainsKey(hash))
+                                cyScripnameStr = _cygvContracts[(EXCHANGE)cvalRmDprlimits.CyExchange][hash].
                                     UniqueSymbolPerExchange;
 
                             OnMsgUpdate(MessageCode.RmDprDownloadResponse, " [Input Dpr] [" + (EXCHANGE)cvalRmDprlimits.CyExchange + "] [" + cyScripnameStr + "] [" 
@@ -2313,8 +2313,8 @@ namespace quarovel
                             var hash = UtilityMain.ReturnHashcodeGivenExngToken((int)cyBannedScript.CyExchange, (int)cyBannedScript.CyToken);
                             var cyScripnameStr = cyBannedScript.CyToken.ToString();
 
-                            if (_cygvNsecontracts[(EXCHANGE)cyBannedScript.CyExchange].ContainsKey(hash))
-                                cyScripnameStr = _cygvNsecontracts[(EXCHANGE)cyBannedScript.CyExchange][hash].
+                            if (_cygvContracts[(EXCHANGE)cyBannedScript.CyExchange].ContainsKey(hash))
+                                cyScripnameStr = _cygvContracts[(EXCHANGE)cyBannedScript.CyExchange][hash].
                                     UniqueSymbolPerExchange;
 
 

@@ -16,24 +16,24 @@ namespace quarovel.UserControls {
 		#region Singleton
 
 		static DprSettings _instance;
-		public static DprSettings GetInstance( Main cygvParent ,  Logger cygvLogger , BackendConnection cgvBackendConnetion , Dictionary< EXCHANGE , Dictionary< int , StContract >> cgvNseContracts  )
+		public static DprSettings GetInstance( Main cygvParent ,  Logger cygvLogger , BackendConnection cgvBackendConnetion , Dictionary< EXCHANGE , Dictionary< int , StContract >> cgvContracts  )
 		{
 			// Only the first call's arguments are used; later calls return the same control and
 			// ignore theirs.
-			return _instance ?? (_instance = new DprSettings( cygvParent ,  cygvLogger , cgvBackendConnetion , cgvNseContracts  )) ;
+			return _instance ?? (_instance = new DprSettings( cygvParent ,  cygvLogger , cgvBackendConnetion , cgvContracts  )) ;
 		}
 		#endregion Singleton
 
 		readonly Main _cygvParent;
 		readonly Logger _cygvLogger;
 		readonly BackendConnection _cgvBackendConnetion;
-		readonly Dictionary<EXCHANGE , Dictionary< int , StContract >> _cgvNseContracts;
-		DprSettings(Main cygvParent ,  Logger cygvLogger , BackendConnection cgvBackendConnetion , Dictionary< EXCHANGE , Dictionary< int , StContract >> cgvNseContracts  )
+		readonly Dictionary<EXCHANGE , Dictionary< int , StContract >> _cgvContracts;
+		DprSettings(Main cygvParent ,  Logger cygvLogger , BackendConnection cgvBackendConnetion , Dictionary< EXCHANGE , Dictionary< int , StContract >> cgvContracts  )
 		{
 			_cygvParent = cygvParent;
 			_cygvLogger = cygvLogger;
 			_cgvBackendConnetion = cgvBackendConnetion;
-			_cgvNseContracts = cgvNseContracts;
+			_cgvContracts = cgvContracts;
 
 			InitializeComponent();
 		}
@@ -87,9 +87,9 @@ namespace quarovel.UserControls {
 			// Falls back to the token number as the symbol when the contract is not in the
 			// per-exchange map. The exchange itself must be a key of the outer map or the lookup
 			// throws.
-			if(_cgvNseContracts[(EXCHANGE) cfvRmDpr.CyExchange].ContainsKey(includeExchangeHashcode))
+			if(_cgvContracts[(EXCHANGE) cfvRmDpr.CyExchange].ContainsKey(includeExchangeHashcode))
 			{                     
-			contractName = _cgvNseContracts[(EXCHANGE) cfvRmDpr.CyExchange][includeExchangeHashcode].UniqueSymbolPerExchange;
+			contractName = _cgvContracts[(EXCHANGE) cfvRmDpr.CyExchange][includeExchangeHashcode].UniqueSymbolPerExchange;
 			}
 
 			DataGridViewRow row = new DataGridViewRow();

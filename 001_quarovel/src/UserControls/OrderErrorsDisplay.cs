@@ -10,21 +10,21 @@ namespace quarovel.UserControls
     {
         private readonly BackendConnection _cgvBackendConnetion;
         private readonly Logger _cygvLogger;
-        private readonly Dictionary<EXCHANGE, Dictionary<Int32, StContract>> _cygvNsecontracts;
+        private readonly Dictionary<EXCHANGE, Dictionary<Int32, StContract>> _cygvContracts;
         private readonly Main _cygvParent;
         private bool _isFilterOn;
 
         // We keep the reference to the instance returned so that we can use the same instance 
         // and not allow the multiple instantiation
         private OrderErrorsDisplay(Main cyfvParent,
-        Dictionary<EXCHANGE, Dictionary<Int32, StContract>> cygvNsecontracts,
+        Dictionary<EXCHANGE, Dictionary<Int32, StContract>> cygvContracts,
         BackendConnection cgvBackendConnetion,
         Dictionary<Int64, CydsStrategyLogicset> cfvLogicSets,
         Dictionary<Int64, Dictionary<Int64, StOrderResponse>> cfvTradeSets,
         Logger cyfvlogger)
         {
             InitializeComponent();
-            _cygvNsecontracts = cygvNsecontracts;
+            _cygvContracts = cygvContracts;
             _cygvParent = cyfvParent;
             
             _cgvBackendConnetion = cgvBackendConnetion;
@@ -62,14 +62,14 @@ namespace quarovel.UserControls
         /// calls get the existing instance whatever they pass.
         /// </summary>
         public static OrderErrorsDisplay GetInstance(Main cyfvParent,
-            Dictionary<EXCHANGE, Dictionary<Int32, StContract>> cygvNsecontracts,
+            Dictionary<EXCHANGE, Dictionary<Int32, StContract>> cygvContracts,
             BackendConnection cgvBackendConnetion,
             Dictionary<Int64, CydsStrategyLogicset> cfvLogicSets,
             Dictionary<Int64, Dictionary<Int64, StOrderResponse>> cfvTradeSets,
             Logger cyfvlogger)
         {
             return _instance ?? (_instance = new OrderErrorsDisplay(cyfvParent,
-            cygvNsecontracts, cgvBackendConnetion, cfvLogicSets, cfvTradeSets, cyfvlogger));
+            cygvContracts, cgvBackendConnetion, cfvLogicSets, cfvTradeSets, cyfvlogger));
         }
 
         private void DisplayOrderErrorsOnDataGrid()
@@ -111,8 +111,8 @@ namespace quarovel.UserControls
                     orderErrorsDisplayDataGridView.Rows[0].Cells["strategy_OEDDGV"].Value =
                         ((Strategy)((int)cyorder[cyindexOrder]._Strategy)).ToString();
 
-                    orderErrorsDisplayDataGridView.Rows[0].Cells["symbol_OEDDGV"].Value = (_cygvNsecontracts[(EXCHANGE)cyorder[cyindexOrder]._Exchange][cyindex].Symbol) + " " +
-                        (_cygvNsecontracts[(EXCHANGE)cyorder[cyindexOrder]._Exchange][cyindex].ExpiryDt);
+                    orderErrorsDisplayDataGridView.Rows[0].Cells["symbol_OEDDGV"].Value = (_cygvContracts[(EXCHANGE)cyorder[cyindexOrder]._Exchange][cyindex].Symbol) + " " +
+                        (_cygvContracts[(EXCHANGE)cyorder[cyindexOrder]._Exchange][cyindex].ExpiryDt);
 
                     orderErrorsDisplayDataGridView.Rows[0].Cells["orderType_OEDDGV"].Value = (cyorder[cyindexOrder]._OrderType).ToString().ToUpper();
                     orderErrorsDisplayDataGridView.Rows[0].Cells["orderStatus_OEDDGV"].Value = ((OrderStatus)cyorder[cyindexOrder]._Status).ToString();
@@ -156,8 +156,8 @@ namespace quarovel.UserControls
 
                 // The symbol comes from the order's own exchange table; a missing exchange or
                 // index throws KeyNotFoundException.
-                orderErrorsDisplayDataGridView.Rows[0].Cells["symbol_OEDDGV"].Value = (_cygvNsecontracts[(EXCHANGE)cfvorder._Exchange][cyindex].Symbol) + " " +
-                    (_cygvNsecontracts[(EXCHANGE)cfvorder._Exchange][cyindex].ExpiryDt);
+                orderErrorsDisplayDataGridView.Rows[0].Cells["symbol_OEDDGV"].Value = (_cygvContracts[(EXCHANGE)cfvorder._Exchange][cyindex].Symbol) + " " +
+                    (_cygvContracts[(EXCHANGE)cfvorder._Exchange][cyindex].ExpiryDt);
 
                 orderErrorsDisplayDataGridView.Rows[0].Cells["orderType_OEDDGV"].Value = (cfvorder._OrderType).ToString().ToUpper();
                 orderErrorsDisplayDataGridView.Rows[0].Cells["orderStatus_OEDDGV"].Value = ((OrderStatus)cfvorder._Status).ToString();
@@ -244,7 +244,7 @@ namespace quarovel.UserControls
                                 int cyindex = UtilityMain.ReturnHashcodeGivenExngToken((int)cyorder[cyindexOrder]._Exchange,
                                         (int)cyorder[cyindexOrder]._Token);
 
-                                if (cyinstrumentName != "" && _cygvNsecontracts[(EXCHANGE)cyorder[cyindexOrder]._Exchange][cyindex].Symbol == cyinstrumentName)
+                                if (cyinstrumentName != "" && _cygvContracts[(EXCHANGE)cyorder[cyindexOrder]._Exchange][cyindex].Symbol == cyinstrumentName)
                                     DisplayOrderErrorsOnDataGrid(cyorder[cyindexOrder]);
                                 else if (cyinstrumentName == "")
                                     DisplayOrderErrorsOnDataGrid(cyorder[cyindexOrder]);
@@ -275,7 +275,7 @@ namespace quarovel.UserControls
                         int cyindex = UtilityMain.ReturnHashcodeGivenExngToken((Int32)cylogicset.Value.CyExchange,
                       (Int32)cylogicset.Value.CyTokens[0]);
 
-                        StContract cycontract = _cygvNsecontracts[(EXCHANGE)cylogicset.Value.CyExchange][cyindex];
+                        StContract cycontract = _cygvContracts[(EXCHANGE)cylogicset.Value.CyExchange][cyindex];
 
                         if (seriesOEDCB.Text.Trim() == cycontract.Series)
                         {
