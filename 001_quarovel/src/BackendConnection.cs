@@ -1435,7 +1435,7 @@ namespace quarovel
             while (true)
             {
                 var buf = (byte[])_receivedCirbuffer.read_from_buffer();
-                var clvBodyLength = BitConverter.ToInt16(buf, 2);
+                var clvPacketLength = BitConverter.ToInt16(buf, 2);
                 var opcode = (MessageCode)BitConverter.ToInt16(buf, 4);
 
                 switch (opcode)
@@ -1446,7 +1446,7 @@ namespace quarovel
                             var errCode = (ErrCode)BitConverter.ToInt32(buf, 6);
                             var clvTokenNo = BitConverter.ToInt32(buf, 14);
                             var cyReasonCode = (BseReasonCode)BitConverter.ToInt32(buf, 18);
-                            Buffer.BlockCopy(buf, 22, clvErrorString, 0, Math.Max(0, clvBodyLength - 22));
+                            Buffer.BlockCopy(buf, 22, clvErrorString, 0, Math.Max(0, clvPacketLength - 22));
                             String clvErrorMsg = Encoding.UTF8.GetString(clvErrorString);
 
                             //build the string for the collateral alarm
@@ -1490,10 +1490,10 @@ namespace quarovel
 
                     case MessageCode.TbtRefreshUpdate:
                         {
-                            var tuple = Marshal.AllocHGlobal(clvBodyLength - 14);
-                            Marshal.Copy(buf, 14, tuple, clvBodyLength - 14);
-                            var cySnapData = (TbtSnapquote)Marshal.PtrToStructure(tuple, typeof(TbtSnapquote));
-                            Marshal.FreeHGlobal(tuple);
+                            var cyTbtData = Marshal.AllocHGlobal(clvPacketLength - 14);
+                            Marshal.Copy(buf, 14, cyTbtData, clvPacketLength - 14);
+                            var cySnapData = (TbtSnapquote)Marshal.PtrToStructure(cyTbtData, typeof(TbtSnapquote));
+                            Marshal.FreeHGlobal(cyTbtData);
 
                             //pass the messages
                             OnTbtUpdate(MessageCode.TbtRefreshUpdate, cySnapData);
@@ -1504,8 +1504,8 @@ namespace quarovel
                     case MessageCode.TradeNotification:
                         {
                             _tradeCounter++;
-                            var cyOrderData = Marshal.AllocHGlobal(clvBodyLength - 14);
-                            Marshal.Copy(buf, 14, cyOrderData, clvBodyLength - 14);
+                            var cyOrderData = Marshal.AllocHGlobal(clvPacketLength - 14);
+                            Marshal.Copy(buf, 14, cyOrderData, clvPacketLength - 14);
                             var cvalTrade = (CydsTrade)Marshal.PtrToStructure(cyOrderData, typeof(CydsTrade));
                             Marshal.FreeHGlobal(cyOrderData);
 
@@ -1538,8 +1538,8 @@ namespace quarovel
                     case MessageCode.OrderErrorNotification:
                         {
                             _orderErrorCounter++;
-                            var cyOrderData = Marshal.AllocHGlobal(clvBodyLength - 14);
-                            Marshal.Copy(buf, 14, cyOrderData, clvBodyLength - 14);
+                            var cyOrderData = Marshal.AllocHGlobal(clvPacketLength - 14);
+                            Marshal.Copy(buf, 14, cyOrderData, clvPacketLength - 14);
                             var cvalOrder = (StOrderResponse)Marshal.PtrToStructure(cyOrderData, typeof(StOrderResponse));
                             Marshal.FreeHGlobal(cyOrderData);
 
@@ -1601,8 +1601,8 @@ namespace quarovel
                     case MessageCode.OrderNotification:
                         {
                             _orderCounter++;
-                            var cyOrderData = Marshal.AllocHGlobal(clvBodyLength - 14);
-                            Marshal.Copy(buf, 14, cyOrderData, clvBodyLength - 14);
+                            var cyOrderData = Marshal.AllocHGlobal(clvPacketLength - 14);
+                            Marshal.Copy(buf, 14, cyOrderData, clvPacketLength - 14);
                             var cvalOrder = (StOrderResponse)Marshal.PtrToStructure(cyOrderData, typeof(StOrderResponse));
                             Marshal.FreeHGlobal(cyOrderData);
 
@@ -1685,8 +1685,8 @@ namespace quarovel
 
                     case MessageCode.StrategiesDownloadResponse:
                         {
-                            var cyOrderData = Marshal.AllocHGlobal(clvBodyLength - 14);
-                            Marshal.Copy(buf, 14, cyOrderData, clvBodyLength - 14);
+                            var cyOrderData = Marshal.AllocHGlobal(clvPacketLength - 14);
+                            Marshal.Copy(buf, 14, cyOrderData, clvPacketLength - 14);
                             var strategies = (StrategiesDownload) Marshal.PtrToStructure(cyOrderData, typeof (StrategiesDownload));
                             Marshal.FreeHGlobal(cyOrderData);
                         
@@ -1698,8 +1698,8 @@ namespace quarovel
                     case MessageCode.BadlaNotification:
                         {
                             _badlaCounter++;
-                            var cyBadlaData = Marshal.AllocHGlobal(clvBodyLength - 14);
-                            Marshal.Copy(buf, 14, cyBadlaData, clvBodyLength - 14);
+                            var cyBadlaData = Marshal.AllocHGlobal(clvPacketLength - 14);
+                            Marshal.Copy(buf, 14, cyBadlaData, clvPacketLength - 14);
                             var cyBadla = (CydsBadla)Marshal.PtrToStructure(cyBadlaData, typeof(CydsBadla));
                             Marshal.FreeHGlobal(cyBadlaData);
 
@@ -1746,8 +1746,8 @@ namespace quarovel
                     case MessageCode.LogicsetAddSuccess:
                         {
                             //get the message
-                            var cyLogicData = Marshal.AllocHGlobal(clvBodyLength - 14);
-                            Marshal.Copy(buf, 14, cyLogicData, clvBodyLength - 14);
+                            var cyLogicData = Marshal.AllocHGlobal(clvPacketLength - 14);
+                            Marshal.Copy(buf, 14, cyLogicData, clvPacketLength - 14);
                             var cvalLogicSet = (CydsStrategyLogicset)Marshal.PtrToStructure(cyLogicData, typeof(CydsStrategyLogicset));
                             Marshal.FreeHGlobal(cyLogicData);
 
@@ -1786,8 +1786,8 @@ namespace quarovel
                     case MessageCode.LogicsetModifySuccess:
                         {
                             //get the message
-                            var cyLogicData = Marshal.AllocHGlobal(clvBodyLength - 14);
-                            Marshal.Copy(buf, 14, cyLogicData, clvBodyLength - 14);
+                            var cyLogicData = Marshal.AllocHGlobal(clvPacketLength - 14);
+                            Marshal.Copy(buf, 14, cyLogicData, clvPacketLength - 14);
                             var cvalLogicSet = (CydsStrategyLogicset)Marshal.PtrToStructure(cyLogicData, typeof(CydsStrategyLogicset));
                             Marshal.FreeHGlobal(cyLogicData);
 
@@ -1826,8 +1826,8 @@ namespace quarovel
                     case MessageCode.LogicsetDelSuccess:
                         {
                             //get the message
-                            var cyLogicData = Marshal.AllocHGlobal(clvBodyLength - 14);
-                            Marshal.Copy(buf, 14, cyLogicData, clvBodyLength - 14);
+                            var cyLogicData = Marshal.AllocHGlobal(clvPacketLength - 14);
+                            Marshal.Copy(buf, 14, cyLogicData, clvPacketLength - 14);
                             var cvalLogicSet = (CydsStrategyLogicset)Marshal.PtrToStructure(cyLogicData, typeof(CydsStrategyLogicset));
                             Marshal.FreeHGlobal(cyLogicData);
 
@@ -1866,8 +1866,8 @@ namespace quarovel
                     case MessageCode.LogicsetPauseSuccess:
                         {
                             //get the message
-                            var cyLogicData = Marshal.AllocHGlobal(clvBodyLength - 14);
-                            Marshal.Copy(buf, 14, cyLogicData, clvBodyLength - 14);
+                            var cyLogicData = Marshal.AllocHGlobal(clvPacketLength - 14);
+                            Marshal.Copy(buf, 14, cyLogicData, clvPacketLength - 14);
                             var cvalLogicSet = (CydsStrategyLogicset)Marshal.PtrToStructure(cyLogicData, typeof(CydsStrategyLogicset));
                             Marshal.FreeHGlobal(cyLogicData);
 
@@ -1906,8 +1906,8 @@ namespace quarovel
                     case MessageCode.LogicsetStartSuccess:
                         {
                             //get the message
-                            var cyLogicData = Marshal.AllocHGlobal(clvBodyLength - 14);
-                            Marshal.Copy(buf, 14, cyLogicData, clvBodyLength - 14);
+                            var cyLogicData = Marshal.AllocHGlobal(clvPacketLength - 14);
+                            Marshal.Copy(buf, 14, cyLogicData, clvPacketLength - 14);
                             var cvalLogicSet = (CydsStrategyLogicset)Marshal.PtrToStructure(cyLogicData, typeof(CydsStrategyLogicset));
                             Marshal.FreeHGlobal(cyLogicData);
 
@@ -1946,8 +1946,8 @@ namespace quarovel
                     case MessageCode.LogicsetUpdated:
                         {
                             //get the message
-                            var cyLogicData = Marshal.AllocHGlobal(clvBodyLength - 14);
-                            Marshal.Copy(buf, 14, cyLogicData, clvBodyLength - 14);
+                            var cyLogicData = Marshal.AllocHGlobal(clvPacketLength - 14);
+                            Marshal.Copy(buf, 14, cyLogicData, clvPacketLength - 14);
                             var cvalLogicSet = (CydsStrategyLogicset)Marshal.PtrToStructure(cyLogicData, typeof(CydsStrategyLogicset));
                             Marshal.FreeHGlobal(cyLogicData);
 
@@ -1987,8 +1987,8 @@ namespace quarovel
 
                     case MessageCode.LogicsetAddFailure:
                         {
-                            var cvalLogicData = Marshal.AllocHGlobal(clvBodyLength - 14);
-                            Marshal.Copy(buf, 14, cvalLogicData, clvBodyLength - 14);
+                            var cvalLogicData = Marshal.AllocHGlobal(clvPacketLength - 14);
+                            Marshal.Copy(buf, 14, cvalLogicData, clvPacketLength - 14);
                             var cvalLogicSet = (CydsStrategyLogicset)Marshal.PtrToStructure(cvalLogicData, typeof(CydsStrategyLogicset));
                             Marshal.FreeHGlobal(cvalLogicData);
 
@@ -2065,7 +2065,7 @@ namespace quarovel
                         {
                             ExgLoggedIn = false;
                             var strTempBuffer = new byte[1024];
-                            Buffer.BlockCopy(buf, 14, strTempBuffer, 0, clvBodyLength - 14);
+                            Buffer.BlockCopy(buf, 14, strTempBuffer, 0, clvPacketLength - 14);
                             var loginMessage = Encoding.UTF8.GetString(strTempBuffer);
                             OnMsgUpdate(MessageCode.LoginFailure, loginMessage);
                         }
@@ -2073,8 +2073,8 @@ namespace quarovel
 
                     case MessageCode.LoginSuccess:
                         {
-                            var cyUserData = Marshal.AllocHGlobal(clvBodyLength - 14);
-                            Marshal.Copy(buf, 14, cyUserData, clvBodyLength - 14);
+                            var cyUserData = Marshal.AllocHGlobal(clvPacketLength - 14);
+                            Marshal.Copy(buf, 14, cyUserData, clvPacketLength - 14);
                             CydsUsers cvalUsers;
                             cvalUsers = (CydsUsers)Marshal.PtrToStructure(cyUserData, typeof(CydsUsers));
                             Marshal.FreeHGlobal(cyUserData);
@@ -2110,8 +2110,8 @@ namespace quarovel
                     #region UsersDownload
                     case MessageCode.UsersDownloadResponse:
                         {
-                            var cyUserData = Marshal.AllocHGlobal(clvBodyLength - 14);
-                            Marshal.Copy(buf, 14, cyUserData, clvBodyLength - 14);
+                            var cyUserData = Marshal.AllocHGlobal(clvPacketLength - 14);
+                            Marshal.Copy(buf, 14, cyUserData, clvPacketLength - 14);
                             CydsUsers cvalUsers;
                             cvalUsers = (CydsUsers)Marshal.PtrToStructure(cyUserData, typeof(CydsUsers));
                             Marshal.FreeHGlobal(cyUserData);
@@ -2142,8 +2142,8 @@ namespace quarovel
                     #region Rm_gets
                     case MessageCode.RmLimitsDownloadResponse:
                         {
-                            var cyUserData = Marshal.AllocHGlobal(clvBodyLength - 14);
-                            Marshal.Copy(buf, 14, cyUserData, clvBodyLength - 14);
+                            var cyUserData = Marshal.AllocHGlobal(clvPacketLength - 14);
+                            Marshal.Copy(buf, 14, cyUserData, clvPacketLength - 14);
                             CydsRmLimits cvalRmlimits;
                             cvalRmlimits = (CydsRmLimits)Marshal.PtrToStructure(cyUserData, typeof(CydsRmLimits));
                             Marshal.FreeHGlobal(cyUserData);
@@ -2165,8 +2165,8 @@ namespace quarovel
 
                     case MessageCode.RmDprDownloadResponse:
                         {
-                            var cyUserData = Marshal.AllocHGlobal(clvBodyLength - 14);
-                            Marshal.Copy(buf, 14, cyUserData, clvBodyLength - 14);
+                            var cyUserData = Marshal.AllocHGlobal(clvPacketLength - 14);
+                            Marshal.Copy(buf, 14, cyUserData, clvPacketLength - 14);
                             CydsRmInputDpr cvalRmDprlimits;
                             cvalRmDprlimits = (CydsRmInputDpr)Marshal.PtrToStructure(cyUserData, typeof(CydsRmInputDpr));
                             Marshal.FreeHGlobal(cyUserData);
@@ -2211,8 +2211,8 @@ namespace quarovel
                     #region CTCLLimitsDownload
                     case MessageCode.CTCLLimitsDownloadResponse:
                         {
-                            var cyUserData = Marshal.AllocHGlobal(clvBodyLength - 14);
-                            Marshal.Copy(buf, 14, cyUserData, clvBodyLength - 14);
+                            var cyUserData = Marshal.AllocHGlobal(clvPacketLength - 14);
+                            Marshal.Copy(buf, 14, cyUserData, clvPacketLength - 14);
                             CydsCtclLimitDetails cvalCTCLLimits;
                             cvalCTCLLimits = (CydsCtclLimitDetails) Marshal.PtrToStructure(cyUserData, typeof (CydsCtclLimitDetails));
                             Marshal.FreeHGlobal(cyUserData);
@@ -2305,8 +2305,8 @@ namespace quarovel
 
                     case MessageCode.DownloadBanScriptsResponse:
                         {
-                            var cyData = Marshal.AllocHGlobal(clvBodyLength - 14);
-                            Marshal.Copy(buf, 14, cyData, clvBodyLength - 14);
+                            var cyData = Marshal.AllocHGlobal(clvPacketLength - 14);
+                            Marshal.Copy(buf, 14, cyData, clvPacketLength - 14);
                             var cyBannedScript = (CydsBanScripts)Marshal.PtrToStructure(cyData, typeof(CydsBanScripts));
                             Marshal.FreeHGlobal(cyData);
 
@@ -2329,8 +2329,8 @@ namespace quarovel
                         {
                             var errCode = (ErrCode) BitConverter.ToInt32(buf, 6);
 
-                            var cyData = Marshal.AllocHGlobal(clvBodyLength - 14);
-                            Marshal.Copy(buf, 14, cyData, clvBodyLength - 14);
+                            var cyData = Marshal.AllocHGlobal(clvPacketLength - 14);
+                            Marshal.Copy(buf, 14, cyData, clvPacketLength - 14);
                             var cyRiskActionNotification = (CydsRiskActionNotification)Marshal.PtrToStructure(cyData, typeof(CydsRiskActionNotification));
                             Marshal.FreeHGlobal(cyData);
 
@@ -2343,7 +2343,7 @@ namespace quarovel
                         {
                             ExgLoggedIn = false;
                             var strTempBuffer = new byte[1024];
-                            Buffer.BlockCopy(buf, 14, strTempBuffer, 0, clvBodyLength - 14);
+                            Buffer.BlockCopy(buf, 14, strTempBuffer, 0, clvPacketLength - 14);
                             var loginMessage = Encoding.UTF8.GetString(strTempBuffer);
                             OnMsgUpdate(MessageCode.UserAlreadyLoggedin, loginMessage);
                             OnMsgUpdate(MessageCode.LogoutSuccess, "User logged out.");
@@ -2354,7 +2354,7 @@ namespace quarovel
                         {
                             ExgLoggedIn = false;
                             var strTempBuffer = new byte[1024];
-                            Buffer.BlockCopy(buf, 14, strTempBuffer, 0, clvBodyLength - 14);
+                            Buffer.BlockCopy(buf, 14, strTempBuffer, 0, clvPacketLength - 14);
                             var loginMessage = Encoding.UTF8.GetString(strTempBuffer);
                             OnMsgUpdate(MessageCode.UserDisconnected, loginMessage);
                             OnMsgUpdate(MessageCode.LogoutSuccess, "User logged out.");
