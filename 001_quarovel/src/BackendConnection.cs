@@ -456,7 +456,7 @@ namespace quarovel
                 _Strategy = 0,
                 _Token = token,
                 _UniqueClientId = uniqueClientId,
-                _Status = 1,
+                _Status = (ushort)OrderStatus.NewOrder,
                 _OrderPrice = price,
                 _OrderQty = initQty,
                 _DisclosedQty = disclosedQty,
@@ -501,7 +501,7 @@ namespace quarovel
                 _Strategy = 0,
                 _Token = token,
                 _UniqueClientId = uniqueClientId,
-                _Status = 1,
+                _Status = (ushort)OrderStatus.NewOrder,
                 _OrderPrice = price,
                 _OrderQty = initQty,
                 _DisclosedQty = disclosedQty,
@@ -546,7 +546,7 @@ namespace quarovel
                 _Strategy = 0,
                 _Token = token,
                 _UniqueClientId = uniqueClientId,
-                _Status = 1,
+                _Status = (ushort)OrderStatus.NewOrder,
                 _OrderPrice = price,
                 _OrderQty = initQty,
                 _DisclosedQty = disclosedQty,
@@ -589,7 +589,7 @@ namespace quarovel
                 _Strategy = 0,
                 _Token = token,
                 _RefId = refrenceid,
-                _Status = 3,
+                _Status = (ushort)OrderStatus.ModifyRequested,
                 _OrderPrice = newPrice,
                 _OrderQty = newQty,
                 _DisclosedQty = newDisclosedQty,
@@ -635,7 +635,7 @@ namespace quarovel
                 _Strategy = 0,
                 _Token = token,
                 _RefId = refrenceid,
-                _Status = 4,
+                _Status = (ushort)OrderStatus.CancelRequested,
                 _ExecutionType = 'l',
                 _OrderType = 'C'
             };
@@ -1752,7 +1752,7 @@ namespace quarovel
                             Marshal.FreeHGlobal(cyLogicData);
 
                             var cyConcatInst = cvalLogicSet.CyContractCount;
-                            if (cvalLogicSet.CyStrategy == 10) cyConcatInst = 1;
+                            if (cvalLogicSet.CyStrategy == (uint)Strategy.FUTURE_BIDDING) cyConcatInst = 1;
                             var cyScrips = new StContract[cyConcatInst];
 
                             cyScrips[0] = _cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[0]];
@@ -1762,8 +1762,8 @@ namespace quarovel
                                 cyScrips[i] = _cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[i]];
                                 cyInstString = cyInstString + ", " + cyScrips[i].UniqueSymbolPerExchange;
                             }
-                            if (cvalLogicSet.CyStrategy == 7 
-                                    || cvalLogicSet.CyStrategy == 9) 
+                            if (cvalLogicSet.CyStrategy == (uint)Strategy.BOX_RATIO_4L 
+                                    || cvalLogicSet.CyStrategy == (uint)Strategy.RATIO2L3L) 
                             {
                                 OnMsgUpdate(MessageCode.LogicsetAddSuccess, "[Logicset Added] [" + (Strategy)cvalLogicSet.CyStrategy + "] [ INST : " + cyInstString + "]  [ LSIDX: " +
                                                                 cvalLogicSet.CyLogicsetIdx + "] [ RATIO: " + cvalLogicSet.CyQtyRation[0] + "," + cvalLogicSet.CyQtyRation[1] + "," + cvalLogicSet.CyQtyRation[2] + "," + cvalLogicSet.CyQtyRation[3] +
@@ -1792,7 +1792,7 @@ namespace quarovel
                             Marshal.FreeHGlobal(cyLogicData);
 
                             var cyConcatInst = cvalLogicSet.CyContractCount;
-                            if (cvalLogicSet.CyStrategy == 10) cyConcatInst = 1;
+                            if (cvalLogicSet.CyStrategy == (uint)Strategy.FUTURE_BIDDING) cyConcatInst = 1;
                             var cyScrips = new StContract[cyConcatInst];
 
                             cyScrips[0] = _cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[0]];
@@ -1802,8 +1802,8 @@ namespace quarovel
                                 cyScrips[i] = _cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[i]];
                                 cyInstString = cyInstString + ", " + cyScrips[i].UniqueSymbolPerExchange;
                             }
-                            if (cvalLogicSet.CyStrategy == 7
-                                    || cvalLogicSet.CyStrategy == 9)
+                            if (cvalLogicSet.CyStrategy == (uint)Strategy.BOX_RATIO_4L
+                                    || cvalLogicSet.CyStrategy == (uint)Strategy.RATIO2L3L)
                             {
                                 OnMsgUpdate(MessageCode.LogicsetModifySuccess, "[Logicset Modified] [" + (Strategy)cvalLogicSet.CyStrategy + "] [ INST : " + cyInstString + "]  [ LSIDX: " +
                                                                 cvalLogicSet.CyLogicsetIdx + "] [ RATIO: " + cvalLogicSet.CyQtyRation[0] + "," + cvalLogicSet.CyQtyRation[1] + "," + cvalLogicSet.CyQtyRation[2] + "," + cvalLogicSet.CyQtyRation[3] +
@@ -1832,7 +1832,7 @@ namespace quarovel
                             Marshal.FreeHGlobal(cyLogicData);
 
                             var cyConcatInst = cvalLogicSet.CyContractCount;
-                            if (cvalLogicSet.CyStrategy == 10) cyConcatInst = 1;
+                            if (cvalLogicSet.CyStrategy == (uint)Strategy.FUTURE_BIDDING) cyConcatInst = 1;
                             var cyScrips = new StContract[cyConcatInst];
 
                             cyScrips[0] = _cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[0]];
@@ -1842,8 +1842,8 @@ namespace quarovel
                                 cyScrips[i] = _cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[i]];
                                 cyInstString = cyInstString + ", " + cyScrips[i].UniqueSymbolPerExchange;
                             }
-                            if (cvalLogicSet.CyStrategy == 7
-                                    || cvalLogicSet.CyStrategy == 9)
+                            if (cvalLogicSet.CyStrategy == (uint)Strategy.BOX_RATIO_4L
+                                    || cvalLogicSet.CyStrategy == (uint)Strategy.RATIO2L3L)
                             {
                                 OnMsgUpdate(MessageCode.LogicsetDelSuccess, "[Logicset Deleted] [" + (Strategy)cvalLogicSet.CyStrategy + "] [ INST : " + cyInstString + "]  [ LSIDX: " +
                                                                 cvalLogicSet.CyLogicsetIdx + "] [ RATIO: " + cvalLogicSet.CyQtyRation[0] + "," + cvalLogicSet.CyQtyRation[1] + "," + cvalLogicSet.CyQtyRation[2] + "," + cvalLogicSet.CyQtyRation[3] +
@@ -1872,7 +1872,7 @@ namespace quarovel
                             Marshal.FreeHGlobal(cyLogicData);
 
                             var cyConcatInst = cvalLogicSet.CyContractCount;
-                            if (cvalLogicSet.CyStrategy == 10) cyConcatInst = 1;
+                            if (cvalLogicSet.CyStrategy == (uint)Strategy.FUTURE_BIDDING) cyConcatInst = 1;
                             var cyScrips = new StContract[cyConcatInst];
 
                             cyScrips[0] = _cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[0]];
@@ -1882,8 +1882,8 @@ namespace quarovel
                                 cyScrips[i] = _cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[i]];
                                 cyInstString = cyInstString + ", " + cyScrips[i].UniqueSymbolPerExchange;
                             }
-                            if (cvalLogicSet.CyStrategy == 7
-                                    || cvalLogicSet.CyStrategy == 9)
+                            if (cvalLogicSet.CyStrategy == (uint)Strategy.BOX_RATIO_4L
+                                    || cvalLogicSet.CyStrategy == (uint)Strategy.RATIO2L3L)
                             {
                                 OnMsgUpdate(MessageCode.LogicsetPauseSuccess, "[Logicset Paused] [" + (Strategy)cvalLogicSet.CyStrategy + "] [ INST : " + cyInstString + "]  [ LSIDX: " +
                                                                 cvalLogicSet.CyLogicsetIdx + "] [ RATIO: " + cvalLogicSet.CyQtyRation[0] + "," + cvalLogicSet.CyQtyRation[1] + "," + cvalLogicSet.CyQtyRation[2] + "," + cvalLogicSet.CyQtyRation[3] +
@@ -1912,7 +1912,7 @@ namespace quarovel
                             Marshal.FreeHGlobal(cyLogicData);
 
                             var cyConcatInst = cvalLogicSet.CyContractCount;
-                            if (cvalLogicSet.CyStrategy == 10) cyConcatInst = 1;
+                            if (cvalLogicSet.CyStrategy == (uint)Strategy.FUTURE_BIDDING) cyConcatInst = 1;
                             var cyScrips = new StContract[cyConcatInst];
 
                             cyScrips[0] = _cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[0]];
@@ -1922,8 +1922,8 @@ namespace quarovel
                                 cyScrips[i] = _cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[i]];
                                 cyInstString = cyInstString + ", " + cyScrips[i].UniqueSymbolPerExchange;
                             }
-                            if (cvalLogicSet.CyStrategy == 7
-                                    || cvalLogicSet.CyStrategy == 9)
+                            if (cvalLogicSet.CyStrategy == (uint)Strategy.BOX_RATIO_4L
+                                    || cvalLogicSet.CyStrategy == (uint)Strategy.RATIO2L3L)
                             {
                                 OnMsgUpdate(MessageCode.LogicsetStartSuccess, "[Logicset Started] [" + (Strategy)cvalLogicSet.CyStrategy + "] [ INST : " + cyInstString + "]  [ LSIDX: " +
                                                                 cvalLogicSet.CyLogicsetIdx + "] [ RATIO: " + cvalLogicSet.CyQtyRation[0] + "," + cvalLogicSet.CyQtyRation[1] + "," + cvalLogicSet.CyQtyRation[2] + "," + cvalLogicSet.CyQtyRation[3] +
@@ -1952,7 +1952,7 @@ namespace quarovel
                             Marshal.FreeHGlobal(cyLogicData);
 
                             var cyConcatInst = cvalLogicSet.CyContractCount;
-                            if (cvalLogicSet.CyStrategy == 10) cyConcatInst = 1;
+                            if (cvalLogicSet.CyStrategy == (uint)Strategy.FUTURE_BIDDING) cyConcatInst = 1;
                             var cyScrips = new StContract[cyConcatInst];
 
                             cyScrips[0] = _cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[0]];
@@ -1962,8 +1962,8 @@ namespace quarovel
                                 cyScrips[i] = _cygvContracts[(EXCHANGE)cvalLogicSet.CyExchange][(int)cvalLogicSet.CyTokens[i]];
                                 cyInstString = cyInstString + ", " + cyScrips[i].UniqueSymbolPerExchange;
                             }
-                            if (cvalLogicSet.CyStrategy == 7
-                                    || cvalLogicSet.CyStrategy == 9)
+                            if (cvalLogicSet.CyStrategy == (uint)Strategy.BOX_RATIO_4L
+                                    || cvalLogicSet.CyStrategy == (uint)Strategy.RATIO2L3L)
                             {
                                 OnMsgUpdate(MessageCode.LogicsetUpdated, "[Logicset Updated] [" + (Strategy)cvalLogicSet.CyStrategy + "] [ INST : " + cyInstString + "]  [ LSIDX: " +
                                                                 cvalLogicSet.CyLogicsetIdx + "] [ RATIO: " + cvalLogicSet.CyQtyRation[0] + "," + cvalLogicSet.CyQtyRation[1] + "," + cvalLogicSet.CyQtyRation[2] + "," + cvalLogicSet.CyQtyRation[3] +
