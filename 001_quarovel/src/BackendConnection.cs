@@ -1555,17 +1555,17 @@ namespace quarovel
 
                             string clvliteralMessage;
                             //if spread or butterfly then display the leg info
-                            if ((char)cvalOrder._ExecutionType == '2')
+                            if (cvalOrder._ExecutionType == '2')
                             {
-                                clvliteralMessage = "[" + _orderErrorCounter + "][ErrorOrderNotification] [" + (EXCHANGE) cvalOrder._Exchange + "] [" + (char) cvalOrder._ExecutionType +
+                                clvliteralMessage = "[" + _orderErrorCounter + "][ErrorOrderNotification] [" + (EXCHANGE) cvalOrder._Exchange + "] [" + cvalOrder._ExecutionType +
                                                     "L Order] [" + (Strategy) cvalOrder._Strategy + "] [" + cyScripnameStr + "] [Error: " + (ExchangeErrorCode) cvalOrder._ErrorCode
                                                     + "] [Reson Code: " + (ReasonCode) cvalOrder._ReasonCode + "] [OmsID: " +
                                                     cvalOrder._RefId + "] [ExOid: " + Convert.ToInt64(cvalOrder._ExchangeId) + "] [Price1: " + ((double)cvalOrder._OrderPrice / cyDivisor).ToString(cyDivMultiplyWd) + "] [Qty1: " +
                                                     cvalOrder._OrderQty + "] [Price2: " + ((double)cvalOrder._OrderPrice2L / cyDivisor).ToString(cyDivMultiplyWd) + "] [Qty2: " + cvalOrder._OrderQty2L + "] [Type: " + cvalOrder._OrderType + "]";
                             }
-                            else if ((char)cvalOrder._ExecutionType == '3')
+                            else if (cvalOrder._ExecutionType == '3')
                             {
-                                clvliteralMessage = "[" + _orderErrorCounter + "][ErrorOrderNotification] [" + (EXCHANGE) cvalOrder._Exchange + "] [" + (char) cvalOrder._ExecutionType +
+                                clvliteralMessage = "[" + _orderErrorCounter + "][ErrorOrderNotification] [" + (EXCHANGE) cvalOrder._Exchange + "] [" + cvalOrder._ExecutionType +
                                                     "L Order] [" + (Strategy) cvalOrder._Strategy + "] [" + cyScripnameStr + "] [Error: " + (ExchangeErrorCode) cvalOrder._ErrorCode
                                                     + "] [Reson Code: " + (ReasonCode) cvalOrder._ReasonCode + "] [OmsID: " +
                                                     cvalOrder._RefId + "] [ExOid: " + Convert.ToInt64(cvalOrder._ExchangeId) + "] [Price1: " + ((double)cvalOrder._OrderPrice / cyDivisor).ToString(cyDivMultiplyWd) + "] [Qty1: " +
@@ -1584,7 +1584,7 @@ namespace quarovel
                                     errMessage = ((ExchangeErrorCode) cvalOrder._ErrorCode).ToString();
                                 }
 
-                                clvliteralMessage = "[" + _orderErrorCounter + "][ErrorOrderNotification] [" + (EXCHANGE)cvalOrder._Exchange + "] [" + (char)cvalOrder._ExecutionType +
+                                clvliteralMessage = "[" + _orderErrorCounter + "][ErrorOrderNotification] [" + (EXCHANGE)cvalOrder._Exchange + "] [" + cvalOrder._ExecutionType +
                                                     "L Order] [" + (Strategy)cvalOrder._Strategy + "] [" + cyScripnameStr + "] [Error: " + errMessage
                                                     + "] [Reson Code: " + (ReasonCode)cvalOrder._ReasonCode + "] [OmsID: " +
                                                     cvalOrder._RefId + "] [ExOid: " + Convert.ToInt64(cvalOrder._ExchangeId) + "] [Price: " + ((double)cvalOrder._OrderPrice / cyDivisor).ToString(cyDivMultiplyWd) + "] [Qty: " +
@@ -1626,20 +1626,20 @@ namespace quarovel
                                 cyScripnameStr = _cygvContracts[(EXCHANGE)cvalOrder._Exchange][hash].
                                     UniqueSymbolPerExchange;
 
-                            if ((char)cvalOrder._ExecutionType == '2')
+                            if (cvalOrder._ExecutionType == '2')
                             {
                                 OnMsgUpdate(MessageCode.OrderNotification, "[" + _orderCounter + "][OrderNotification] [" + (EXCHANGE) cvalOrder._Exchange + "] [" +
-                                                                (char) cvalOrder._ExecutionType + "L Order] [" +
+                                                                cvalOrder._ExecutionType + "L Order] [" +
                                                                 (Strategy) cvalOrder._Strategy + "] [OmsID: " + cvalOrder._RefId + "] [ExOid: " +
                                                                 Convert.ToInt64(cvalOrder._ExchangeId) + "] [" + cyScripnameStr + "] [Price1: " + ((double)cvalOrder._OrderPrice / cyDivisor).ToString(cyDivMultiplyWd) +
                                                                 "] [Qty1: " + cvalOrder._OrderQty + "] [Price2: " + ((double)cvalOrder._OrderPrice2L / cyDivisor).ToString(cyDivMultiplyWd) +
                                                                 "] [Qty2: " + cvalOrder._OrderQty2L + "] [Type: " + cvalOrder._OrderType + "] [Sts: " +
                                                                 (OrderStatus) (cvalOrder._Status) + "]");
                             }
-                            else if ((char)cvalOrder._ExecutionType == '3')
+                            else if (cvalOrder._ExecutionType == '3')
                             {
                                 OnMsgUpdate(MessageCode.OrderNotification, "[" + _orderCounter + "][OrderNotification] [" + (EXCHANGE) cvalOrder._Exchange + "] [" +
-                                                                (char) cvalOrder._ExecutionType + "L Order] [" +
+                                                                cvalOrder._ExecutionType + "L Order] [" +
                                                                 (Strategy) cvalOrder._Strategy + "] [OmsID: " + cvalOrder._RefId + "] [ExOid: " +
                                                                 Convert.ToInt64(cvalOrder._ExchangeId) + "] [" + cyScripnameStr + "] [Price1: " + ((double)cvalOrder._OrderPrice / cyDivisor).ToString(cyDivMultiplyWd) +
                                                                 "] [Qty1: " + cvalOrder._OrderQty + "] [Price2: " + ((double)cvalOrder._OrderPrice2L / cyDivisor).ToString(cyDivMultiplyWd) +

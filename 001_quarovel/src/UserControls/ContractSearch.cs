@@ -356,7 +356,7 @@ namespace quarovel.UserControls
         {
           // Text must match a strike list item exactly. For example, Strike 1250000 with Divisor
           // 100 gives 12500 in CurDivisorFormat.
-          string lstrvalue = ((double)Contract.Strike / (double)Contract.Divisor).ToString(Contract.CurDivisorFormat);
+          string lstrvalue = ((double)Contract.Strike / Contract.Divisor).ToString(Contract.CurDivisorFormat);
           if (this.cboStrike.Items.Contains(lstrvalue))
             cboStrike.Text = lstrvalue;
 

@@ -88,7 +88,7 @@ namespace quarovel.UserControls
 
                 for (int cyindexOrder = 0; cyindexOrder < cyorder.Count; cyindexOrder++)
                 {
-                    int cyindex = UtilityMain.ReturnHashcodeGivenExngToken((int)cyorder[cyindexOrder]._Exchange,
+                    int cyindex = UtilityMain.ReturnHashcodeGivenExngToken(cyorder[cyindexOrder]._Exchange,
                         (int)cyorder[cyindexOrder]._Token);
 
                     #region Trade Notification in Order Error
@@ -137,7 +137,7 @@ namespace quarovel.UserControls
 
         private void DisplayOrderErrorsOnDataGrid(StOrderResponse cfvorder)
         {
-            int cyindex = UtilityMain.ReturnHashcodeGivenExngToken((int)cfvorder._Exchange, (int)cfvorder._Token);
+            int cyindex = UtilityMain.ReturnHashcodeGivenExngToken(cfvorder._Exchange, (int)cfvorder._Token);
 
                 #region Trade Notification in Order Error
 
@@ -241,7 +241,7 @@ namespace quarovel.UserControls
                             // is not part of this filter.
                             if (cystrategyName != "" && ((Strategy)((int)cyorder[cyindexOrder]._Strategy)).ToString() == cystrategyName)
                             {
-                                int cyindex = UtilityMain.ReturnHashcodeGivenExngToken((int)cyorder[cyindexOrder]._Exchange,
+                                int cyindex = UtilityMain.ReturnHashcodeGivenExngToken(cyorder[cyindexOrder]._Exchange,
                                         (int)cyorder[cyindexOrder]._Token);
 
                                 if (cyinstrumentName != "" && _cygvContracts[(EXCHANGE)cyorder[cyindexOrder]._Exchange][cyindex].Symbol == cyinstrumentName)
@@ -332,7 +332,7 @@ namespace quarovel.UserControls
                     if (cylogicset.Value.CyExchange == (uint)cyexchange)
                     {
                         // Strategy codes without a matching enum name give null and are skipped.
-                        string cystrategyName = Enum.GetName(typeof(Strategy), (UInt32)cylogicset.Value.CyStrategy);
+                        string cystrategyName = Enum.GetName(typeof(Strategy), cylogicset.Value.CyStrategy);
 
                         if (cystrategyName == null) continue;
 
