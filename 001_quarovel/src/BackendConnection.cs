@@ -50,7 +50,7 @@ namespace quarovel
                 MsgUpdate(cfvtag, cfvmessage);
         }
 
-        public event BackendOrderNotificatio TradeUpdate;
+        public event BackendOrderNotification TradeUpdate;
         protected virtual void OnTradeUpdate(MessageCode cfvType, CydsTrade cfvorder)
         {
             if (TradeUpdate != null)

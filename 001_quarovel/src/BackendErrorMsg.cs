@@ -14,7 +14,7 @@ namespace quarovel
     /// </summary>
     public delegate void BackendErrorMsg(ErrCode cfvErrorCode, bool cfvBackendNotification);
 
-    public delegate void BackendOrderNotificatio(MessageCode cfvType, CydsTrade cfvOrder);
+    public delegate void BackendOrderNotification(MessageCode cfvType, CydsTrade cfvOrder);
     public delegate void BackendOrderError(MessageCode cfvType, StOrderResponse cfvOrderResponse);
     public delegate void BackendPendingOrder(MessageCode cfvType, StOrderResponse cfvOrderResponse);
     public delegate void BackendCtclLimitsMethod(MessageCode cfvType, CydsCtclLimitDetails cfvCtclLimitDetails);
