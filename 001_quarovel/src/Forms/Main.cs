@@ -277,11 +277,11 @@ namespace quarovel.Forms
 
             // The saved index list is comma separated. Empty items are skipped, and items are
             // trimmed and added only once.
-            foreach (var m in quarovel.Properties.Settings.Default.IndexList.Split(','))
+            foreach (var indexName in quarovel.Properties.Settings.Default.IndexList.Split(','))
             {
-                if (m == "") continue;
-                if (!IndexSettings.SelectIndexList.Contains(m.Trim()))
-                    IndexSettings.SelectIndexList.Add(m.Trim());
+                if (indexName == "") continue;
+                if (!IndexSettings.SelectIndexList.Contains(indexName.Trim()))
+                    IndexSettings.SelectIndexList.Add(indexName.Trim());
             }
 
             // Broadcast handlers are attached only after login completes, so ticks before that are
@@ -291,8 +291,8 @@ namespace quarovel.Forms
 
             if (ShowHideMtmBox)
             {
-                frmPortfolioMtm z = frmPortfolioMtm.Instance(this, GeneralContracts);
-                z.Show();
+                frmPortfolioMtm portfolioMtm = frmPortfolioMtm.Instance(this, GeneralContracts);
+                portfolioMtm.Show();
 
             }
 
@@ -631,74 +631,74 @@ namespace quarovel.Forms
             UniqueKeyWiseContractDictionary.Add(EXCHANGE.NSECASH.ToString(), new Dictionary<string, StContract>());
             ExchangeWiseNormalOrSpreadDictionary.Add(EXCHANGE.NSECASH.ToString(), new List<string>() { "NORMAL" });
 
-            StreamReader srBse = new StreamReader("Res\\security.txt");
+            StreamReader srNseCash = new StreamReader("Res\\security.txt");
             // One contract variable is reused for every row, and each field is reassigned per row.
             // Any field not set in this loop keeps its value from the previous row.
-            StContract clvBseContract = new StContract();
+            StContract clvNseCashContract = new StContract();
             // The first line of every master file is read and discarded as a header. The loop
             // starts from the second line.
-            string data = srBse.ReadLine();
+            string data = srNseCash.ReadLine();
             DateTime expDt;
-            while ((data = srBse.ReadLine()) != null)
+            while ((data = srNseCash.ReadLine()) != null)
             {
                 #region Updating All Contracts
                 string[] clvContractetails = data.Split('|');
-                clvBseContract.Exchange = EXCHANGE.NSECASH;
-                clvBseContract.ExchangeString = EXCHANGE.NSECASH.ToString();
-                clvBseContract.CurDivisorFormat = "0.00##";
-                clvBseContract.Token = Convert.ToInt32(clvContractetails[0]);
-                clvBseContract.Symbol = clvContractetails[1];
-                clvBseContract.Series = clvContractetails[2];
-                clvBseContract.CompanyName = clvContractetails[21];
-                clvBseContract.DivDate = _cygvNseBasetime.AddSeconds(Convert.ToInt32(clvContractetails[26]));
-                clvBseContract.BCstartDate = _cygvNseBasetime.AddSeconds(Convert.ToInt32(clvContractetails[34]));
-                clvBseContract.BCendDate = _cygvNseBasetime.AddSeconds(Convert.ToInt32(clvContractetails[35]));
-                clvBseContract.DivNews = clvContractetails[42];
-                clvBseContract.OptionTp = "";
-                clvBseContract.Strike = -1;
-                clvBseContract.Divisor = 100;
-                clvBseContract.Multiplier = 1;
-                clvBseContract.Precision = 2;
-                clvBseContract.CFXCode = "";
+                clvNseCashContract.Exchange = EXCHANGE.NSECASH;
+                clvNseCashContract.ExchangeString = EXCHANGE.NSECASH.ToString();
+                clvNseCashContract.CurDivisorFormat = "0.00##";
+                clvNseCashContract.Token = Convert.ToInt32(clvContractetails[0]);
+                clvNseCashContract.Symbol = clvContractetails[1];
+                clvNseCashContract.Series = clvContractetails[2];
+                clvNseCashContract.CompanyName = clvContractetails[21];
+                clvNseCashContract.DivDate = _cygvNseBasetime.AddSeconds(Convert.ToInt32(clvContractetails[26]));
+                clvNseCashContract.BCstartDate = _cygvNseBasetime.AddSeconds(Convert.ToInt32(clvContractetails[34]));
+                clvNseCashContract.BCendDate = _cygvNseBasetime.AddSeconds(Convert.ToInt32(clvContractetails[35]));
+                clvNseCashContract.DivNews = clvContractetails[42];
+                clvNseCashContract.OptionTp = "";
+                clvNseCashContract.Strike = -1;
+                clvNseCashContract.Divisor = 100;
+                clvNseCashContract.Multiplier = 1;
+                clvNseCashContract.Precision = 2;
+                clvNseCashContract.CFXCode = "";
 
-                clvBseContract.UniqueSymbolPerExchange = clvBseContract.Symbol + "_" + clvBseContract.Series;
+                clvNseCashContract.UniqueSymbolPerExchange = clvNseCashContract.Symbol + "_" + clvNseCashContract.Series;
 
-                int clvKey = UtilityMain.ReturnHashcodeGivenExngToken((int)EXCHANGE.NSECASH, clvBseContract.Token);
+                int clvKey = UtilityMain.ReturnHashcodeGivenExngToken((int)EXCHANGE.NSECASH, clvNseCashContract.Token);
 
                 // Add throws on a duplicate key, so a repeated token in the file stops loading at
                 // that row.
-                GeneralContracts[EXCHANGE.NSECASH].Add(clvKey, clvBseContract);
-                ExchangeWiseContractDictionary[EXCHANGE.NSECASH.ToString()].Add(EXCHANGE.NSECASH + "_" + clvBseContract.UniqueSymbolPerExchange, clvBseContract);
+                GeneralContracts[EXCHANGE.NSECASH].Add(clvKey, clvNseCashContract);
+                ExchangeWiseContractDictionary[EXCHANGE.NSECASH.ToString()].Add(EXCHANGE.NSECASH + "_" + clvNseCashContract.UniqueSymbolPerExchange, clvNseCashContract);
 
                 // The "_NORMAL" list collects the distinct series seen for the exchange, in file
                 // order.
                 if (!ExchangeWiseUniqueInstrumentList.ContainsKey(EXCHANGE.NSECASH + "_NORMAL")) ExchangeWiseUniqueInstrumentList.Add(EXCHANGE.NSECASH + "_NORMAL", new List<string>());
 
                 List<string> series = ExchangeWiseUniqueInstrumentList[EXCHANGE.NSECASH + "_NORMAL"];
-                if (!series.Contains(clvBseContract.Series)) series.Add(clvBseContract.Series);
+                if (!series.Contains(clvNseCashContract.Series)) series.Add(clvNseCashContract.Series);
 
 
                 // Keys follow "EXCHANGE_NORMAL_SERIES", which maps to the distinct symbols in that
                 // series. The key format must match what the watch screens build when they look
                 // these up.
-                string indx = clvBseContract.ExchangeString + "_NORMAL_" + clvBseContract.Series;
+                string indx = clvNseCashContract.ExchangeString + "_NORMAL_" + clvNseCashContract.Series;
                 if (!InstrumentWiseListOfSymbols.ContainsKey(indx))
                     InstrumentWiseListOfSymbols.Add(indx, new List<string>());
                 List<string> lsym = InstrumentWiseListOfSymbols[indx];
-                if (!lsym.Contains(clvBseContract.Symbol))
-                    lsym.Add(clvBseContract.Symbol);
+                if (!lsym.Contains(clvNseCashContract.Symbol))
+                    lsym.Add(clvNseCashContract.Symbol);
 
                 // Keys follow "EXCHANGE_NORMAL_SYMBOL_SERIES", which maps to that symbol's unique
                 // per-exchange names. The same key also indexes the expiry list for derivatives.
-                string key = clvBseContract.ExchangeString + "_NORMAL_" + clvBseContract.Symbol + "_" + clvBseContract.Series;
+                string key = clvNseCashContract.ExchangeString + "_NORMAL_" + clvNseCashContract.Symbol + "_" + clvNseCashContract.Series;
 
                 if (!ExchangeSymbolWiseDictionaryOfTrdSymbols.ContainsKey(key)) ExchangeSymbolWiseDictionaryOfTrdSymbols.Add(key, new List<string>());
                 List<string> value = ExchangeSymbolWiseDictionaryOfTrdSymbols[key];
-                if (!value.Contains(clvBseContract.UniqueSymbolPerExchange)) value.Add(clvBseContract.UniqueSymbolPerExchange);
+                if (!value.Contains(clvNseCashContract.UniqueSymbolPerExchange)) value.Add(clvNseCashContract.UniqueSymbolPerExchange);
 
                 #endregion
             }
-            srBse.Close();
+            srNseCash.Close();
 
             #endregion
             #region Entitlement - BSE
@@ -970,11 +970,11 @@ namespace quarovel.Forms
 
 
                 clvContractSpread.Divisor = 100;
-                int expf = Convert.ToInt32(contratcsUpdate[22]);
-                int bcast = Convert.ToInt32(contratcsUpdate[25]);
+                int lotSize1 = Convert.ToInt32(contratcsUpdate[22]);
+                int lotSize2 = Convert.ToInt32(contratcsUpdate[25]);
                 // Spread lot size is the least common multiple of the two quantity fields. For
                 // example, 25 and 40 give 200, a quantity both divide evenly.
-                clvContractSpread.LotSize = MelvetorUtility.Lcm(expf, bcast);
+                clvContractSpread.LotSize = MelvetorUtility.Lcm(lotSize1, lotSize2);
                 clvContractSpread.Multiplier = 1;
                 clvContractSpread.Precision = 2;
                 clvContractSpread.CFXCode = "";
@@ -1120,25 +1120,25 @@ namespace quarovel.Forms
             UniqueKeyWiseContractDictionary.Add(EXCHANGE.BSEFO.ToString(), new Dictionary<string, StContract>());
             ExchangeWiseNormalOrSpreadDictionary.Add(EXCHANGE.BSEFO.ToString(), new List<string>() { "NORMAL" });
 
-            StreamReader st1Nfo = new StreamReader("Res\\EQD_CO.csv");
-            StContract clvContract1 = new StContract();
-            data = st1Nfo.ReadLine();
-            while ((data = st1Nfo.ReadLine()) != null)
+            StreamReader srBseFo = new StreamReader("Res\\EQD_CO.csv");
+            StContract clvBseFoContract = new StContract();
+            data = srBseFo.ReadLine();
+            while ((data = srBseFo.ReadLine()) != null)
             {
                 #region Updating All Contracts
                 string[] contratcsUpdate = data.Split(',');
-                clvContract1.Exchange = EXCHANGE.BSEFO;
-                clvContract1.ExchangeString = EXCHANGE.BSEFO.ToString();
-                clvContract1.CurDivisorFormat = "0.00##";
-                clvContract1.Divisor = 100;
-                clvContract1.Multiplier = 1;
-                clvContract1.Precision = 2;
-                clvContract1.Token = Convert.ToInt32(contratcsUpdate[0]);
-                clvContract1.UlToken = Convert.ToInt32(contratcsUpdate[1]);
-                clvContract1.Series = contratcsUpdate[2];
-                clvContract1.Symbol = contratcsUpdate[4];
-                clvContract1.CFXCode = "";
-                clvContract1.ExpiryDt = contratcsUpdate[6].Replace("-", "");
+                clvBseFoContract.Exchange = EXCHANGE.BSEFO;
+                clvBseFoContract.ExchangeString = EXCHANGE.BSEFO.ToString();
+                clvBseFoContract.CurDivisorFormat = "0.00##";
+                clvBseFoContract.Divisor = 100;
+                clvBseFoContract.Multiplier = 1;
+                clvBseFoContract.Precision = 2;
+                clvBseFoContract.Token = Convert.ToInt32(contratcsUpdate[0]);
+                clvBseFoContract.UlToken = Convert.ToInt32(contratcsUpdate[1]);
+                clvBseFoContract.Series = contratcsUpdate[2];
+                clvBseFoContract.Symbol = contratcsUpdate[4];
+                clvBseFoContract.CFXCode = "";
+                clvBseFoContract.ExpiryDt = contratcsUpdate[6].Replace("-", "");
                 expDt = Convert.ToDateTime(contratcsUpdate[6]);
                 // Adds 15.5 × 60 × 60 = 55800 seconds, so the expiry instant is 15:30 on the
                 // expiry date. It is then stored as whole seconds since 1970-01-01 in Expiry.
@@ -1146,66 +1146,66 @@ namespace quarovel.Forms
                 // Expiry for BSE contracts is counted from the 1970 base. NSE contracts count from
                 // the NSE base, so Expiry values from the two exchanges are not directly
                 // comparable.
-                clvContract1.Expiry = (int)expDt.Subtract(_unixBaseTime).TotalSeconds;
-                clvContract1.Strike = Convert.ToInt32(contratcsUpdate[7]);
-                clvContract1.OptionTp = contratcsUpdate[8];
-                clvContract1.ProductID = Convert.ToInt32(contratcsUpdate[28]);
-                clvContract1.LotSize = Convert.ToInt32(contratcsUpdate[30]);
+                clvBseFoContract.Expiry = (int)expDt.Subtract(_unixBaseTime).TotalSeconds;
+                clvBseFoContract.Strike = Convert.ToInt32(contratcsUpdate[7]);
+                clvBseFoContract.OptionTp = contratcsUpdate[8];
+                clvBseFoContract.ProductID = Convert.ToInt32(contratcsUpdate[28]);
+                clvBseFoContract.LotSize = Convert.ToInt32(contratcsUpdate[30]);
                 // The unique symbol has the field-3 text replaced by the field-4 symbol, so BSEFO
                 // keys use the same symbol that is stored in Symbol.
-                clvContract1.UniqueSymbolPerExchange = contratcsUpdate[53].Replace(contratcsUpdate[3], contratcsUpdate[4]);
+                clvBseFoContract.UniqueSymbolPerExchange = contratcsUpdate[53].Replace(contratcsUpdate[3], contratcsUpdate[4]);
 
                 // Only the first contract seen for each ProductID is kept as that product's
                 // representative.
-                if (!Global.Products[EXCHANGE.BSEFO].ContainsKey(clvContract1.ProductID)) Global.Products[EXCHANGE.BSEFO].Add(clvContract1.ProductID, clvContract1);
+                if (!Global.Products[EXCHANGE.BSEFO].ContainsKey(clvBseFoContract.ProductID)) Global.Products[EXCHANGE.BSEFO].Add(clvBseFoContract.ProductID, clvBseFoContract);
 
                 // BSEFO, BSECUR and Moscow contracts are keyed in GeneralContracts by raw token.
                 // NSECASH, BSECASH, NSEFO and NSECUR are keyed by the exchange-token hash code.
                 // Lookups must use the matching form for each exchange.
-                GeneralContracts[EXCHANGE.BSEFO].Add(clvContract1.Token, clvContract1);
-                ExchangeWiseContractDictionary[EXCHANGE.BSEFO.ToString()].Add(EXCHANGE.BSEFO + "_" + clvContract1.UniqueSymbolPerExchange, clvContract1);
+                GeneralContracts[EXCHANGE.BSEFO].Add(clvBseFoContract.Token, clvBseFoContract);
+                ExchangeWiseContractDictionary[EXCHANGE.BSEFO.ToString()].Add(EXCHANGE.BSEFO + "_" + clvBseFoContract.UniqueSymbolPerExchange, clvBseFoContract);
 
                 if (!ExchangeWiseUniqueInstrumentList.ContainsKey(EXCHANGE.BSEFO + "_NORMAL")) ExchangeWiseUniqueInstrumentList.Add(EXCHANGE.BSEFO + "_NORMAL", new List<string>());
 
                 List<string> series = ExchangeWiseUniqueInstrumentList[EXCHANGE.BSEFO + "_NORMAL"];
-                if (!series.Contains(clvContract1.Series)) series.Add(clvContract1.Series);
+                if (!series.Contains(clvBseFoContract.Series)) series.Add(clvBseFoContract.Series);
 
-                string instrument = clvContract1.ExchangeString + "_NORMAL_" + clvContract1.Series;
+                string instrument = clvBseFoContract.ExchangeString + "_NORMAL_" + clvBseFoContract.Series;
                 if (!InstrumentWiseListOfSymbols.ContainsKey(instrument))
                     InstrumentWiseListOfSymbols.Add(instrument, new List<string>());
                 List<string> lsym = InstrumentWiseListOfSymbols[instrument];
-                if (!lsym.Contains(clvContract1.Symbol))
-                    lsym.Add(clvContract1.Symbol);
+                if (!lsym.Contains(clvBseFoContract.Symbol))
+                    lsym.Add(clvBseFoContract.Symbol);
 
-                string key = clvContract1.ExchangeString + "_NORMAL_" + clvContract1.Symbol + "_" + clvContract1.Series;
+                string key = clvBseFoContract.ExchangeString + "_NORMAL_" + clvBseFoContract.Symbol + "_" + clvBseFoContract.Series;
                 if (!ExchangeSymbolWiseDictionaryOfTrdSymbols.ContainsKey(key)) ExchangeSymbolWiseDictionaryOfTrdSymbols.Add(key, new List<string>());
                 List<string> value = ExchangeSymbolWiseDictionaryOfTrdSymbols[key];
-                if (!value.Contains(clvContract1.UniqueSymbolPerExchange)) value.Add(clvContract1.UniqueSymbolPerExchange);
+                if (!value.Contains(clvBseFoContract.UniqueSymbolPerExchange)) value.Add(clvBseFoContract.UniqueSymbolPerExchange);
 
                 if (!ExpiryBasedOnContractDictionary.ContainsKey(key)) ExpiryBasedOnContractDictionary.Add(key, new List<string>());
                 List<string> vlaueOfExpDay = ExpiryBasedOnContractDictionary[key];
-                if (!vlaueOfExpDay.Contains(clvContract1.ExpiryDt)) vlaueOfExpDay.Add(clvContract1.ExpiryDt);
+                if (!vlaueOfExpDay.Contains(clvBseFoContract.ExpiryDt)) vlaueOfExpDay.Add(clvBseFoContract.ExpiryDt);
 
-                string strikekey = clvContract1.ExchangeString + "_NORMAL_" + clvContract1.Symbol + "_" + clvContract1.Series + "_" + clvContract1.ExpiryDt;
+                string strikekey = clvBseFoContract.ExchangeString + "_NORMAL_" + clvBseFoContract.Symbol + "_" + clvBseFoContract.Series + "_" + clvBseFoContract.ExpiryDt;
                 if (!StrikeBasedOnContractDictionary.ContainsKey(strikekey)) StrikeBasedOnContractDictionary.Add(strikekey, new List<string>());
                 List<string> vlaueOfStrike = StrikeBasedOnContractDictionary[strikekey];
-                if (!vlaueOfStrike.Contains(((double)clvContract1.Strike / clvContract1.Divisor).ToString(clvContract1.CurDivisorFormat)))
-                    vlaueOfStrike.Add(((double)clvContract1.Strike / clvContract1.Divisor).ToString(clvContract1.CurDivisorFormat));
+                if (!vlaueOfStrike.Contains(((double)clvBseFoContract.Strike / clvBseFoContract.Divisor).ToString(clvBseFoContract.CurDivisorFormat)))
+                    vlaueOfStrike.Add(((double)clvBseFoContract.Strike / clvBseFoContract.Divisor).ToString(clvBseFoContract.CurDivisorFormat));
 
                 // BSEFO option series are recognised by "IO" or "SO" in the series name, not by
                 // "OPT" as on NSE.
-                if (clvContract1.Series.Contains("IO") || clvContract1.Series.Contains("SO"))
+                if (clvBseFoContract.Series.Contains("IO") || clvBseFoContract.Series.Contains("SO"))
                 {
-                    string optiontypekey = clvContract1.ExchangeString + "_NORMAL_" + clvContract1.Series;
+                    string optiontypekey = clvBseFoContract.ExchangeString + "_NORMAL_" + clvBseFoContract.Series;
                     if (!OptionTypeBasedOnInstrument.ContainsKey(optiontypekey)) OptionTypeBasedOnInstrument.Add(optiontypekey, new List<string>());
                     List<string> optiontypeconatiner = OptionTypeBasedOnInstrument[optiontypekey];
-                    if (!optiontypeconatiner.Contains(clvContract1.OptionTp))
-                        optiontypeconatiner.Add(clvContract1.OptionTp);
+                    if (!optiontypeconatiner.Contains(clvBseFoContract.OptionTp))
+                        optiontypeconatiner.Add(clvBseFoContract.OptionTp);
                 }
 
                 #endregion
             }
-            st1Nfo.Close();
+            srBseFo.Close();
 
             #endregion
             #region BCD - Bsedollex
@@ -1214,89 +1214,89 @@ namespace quarovel.Forms
             UniqueKeyWiseContractDictionary.Add(EXCHANGE.BSECUR.ToString(), new Dictionary<string, StContract>());
             ExchangeWiseNormalOrSpreadDictionary.Add(EXCHANGE.BSECUR.ToString(), new List<string>() { "NORMAL" });
 
-            StreamReader sr1 = new StreamReader("Res\\BFX_CO.csv");
-            StContract clvContract3 = new StContract();
-            data = sr1.ReadLine();
-            while ((data = sr1.ReadLine()) != null)
+            StreamReader srBseCur = new StreamReader("Res\\BFX_CO.csv");
+            StContract clvBseCurContract = new StContract();
+            data = srBseCur.ReadLine();
+            while ((data = srBseCur.ReadLine()) != null)
             {
                 #region Updating All Contracts
                 string[] contratcsUpdate = data.Split(',');
-                clvContract3.Exchange = EXCHANGE.BSECUR;
-                clvContract3.ExchangeString = EXCHANGE.BSECUR.ToString();
-                clvContract3.CurDivisorFormat = "0.0000##";
-                clvContract3.Divisor = 10000;
-                clvContract3.Multiplier = 1;
-                clvContract3.Precision = 4;
-                clvContract3.CFXCode = "";
-                clvContract3.Token = Convert.ToInt32(contratcsUpdate[0]);
-                clvContract3.UlToken = Convert.ToInt32(contratcsUpdate[1]);
-                clvContract3.Series = contratcsUpdate[2];
-                clvContract3.Symbol = contratcsUpdate[3];
-                clvContract3.ExpiryDt = contratcsUpdate[6].Replace("-", "");
+                clvBseCurContract.Exchange = EXCHANGE.BSECUR;
+                clvBseCurContract.ExchangeString = EXCHANGE.BSECUR.ToString();
+                clvBseCurContract.CurDivisorFormat = "0.0000##";
+                clvBseCurContract.Divisor = 10000;
+                clvBseCurContract.Multiplier = 1;
+                clvBseCurContract.Precision = 4;
+                clvBseCurContract.CFXCode = "";
+                clvBseCurContract.Token = Convert.ToInt32(contratcsUpdate[0]);
+                clvBseCurContract.UlToken = Convert.ToInt32(contratcsUpdate[1]);
+                clvBseCurContract.Series = contratcsUpdate[2];
+                clvBseCurContract.Symbol = contratcsUpdate[3];
+                clvBseCurContract.ExpiryDt = contratcsUpdate[6].Replace("-", "");
                 expDt = Convert.ToDateTime(contratcsUpdate[6]);
                 expDt = expDt.AddSeconds(15.5 * 60 * 60);
-                clvContract3.Expiry = (int)expDt.Subtract(_unixBaseTime).TotalSeconds;
+                clvBseCurContract.Expiry = (int)expDt.Subtract(_unixBaseTime).TotalSeconds;
                 // Integer division by 1000 happens before the strike is divided by Divisor (10000)
                 // for display. Any remainder below 1000 in the file value is dropped.
-                clvContract3.Strike = Convert.ToInt32(contratcsUpdate[7]) / 1000;
-                clvContract3.OptionTp = contratcsUpdate[8];
-                clvContract3.ProductID = Convert.ToInt32(contratcsUpdate[28]);
-                clvContract3.LotSize = Convert.ToInt32(contratcsUpdate[30]);
-                clvContract3.UniqueSymbolPerExchange = contratcsUpdate[53];
+                clvBseCurContract.Strike = Convert.ToInt32(contratcsUpdate[7]) / 1000;
+                clvBseCurContract.OptionTp = contratcsUpdate[8];
+                clvBseCurContract.ProductID = Convert.ToInt32(contratcsUpdate[28]);
+                clvBseCurContract.LotSize = Convert.ToInt32(contratcsUpdate[30]);
+                clvBseCurContract.UniqueSymbolPerExchange = contratcsUpdate[53];
 
-                if (!Global.Products[EXCHANGE.BSECUR].ContainsKey(clvContract3.ProductID)) Global.Products[EXCHANGE.BSECUR].Add(clvContract3.ProductID, clvContract3);
+                if (!Global.Products[EXCHANGE.BSECUR].ContainsKey(clvBseCurContract.ProductID)) Global.Products[EXCHANGE.BSECUR].Add(clvBseCurContract.ProductID, clvBseCurContract);
 
-                GeneralContracts[EXCHANGE.BSECUR].Add(clvContract3.Token, clvContract3);
-                ExchangeWiseContractDictionary[EXCHANGE.BSECUR.ToString()].Add(EXCHANGE.BSECUR + "_" + clvContract3.UniqueSymbolPerExchange, clvContract3);
+                GeneralContracts[EXCHANGE.BSECUR].Add(clvBseCurContract.Token, clvBseCurContract);
+                ExchangeWiseContractDictionary[EXCHANGE.BSECUR.ToString()].Add(EXCHANGE.BSECUR + "_" + clvBseCurContract.UniqueSymbolPerExchange, clvBseCurContract);
 
-                if (clvContract3.Series.Contains("FUT"))
+                if (clvBseCurContract.Series.Contains("FUT"))
                 {
-                    UniqueKeyWiseContractDictionary[EXCHANGE.BSECUR.ToString()].Add(EXCHANGE.BSECUR + "_" + clvContract3.Series + "_" + clvContract3.Symbol + "_" + clvContract3.ExpiryDt, clvContract3);
+                    UniqueKeyWiseContractDictionary[EXCHANGE.BSECUR.ToString()].Add(EXCHANGE.BSECUR + "_" + clvBseCurContract.Series + "_" + clvBseCurContract.Symbol + "_" + clvBseCurContract.ExpiryDt, clvBseCurContract);
                 }
                 else
                 {
-                    UniqueKeyWiseContractDictionary[EXCHANGE.BSECUR.ToString()].Add(EXCHANGE.BSECUR + "_" + clvContract3.Series + "_" + clvContract3.Symbol + "_" + clvContract3.ExpiryDt + "_" + ((double)clvContract3.Strike / clvContract3.Divisor).ToString(clvContract3.CurDivisorFormat) + "_" + clvContract3.OptionTp, clvContract3);
+                    UniqueKeyWiseContractDictionary[EXCHANGE.BSECUR.ToString()].Add(EXCHANGE.BSECUR + "_" + clvBseCurContract.Series + "_" + clvBseCurContract.Symbol + "_" + clvBseCurContract.ExpiryDt + "_" + ((double)clvBseCurContract.Strike / clvBseCurContract.Divisor).ToString(clvBseCurContract.CurDivisorFormat) + "_" + clvBseCurContract.OptionTp, clvBseCurContract);
                 }
 
                 if (!ExchangeWiseUniqueInstrumentList.ContainsKey(EXCHANGE.BSECUR + "_NORMAL")) ExchangeWiseUniqueInstrumentList.Add(EXCHANGE.BSECUR + "_NORMAL", new List<string>());
 
                 List<string> series = ExchangeWiseUniqueInstrumentList[EXCHANGE.BSECUR + "_NORMAL"];
-                if (!series.Contains(clvContract3.Series)) series.Add(clvContract3.Series);
+                if (!series.Contains(clvBseCurContract.Series)) series.Add(clvBseCurContract.Series);
 
-                string instrument = clvContract3.ExchangeString + "_NORMAL_" + clvContract3.Series;
+                string instrument = clvBseCurContract.ExchangeString + "_NORMAL_" + clvBseCurContract.Series;
                 if (!InstrumentWiseListOfSymbols.ContainsKey(instrument))
                     InstrumentWiseListOfSymbols.Add(instrument, new List<string>());
                 List<string> lsym = InstrumentWiseListOfSymbols[instrument];
-                if (!lsym.Contains(clvContract3.Symbol))
-                    lsym.Add(clvContract3.Symbol);
+                if (!lsym.Contains(clvBseCurContract.Symbol))
+                    lsym.Add(clvBseCurContract.Symbol);
 
-                string key = clvContract3.ExchangeString + "_NORMAL_" + clvContract3.Symbol + "_" + clvContract3.Series;
+                string key = clvBseCurContract.ExchangeString + "_NORMAL_" + clvBseCurContract.Symbol + "_" + clvBseCurContract.Series;
 
                 if (!ExchangeSymbolWiseDictionaryOfTrdSymbols.ContainsKey(key)) ExchangeSymbolWiseDictionaryOfTrdSymbols.Add(key, new List<string>());
                 List<string> value = ExchangeSymbolWiseDictionaryOfTrdSymbols[key];
-                if (!value.Contains(clvContract3.UniqueSymbolPerExchange)) value.Add(clvContract3.UniqueSymbolPerExchange);
+                if (!value.Contains(clvBseCurContract.UniqueSymbolPerExchange)) value.Add(clvBseCurContract.UniqueSymbolPerExchange);
 
                 if (!ExpiryBasedOnContractDictionary.ContainsKey(key)) ExpiryBasedOnContractDictionary.Add(key, new List<string>());
                 List<string> vlaueOfExpDay = ExpiryBasedOnContractDictionary[key];
-                if (!vlaueOfExpDay.Contains(clvContract3.ExpiryDt)) vlaueOfExpDay.Add(clvContract3.ExpiryDt);
+                if (!vlaueOfExpDay.Contains(clvBseCurContract.ExpiryDt)) vlaueOfExpDay.Add(clvBseCurContract.ExpiryDt);
 
-                string strikekey = clvContract3.ExchangeString + "_NORMAL_" + clvContract3.Symbol + "_" + clvContract3.Series + "_" + clvContract3.ExpiryDt;
+                string strikekey = clvBseCurContract.ExchangeString + "_NORMAL_" + clvBseCurContract.Symbol + "_" + clvBseCurContract.Series + "_" + clvBseCurContract.ExpiryDt;
                 if (!StrikeBasedOnContractDictionary.ContainsKey(strikekey)) StrikeBasedOnContractDictionary.Add(strikekey, new List<string>());
                 List<string> vlaueOfStrike = StrikeBasedOnContractDictionary[strikekey];
-                if (!vlaueOfStrike.Contains(((double)clvContract3.Strike / clvContract3.Divisor).ToString(clvContract3.CurDivisorFormat)))
-                    vlaueOfStrike.Add(((double)clvContract3.Strike / clvContract3.Divisor).ToString(clvContract3.CurDivisorFormat));
+                if (!vlaueOfStrike.Contains(((double)clvBseCurContract.Strike / clvBseCurContract.Divisor).ToString(clvBseCurContract.CurDivisorFormat)))
+                    vlaueOfStrike.Add(((double)clvBseCurContract.Strike / clvBseCurContract.Divisor).ToString(clvBseCurContract.CurDivisorFormat));
 
-                if (clvContract3.Series.Contains("OPTCUR") || clvContract3.Series.Contains("FUTCUR"))
+                if (clvBseCurContract.Series.Contains("OPTCUR") || clvBseCurContract.Series.Contains("FUTCUR"))
                 {
-                    string optiontypekey = clvContract3.ExchangeString + "_NORMAL_" + clvContract3.Series;
+                    string optiontypekey = clvBseCurContract.ExchangeString + "_NORMAL_" + clvBseCurContract.Series;
                     if (!OptionTypeBasedOnInstrument.ContainsKey(optiontypekey)) OptionTypeBasedOnInstrument.Add(optiontypekey, new List<string>());
                     List<string> optiontypeconatiner = OptionTypeBasedOnInstrument[optiontypekey];
-                    if (!optiontypeconatiner.Contains(clvContract3.OptionTp))
-                        optiontypeconatiner.Add(clvContract3.OptionTp);
+                    if (!optiontypeconatiner.Contains(clvBseCurContract.OptionTp))
+                        optiontypeconatiner.Add(clvBseCurContract.OptionTp);
                 }
                 #endregion
             }
-            sr1.Close();
+            srBseCur.Close();
 
             #endregion
 
@@ -1317,37 +1317,37 @@ namespace quarovel.Forms
             string data = sr.ReadLine();
             while ((data = sr.ReadLine()) != null)
             {
-                string[] lines = data.Split(',');
+                string[] fields = data.Split(',');
                 // Rows are told apart only by whether column 0 contains "FUT" or "OPT". Other rows
                 // are ignored, and so are rows whose key is not in the contract dictionary.
-                if (lines[0].Contains("FUT"))
+                if (fields[0].Contains("FUT"))
                 {
                     // This assumes column 2 holds a dd-MMM-yyyy date. Characters 9–10 are the
                     // two-digit year and the middle part is the month, giving symbol + yy + MMM +
                     // "FUT". That must equal the contract's UniqueSymbolPerExchange for the row to
                     // be found.
-                    string key = EXCHANGE.NSEFO.ToString() + "_" + lines[1] + lines[2][9] + lines[2][10] + lines[2].Split('-')[1].ToUpper() + "FUT";
+                    string key = EXCHANGE.NSEFO.ToString() + "_" + fields[1] + fields[2][9] + fields[2][10] + fields[2].Split('-')[1].ToUpper() + "FUT";
                     if (ExchangeWiseContractDictionary[EXCHANGE.NSEFO.ToString()].ContainsKey(key))
                     {
-                        StContract me = ExchangeWiseContractDictionary[EXCHANGE.NSEFO.ToString()][key];
+                        StContract contract = ExchangeWiseContractDictionary[EXCHANGE.NSEFO.ToString()][key];
                         // Closing price is scaled to integer units by the contract divisor. For
                         // example, 123.45 × 100 gives 12345.
-                        me.ClosingPrice = Convert.ToInt32(Convert.ToDouble(lines[8]) * me.Divisor);
-                        ExchangeWiseContractDictionary[EXCHANGE.NSEFO.ToString()][key] = me;
-                        GeneralContracts[EXCHANGE.NSEFO][me.Token] = me;
+                        contract.ClosingPrice = Convert.ToInt32(Convert.ToDouble(fields[8]) * contract.Divisor);
+                        ExchangeWiseContractDictionary[EXCHANGE.NSEFO.ToString()][key] = contract;
+                        GeneralContracts[EXCHANGE.NSEFO][contract.Token] = contract;
                     }
                 }
-                else if (lines[0].Contains("OPT"))
+                else if (fields[0].Contains("OPT"))
                 {
                     // Option keys add strike (column 3) and option type (column 4) after the
                     // month, in the same order as UniqueSymbolPerExchange.
-                    string key = EXCHANGE.NSEFO.ToString() + "_" + lines[1] + lines[2][9] + lines[2][10] + lines[2].Split('-')[1].ToUpper() + lines[3] + lines[4];
+                    string key = EXCHANGE.NSEFO.ToString() + "_" + fields[1] + fields[2][9] + fields[2][10] + fields[2].Split('-')[1].ToUpper() + fields[3] + fields[4];
                     if (ExchangeWiseContractDictionary[EXCHANGE.NSEFO.ToString()].ContainsKey(key))
                     {
-                        StContract me = ExchangeWiseContractDictionary[EXCHANGE.NSEFO.ToString()][key];
-                        me.ClosingPrice = Convert.ToInt32(Convert.ToDouble(lines[8]) * me.Divisor);
-                        ExchangeWiseContractDictionary[EXCHANGE.NSEFO.ToString()][key] = me;
-                        GeneralContracts[EXCHANGE.NSEFO][me.Token] = me;
+                        StContract contract = ExchangeWiseContractDictionary[EXCHANGE.NSEFO.ToString()][key];
+                        contract.ClosingPrice = Convert.ToInt32(Convert.ToDouble(fields[8]) * contract.Divisor);
+                        ExchangeWiseContractDictionary[EXCHANGE.NSEFO.ToString()][key] = contract;
+                        GeneralContracts[EXCHANGE.NSEFO][contract.Token] = contract;
                     }
                 }
             }
@@ -1415,37 +1415,37 @@ namespace quarovel.Forms
 
             // A new dictionary is filled rather than assigning into the one being enumerated,
             // because changing a Dictionary during foreach throws.
-            Dictionary<int, StContract> newContractsForNousefo = new Dictionary<int, StContract>();
+            Dictionary<int, StContract> newContractsForNsefo = new Dictionary<int, StContract>();
             foreach (var gContract in GeneralContracts[EXCHANGE.NSEFO])
             {
                 if (gContract.Value.Series == "OPTIDX")
                 {
                     StContract cyruscontract = gContract.Value;
                     cyruscontract.UlToken = SearchAndReturnUlTokenFromNsecontracts(EXCHANGE.NSEFO, gContract.Value);
-                    newContractsForNousefo.Add(gContract.Key, cyruscontract);
+                    newContractsForNsefo.Add(gContract.Key, cyruscontract);
                 }
                 else
                 {
-                    newContractsForNousefo.Add(gContract.Key, gContract.Value);
+                    newContractsForNsefo.Add(gContract.Key, gContract.Value);
                 }
             }
-            GeneralContracts[EXCHANGE.NSEFO] = newContractsForNousefo;
+            GeneralContracts[EXCHANGE.NSEFO] = newContractsForNsefo;
 
-            Dictionary<int, StContract> newContractsForNousecur = new Dictionary<int, StContract>();
+            Dictionary<int, StContract> newContractsForNsecur = new Dictionary<int, StContract>();
             foreach (var gContract in GeneralContracts[EXCHANGE.NSECUR])
             {
                 if (gContract.Value.Series == "OPTCUR")
                 {
                     StContract cyruscontract = gContract.Value;
                     cyruscontract.UlToken = SearchAndReturnUlTokenFromNsecontracts(EXCHANGE.NSECUR, gContract.Value);
-                    newContractsForNousecur.Add(gContract.Key, cyruscontract);
+                    newContractsForNsecur.Add(gContract.Key, cyruscontract);
                 }
                 else
                 {
-                    newContractsForNousecur.Add(gContract.Key, gContract.Value);
+                    newContractsForNsecur.Add(gContract.Key, gContract.Value);
                 }
             }
-            GeneralContracts[EXCHANGE.NSECUR] = newContractsForNousecur;
+            GeneralContracts[EXCHANGE.NSECUR] = newContractsForNsecur;
         }
 
         #endregion
@@ -1595,8 +1595,8 @@ namespace quarovel.Forms
 
         private void downldToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            Downloader k = new Downloader(this, _cgvBackendConnection, _cygvLogger);
-            k.ShowDialog();
+            Downloader downloader = new Downloader(this, _cgvBackendConnection, _cygvLogger);
+            downloader.ShowDialog();
         }
 
         private void orderErrorsToolStripMenuItem_Click(object sender, EventArgs e)
@@ -1754,7 +1754,7 @@ namespace quarovel.Forms
         public static extern bool LockWorkStation();
 
         [DllImport("User32.dll")]
-        private static extern bool GetLastInputInfo(ref Lastinputinfo Dummy);
+        private static extern bool GetLastInputInfo(ref Lastinputinfo lastInputInfo);
 
         private static uint GetIdleTime()
         {
