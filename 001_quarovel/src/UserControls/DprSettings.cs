@@ -97,14 +97,14 @@ namespace quarovel.UserControls {
 			DprLimitDataGridView.Rows.Add(row);
 			// Serial number is the row's position, so rows are numbered in arrival order starting
 			// at 1.
-			int idor = DprLimitDataGridView.Rows.Count -1;
-			DprLimitDataGridView.Rows[idor].Cells["SlNo"].Value = idor +1;
-			DprLimitDataGridView.Rows[idor].Cells["Token"].Value = cfvRmDpr.CyToken;
-			DprLimitDataGridView.Rows[idor].Cells["exchange"].Value =  ((EXCHANGE) cfvRmDpr.CyExchange).ToString();
-			DprLimitDataGridView.Rows[idor].Cells["TradingSymbol"].Value = contractName;
-			DprLimitDataGridView.Rows[idor].Cells["lDpr"].Value = ((double)cfvRmDpr.ClDpr / divisor).ToString(decimalFormat);
-			DprLimitDataGridView.Rows[idor].Cells["rDpr"].Value = ((double)cfvRmDpr.CrDpr / divisor).ToString(decimalFormat);
-			DprLimitDataGridView.Rows[idor].Cells["maxSingleQty"].Value = cfvRmDpr.CmaxSingleQty.ToString();
+			int rowIndex = DprLimitDataGridView.Rows.Count -1;
+			DprLimitDataGridView.Rows[rowIndex].Cells["SlNo"].Value = rowIndex +1;
+			DprLimitDataGridView.Rows[rowIndex].Cells["Token"].Value = cfvRmDpr.CyToken;
+			DprLimitDataGridView.Rows[rowIndex].Cells["exchange"].Value =  ((EXCHANGE) cfvRmDpr.CyExchange).ToString();
+			DprLimitDataGridView.Rows[rowIndex].Cells["TradingSymbol"].Value = contractName;
+			DprLimitDataGridView.Rows[rowIndex].Cells["lDpr"].Value = ((double)cfvRmDpr.ClDpr / divisor).ToString(decimalFormat);
+			DprLimitDataGridView.Rows[rowIndex].Cells["rDpr"].Value = ((double)cfvRmDpr.CrDpr / divisor).ToString(decimalFormat);
+			DprLimitDataGridView.Rows[rowIndex].Cells["maxSingleQty"].Value = cfvRmDpr.CmaxSingleQty.ToString();
 			}
 		}
 		
