@@ -28,32 +28,32 @@ namespace quarovel
             // Builds "Name,Visible,Width|" for every column in collection order, for example
             // "Qty,True,80|Price,False,60|". Visible is written as True or False, which
             // Convert.ToBoolean reads back.
-            string column = dgv.Columns.Cast<DataGridViewColumn>().Aggregate("", (current, column1) => current + (column1.Name + "," + column1.Visible + "," + column1.Width + "|"));
+            string columnLayout = dgv.Columns.Cast<DataGridViewColumn>().Aggregate("", (current, gridColumn) => current + (gridColumn.Name + "," + gridColumn.Visible + "," + gridColumn.Width + "|"));
 
             // Grid names must match these cases exactly, including case. Other grids store
             // nothing, yet the file is still rewritten.
             switch (dgv.Name)
             {
                 case "logicsetDataGridView":
-                    appSettings.StrategySettings.StrategyWatchColumns= column;
+                    appSettings.StrategySettings.StrategyWatchColumns= columnLayout;
                     break;
                 case "strategyWiseReportDataGridView":
-                    appSettings.StrategySettings.StrategyReportColumns = column;
+                    appSettings.StrategySettings.StrategyReportColumns = columnLayout;
                     break;
                 case "marketWatchDataGridView":
-                    appSettings.StrategySettings.MarketWatchColumns = column;
+                    appSettings.StrategySettings.MarketWatchColumns = columnLayout;
                     break;
                 case "tradeDisplayDataGridView":
-                    appSettings.StrategySettings.TradeDisplayColumns = column;
+                    appSettings.StrategySettings.TradeDisplayColumns = columnLayout;
                     break;
                 case "pendingOrdersDatagridview":
-                   appSettings.StrategySettings.PendingOrdersColumns = column;
+                   appSettings.StrategySettings.PendingOrdersColumns = columnLayout;
                     break;
                 case "completeOrdersDatagridview":
-                   appSettings.StrategySettings.CompleteOrdersColumns = column;
+                   appSettings.StrategySettings.CompleteOrdersColumns = columnLayout;
                     break;
                 case "instrumentWiseReportDataGridView":
-                   appSettings.StrategySettings.NetPositionColumns = column;
+                   appSettings.StrategySettings.NetPositionColumns = columnLayout;
                     break;
             }
 
