@@ -9,9 +9,7 @@ using CortexUtility;
 
 namespace quarovel.Forms
 {
-   [SuppressMessage("Microsoft.Usage", "CA2214:DoNotCallOverridableMethodsInConstructors"),
-      SuppressMessage("Microsoft.Usage", "CA2214:DoNotCallOverridableMethodsInConstructors"),
-      SuppressMessage("Microsoft.Usage", "CA2214:DoNotCallOverridableMethodsInConstructors")]
+   [SuppressMessage("Microsoft.Usage", "CA2214:DoNotCallOverridableMethodsInConstructors")]
    public class SearchListBox : Form
    {
       readonly ContractSearchToListbox _cygvContractSearch;
