@@ -703,11 +703,6 @@ namespace quarovel
             sentBytes[8] = 0;
             sentBytes[9] = 0;
 
-            sentBytes[6] = 0;
-            sentBytes[7] = 0;
-            sentBytes[8] = 0;
-            sentBytes[9] = 0;
-
             messageLength = (Int16)(messageLength + 14);
         }
 
