@@ -240,7 +240,6 @@ namespace quarovel
         Downloaded = 14                                        /* DB    -> DB , Server -> Algo */,
 
         SendHeartBeatToExchange = 15                                        /* This Should not  Server -> Algo */,
-        ///////////////////////////////////////////////// Added Orders For Revamp /////////////////////////////////////////
         FreezeResponse = 16                                       /* Received For Limit Freeze Quantity  */,
         ModifyReceivedByExchangeConfirmed = 17                     /* Received when It's in Modify Requested state and Exchange/OE sends ACKNOWLEDGE(12) in order */,
         CancelReceivedByExchangeConfirmed = 18                     /* Received when It's in Cancel Requested state and Exchange/OE sends ACKNOWLEDGE(12) in order */,
