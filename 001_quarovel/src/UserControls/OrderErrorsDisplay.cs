@@ -20,7 +20,7 @@ namespace quarovel.UserControls
         Dictionary<EXCHANGE, Dictionary<Int32, StContract>> cygvContracts,
         BackendConnection cgvBackendConnetion,
         Dictionary<Int64, CydsStrategyLogicset> cfvLogicSets,
-        Dictionary<Int64, Dictionary<Int64, StOrderResponse>> cfvTradeSets,
+        Dictionary<Int64, Dictionary<Int64, StOrderResponse>> cfvOrderErrorSets,
         Logger cyfvlogger)
         {
             InitializeComponent();
@@ -65,11 +65,11 @@ namespace quarovel.UserControls
             Dictionary<EXCHANGE, Dictionary<Int32, StContract>> cygvContracts,
             BackendConnection cgvBackendConnetion,
             Dictionary<Int64, CydsStrategyLogicset> cfvLogicSets,
-            Dictionary<Int64, Dictionary<Int64, StOrderResponse>> cfvTradeSets,
+            Dictionary<Int64, Dictionary<Int64, StOrderResponse>> cfvOrderErrorSets,
             Logger cyfvlogger)
         {
             return _instance ?? (_instance = new OrderErrorsDisplay(cyfvParent,
-            cygvContracts, cgvBackendConnetion, cfvLogicSets, cfvTradeSets, cyfvlogger));
+            cygvContracts, cgvBackendConnetion, cfvLogicSets, cfvOrderErrorSets, cyfvlogger));
         }
 
         private void DisplayOrderErrorsOnDataGrid()
