@@ -1699,29 +1699,29 @@ namespace quarovel
                             Marshal.FreeHGlobal(cyBadlaData);
 
                             var clvLogicsets = new string(cyBadla.CyLogicset);
-                            var cyArray2 = clvLogicsets.Trim(new[] { ' ', '\0' }).Split(',');
-                            var cyTempsring = "";
-                            for (var i = 0; i < cyArray2.Length - 1; i++)
+                            var cyLegTokens = clvLogicsets.Trim(new[] { ' ', '\0' }).Split(',');
+                            var cyLegSymbols = "";
+                            for (var i = 0; i < cyLegTokens.Length - 1; i++)
                             {
-                                var hash = UtilityMain.ReturnHashcodeGivenExngToken((int)cyBadla.CyExchange, Convert.ToInt32(cyArray2[i]));
-                                var cyScripnameStr = cyArray2[i];
+                                var hash = UtilityMain.ReturnHashcodeGivenExngToken((int)cyBadla.CyExchange, Convert.ToInt32(cyLegTokens[i]));
+                                var cyScripnameStr = cyLegTokens[i];
 
                                 if (_cygvContracts[(EXCHANGE)cyBadla.CyExchange].ContainsKey(hash))
                                     cyScripnameStr = _cygvContracts[(EXCHANGE)cyBadla.CyExchange][hash].
                                         UniqueSymbolPerExchange;
 
                                 if (i == 0)
-                                    cyTempsring += cyScripnameStr + ",";
-                                else if (i == cyArray2.Length - 2)
-                                    cyTempsring += cyScripnameStr;
-                                else if (i != cyArray2.Length - 1)
-                                    cyTempsring += cyScripnameStr + ",";
+                                    cyLegSymbols += cyScripnameStr + ",";
+                                else if (i == cyLegTokens.Length - 2)
+                                    cyLegSymbols += cyScripnameStr;
+                                else if (i != cyLegTokens.Length - 1)
+                                    cyLegSymbols += cyScripnameStr + ",";
                                 else
                                     break;
                             }
 
                             OnMsgUpdate(MessageCode.BadlaNotification, "[" + _badlaCounter + "] [Badla Report][" + new string(cyBadla.CyUserId).Trim(new[] { ' ', '\0' }) + ", " + (EXCHANGE)cyBadla.CyExchange
-                                                + ", " + (Strategy)cyBadla.CyStrategy + ", " + cyBadla.CyLsidx + ", " + cyTempsring
+                                                + ", " + (Strategy)cyBadla.CyStrategy + ", " + cyBadla.CyLsidx + ", " + cyLegSymbols
                                                 + ", " + cyBadla.CyExchangeTime
                                                 + ", " + cyBadla.CyOrderType + ", " + cyBadla.CyExecutedBadla + ", " + cyBadla.CyUserdefBadla + ", " + cyBadla.CyTotalTradeQty + "]");
 
