@@ -3,7 +3,7 @@ using System.Drawing;
 namespace quarovel.Properties
 {
     /// <summary>
-    /// The status icons, embedded from Resources/.
+    /// The status icons, embedded from Resources/ (blank placeholder art).
     /// </summary>
     internal static class Resources
     {
