@@ -203,6 +203,17 @@ namespace DataReceiver
             cylvHoldingData.CyIndexDivisor = 100;
             _cygvParent.OnIndexUpdate(cylvHoldingData);
         }
+        /// <summary>
+        /// Reads until count bytes are in, as a frame may arrive in pieces; fewer come back only
+        /// when the peer has closed the connection.
+        /// </summary>
+        private static int ReadWhole(NetworkStream cyfvStream, byte[] cyfvBuffer, int cyfvOffset, int cyfvCount)
+        {
+            int cyfvBytesread = 0, n;
+            while (cyfvBytesread < cyfvCount && (n = cyfvStream.Read(cyfvBuffer, cyfvOffset + cyfvBytesread, cyfvCount - cyfvBytesread)) > 0)
+                cyfvBytesread += n;
+            return cyfvBytesread;
+        }
         private void StartServerFeedListener()
         {
             try
@@ -234,9 +245,7 @@ namespace DataReceiver
                     {
                         /* Read broadcaster packets */
                         var cyfvPacket = Enumerable.Repeat<Byte>(0, 1024).ToArray();
-                        int cyfvBytesread = networkStream.Read(cyfvPacket, 0, 4);
-                        for (int n = cyfvBytesread; n > 0 && cyfvBytesread < 4; cyfvBytesread += n)
-                            n = networkStream.Read(cyfvPacket, cyfvBytesread, 4 - cyfvBytesread);
+                        int cyfvBytesread = ReadWhole(networkStream, cyfvPacket, 0, 4);
                         if (cyfvBytesread < 4)
                         {
                             _cygvLogger.Write("Server Input Connection: Disconnected client as zero data received!!!",
@@ -258,9 +267,7 @@ namespace DataReceiver
                                 Logger.LogFlag.MAJOR);
                             break;
                         }
-                        cyfvBytesread = networkStream.Read(cyfvPacket, 4, cyfvMsgLen);
-                        for (int n = cyfvBytesread; n > 0 && cyfvBytesread < cyfvMsgLen; cyfvBytesread += n)
-                            n = networkStream.Read(cyfvPacket, 4 + cyfvBytesread, cyfvMsgLen - cyfvBytesread);
+                        cyfvBytesread = ReadWhole(networkStream, cyfvPacket, 4, cyfvMsgLen);
                         if (cyfvBytesread < cyfvMsgLen)
                         {
                             _cygvLogger.Write("Server Input Connection: Disconnected client as zero data received!!!",
@@ -315,9 +322,7 @@ namespace DataReceiver
                     var cyfvPacket = Enumerable.Repeat<Byte>(0, 1024).ToArray();
                     try
                     {
-                        int cyfvBytesread = networkStream.Read(cyfvPacket, 0, 4);
-                        for (int n = cyfvBytesread; n > 0 && cyfvBytesread < 4; cyfvBytesread += n)
-                            n = networkStream.Read(cyfvPacket, cyfvBytesread, 4 - cyfvBytesread);
+                        int cyfvBytesread = ReadWhole(networkStream, cyfvPacket, 0, 4);
                         if (cyfvBytesread < 4)
                         {
                             _cygvLogger.Write("Client Input Connection: Disconnected from server 'received bytes zero'!!!",
@@ -339,9 +344,7 @@ namespace DataReceiver
                                 Logger.LogFlag.MAJOR);
                             break;
                         }
-                        cyfvBytesread = networkStream.Read(cyfvPacket, 4, cyfvMsgLen);
-                        for (int n = cyfvBytesread; n > 0 && cyfvBytesread < cyfvMsgLen; cyfvBytesread += n)
-                            n = networkStream.Read(cyfvPacket, 4 + cyfvBytesread, cyfvMsgLen - cyfvBytesread);
+                        cyfvBytesread = ReadWhole(networkStream, cyfvPacket, 4, cyfvMsgLen);
                         if (cyfvBytesread < cyfvMsgLen)
                         {
                             _cygvLogger.Write("Client Input Connection: Disconnected from server 'received bytes zero'!!!",
