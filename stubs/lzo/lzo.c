@@ -4,7 +4,6 @@
  * lzo1z_decompress_safe. Built by 003_DataReceiver/DataReceiver.csproj into liblzo.so beside
  * DataReceiver.dll; DataReceiver.dll.config maps "lzo.dll" to it for Mono. */
 #include <stdlib.h>
-#include <string.h>
 #include <lzo/lzoconf.h>
 /* This file defines its own lzo1z_decompress with the caller's int lengths; keep the header's
  * declaration of liblzo2's one out of the way. */
@@ -18,16 +17,15 @@ int __lzo_init3(void)
     return lzo_init() == LZO_E_OK ? 0 : -1;
 }
 
-/* lzo.dll returns its own static strings, which Lzo reads without freeing; this stand-in hands
- * out a copy on each call. */
+/* Static strings, which Lzo reads without freeing. */
 const char *lzo_version_string(void)
 {
-    return strdup((const char *) _lzo_version_string());
+    return (const char *) _lzo_version_string();
 }
 
 const char *lzo_version_date(void)
 {
-    return strdup((const char *) _lzo_version_date());
+    return (const char *) _lzo_version_date();
 }
 
 /* The caller's lengths are 32-bit ints, so they are widened here; the compressor uses work
