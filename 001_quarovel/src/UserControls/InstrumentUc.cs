@@ -490,9 +490,11 @@ namespace quarovel.UserControls
             var divider = _gvExchange == EXCHANGE.NSECUR.ToString() ? 10000000 : 100;
             foreach (var exchangeContracts in _cygvContracts)
             {
+                if (exchangeContracts.Key.ToString() != _gvExchange)
+                    continue;
                 foreach (var contractEntry in exchangeContracts.Value)
                 {
-                    if (contractEntry.Value.Symbol != clsSymbol || contractEntry.Value.Series != clsSeries || contractEntry.Value.ExpiryDt != _gvExpiry || exchangeContracts.Key.ToString() != _gvExchange)
+                    if (contractEntry.Value.Symbol != clsSymbol || contractEntry.Value.Series != clsSeries || contractEntry.Value.ExpiryDt != _gvExpiry)
                         continue;
                     // Strikes are collected from the selected exchange's contracts of the chosen
                     // expiry. Boxed doubles compare by value, so each strike is listed once.
